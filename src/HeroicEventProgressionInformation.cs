@@ -1,0 +1,71 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Saved progress for one heroic event: the index of the next mission and the tick at which the
+/// event resets.
+/// </summary>
+public class HeroicEventProgressionInformation
+{
+    public string HeroicEventName;
+
+    public int progress;
+
+    public long ticksToReset;
+
+    public HeroicEventProgressionInformation()
+    {
+        this.HeroicEventName = string.Empty;
+        this.progress = 0;
+        this.ticksToReset = 0L;
+    }
+
+    public void StartProgress(HeroicEventData data)
+    {
+        if (!this.NeedToRestart())
+        {
+            return;
+        }
+        this.ticksToReset = data.GetTicksToReset(LevelProgression.GetHeroicTime());
+    }
+
+    /// <summary>
+    /// A zero tick means never started, so it counts as expired as well.
+    /// </summary>
+    public bool NeedToRestart()
+    {
+        return this.ticksToReset < LevelProgression.GetHeroicTime().Ticks || this.ticksToReset == 0L;
+    }
+
+    public TimeSpan GetTimeSpan()
+    {
+        if (!this.NeedToRestart())
+        {
+            return new TimeSpan(this.ticksToReset - LevelProgression.GetHeroicTime().Ticks);
+        }
+        return default(TimeSpan);
+    }
+
+    public string GetTimeCounterText()
+    {
+        string result;
+        if (this.NeedToRestart())
+        {
+            result = "00:00:00";
+        }
+        else if (this.ticksToReset > LevelProgression.GetHeroicTime().Ticks)
+        {
+            // TimeSpan formats as [d.]hh:mm:ss[.fffffff]. Cutting at the last "." drops the
+            // fraction. When the span has no fraction but spans a day or more, LastIndexOf finds
+            // the dot after the day count and cuts there instead.
+            string text = string.Format("{0}", new TimeSpan(this.ticksToReset - LevelProgression.GetHeroicTime().Ticks));
+            int length = text.LastIndexOf(".");
+            result = text.Substring(0, length);
+        }
+        else
+        {
+            result = "00:00:00";
+        }
+        return result;
+    }
+}

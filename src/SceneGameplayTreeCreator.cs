@@ -1,0 +1,478 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// Editor-side builder for a story-flow graph: nodes and edges live as child GameObjects until
+/// Collapse flattens them into the serializable Screenplay lists.
+/// </summary>
+public class SceneGameplayTreeCreator : MonoBehaviour, ITreeCreator
+{
+	public IActionTree _tree;
+
+	public string NodeMask = "Node";
+
+	public string CondMask = "Cond";
+
+	public int _priority;
+
+	public List<ScreenplayTree> _screenplayTrees = new List<ScreenplayTree>();
+
+	public List<ScreenplayNode> _screenplayNodes = new List<ScreenplayNode>();
+
+	public List<ScreenplayEdge> _screenplayEdges = new List<ScreenplayEdge>();
+
+	protected List<ScreenplayElement> _screenplayElements;
+
+	protected List<GameplayElement> _gameplayElements;
+
+	public IActionTree ActionTree
+	{
+		get
+		{
+			FindTree();
+			return _tree;
+		}
+	}
+
+	public int Priority
+	{
+		get
+		{
+			return _priority;
+		}
+		set
+		{
+			_priority = value;
+		}
+	}
+
+	private void FindTree()
+	{
+		// A destroyed MonoBehaviour tree still compares non-null as an interface, so the Unity
+		// bool check catches it; a ScreenplayTree is plain data and is kept.
+		if (_tree == null || (!(bool)(_tree as MonoBehaviour) && !(_tree is ScreenplayTree)))
+		{
+			// After Collapse the flattened tree takes precedence over any component tree.
+			if (_screenplayTrees.Count > 0)
+			{
+				_tree = _screenplayTrees[0];
+				return;
+			}
+			// GetComponentInChildren skips inactive hierarchies, so the object is briefly
+			// activated and then restored to its prior state.
+			bool activeSelf = base.gameObject.activeSelf;
+			base.gameObject.SetActive(true);
+			_tree = base.transform.GetComponentInChildren<GameplayTree>();
+			base.gameObject.SetActive(activeSelf);
+		}
+	}
+
+	public void CreateTree(Type type)
+	{
+		_tree = TreeUtils.AddGameObjectWithComponent<GameplayTree>("Tree", base.gameObject);
+		IActionNode actionNode = CreateNode(type);
+		_tree.SetRootNode(TreeUtils.ConvertToComponent<GameplayNode>(actionNode));
+		DummyVisuals.OrderNodes(new List<IActionNode> { actionNode });
+	}
+
+	/// <summary>
+	/// Builds root -&gt; middle -&gt; end, each link being a condition owned by the source node and
+	/// targeting the next.
+	/// </summary>
+	public void CreateDefaultTree(Type rootType, Type middleType, Type endType, Type startCondType, Type endCondType)
+	{
+		_tree = TreeUtils.AddGameObjectWithComponent<GameplayTree>("Tree", base.gameObject);
+		IActionNode root = CreateNode(rootType);
+		_tree.SetRootNode(TreeUtils.ConvertToComponent<GameplayNode>(root));
+		IActionNode actionNode = CreateNode(middleType);
+		IActionNode actionNode2 = CreateNode(endType);
+		DummyVisuals.OrderNodes(new List<IActionNode> { root, actionNode, actionNode2 });
+		IActionCondition actionCondition = CreateConditionForNode(startCondType, root);
+		ConnectConditionWithTarget(actionCondition, actionNode);
+		IActionCondition condition = CreateConditionForNode(endCondType, actionNode);
+		ConnectConditionWithTarget(condition, actionNode2);
+	}
+
+	public IActionNode CreateNode(Type type)
+	{
+		// The wrapper GameObject is named after the action type; RepairTree renames edges the same
+		// way.
+		GameplayNode gameplayNode = TreeUtils.AddGameObjectWithComponent<GameplayNode>(type.ToString(), base.gameObject);
+		IActionNode actionNode = gameplayNode.gameObject.AddComponent(type) as IActionNode;
+		gameplayNode.SetActionNode(actionNode);
+		TreeUtils.ConvertToComponent<IRefTarget>(actionNode).Init();
+		TreeUtils.ConvertToComponent<Element_Base>(actionNode).OnCreate();
+		DummyVisuals.OrderNode(gameplayNode.gameObject, TreeUtils.GetChildComponents<IActionNode>(base.gameObject));
+		return actionNode;
+	}
+
+	public IActionCondition CreateConditionForNode(Type type, IActionNode node)
+	{
+		GameplayEdge gameplayEdge = TreeUtils.AddGameObjectWithComponent<GameplayEdge>(type.ToString(), base.gameObject);
+		IActionCondition actionCondition = gameplayEdge.gameObject.AddComponent(type) as IActionCondition;
+		GameplayNode component = TreeUtils.ConvertToComponent<GameplayNode>(node);
+		component.AddChild(gameplayEdge);
+		gameplayEdge.SetOwnerNodeAndCondition(component, actionCondition);
+		InitConditionWithNode(actionCondition, node);
+		TreeUtils.ConvertToComponent<IRefTarget>(gameplayEdge).Init();
+		TreeUtils.ConvertToComponent<Element_Base>(gameplayEdge).OnCreate();
+		// Edges start two units behind their owner until a target is connected.
+		gameplayEdge.transform.position = component.transform.position + Vector3.back * 2f;
+		return actionCondition;
+	}
+
+	public void ConnectConditionWithTarget(IActionCondition condition, IActionNode node)
+	{
+		GameplayEdge component = TreeUtils.ConvertToComponent<GameplayEdge>(condition);
+		GameplayNode component2 = TreeUtils.ConvertToComponent<GameplayNode>(node);
+		component.SetTargetNode(component2);
+		if ((bool)component2)
+		{
+			// With a target, the edge sits midway between owner and target, e.g. owner at (0,0,0)
+			// and target at (4,0,0) put it at (2,0,0).
+			component.transform.position = (component.GetOwnerNode().transform.position + component2.transform.position) / 2f;
+		}
+	}
+
+	public void TryConnectEdge(Vector3 position, IActionCondition editingCondition, float connectEps)
+	{
+		List<IRefTarget> childComponents = TreeUtils.GetChildComponents<IRefTarget>(base.gameObject);
+		foreach (IRefTarget item in childComponents)
+		{
+			GameplayNode component = TreeUtils.ConvertToComponent<GameplayNode>(item);
+			// Only conditions under this creator are connected; connectEps is compared to a
+			// squared distance, so it is a squared radius.
+			if (editingCondition != null && (bool)component && TreeUtils.GetChildComponents<IActionCondition>(base.gameObject).Contains(editingCondition) && (component.transform.position - position).sqrMagnitude < connectEps)
+			{
+				ConnectConditionWithTarget(editingCondition, TreeUtils.ConvertToComponent<IActionNode>(component.gameObject));
+			}
+		}
+	}
+
+	public static IActionNode GetConditionNode(IActionCondition condition)
+	{
+		// Looked up by name, so any condition type without a GetNode member yields null instead of
+		// throwing.
+		MemberInfo[] member = condition.GetType().GetMember("GetNode");
+		if (member.Length == 0)
+		{
+			return null;
+		}
+		return (IActionNode)condition.GetType().InvokeMember("GetNode", BindingFlags.Default | BindingFlags.InvokeMethod, null, condition, new object[0]);
+	}
+
+	public void InitConditionWithNode(IActionCondition condition, IActionNode node)
+	{
+		MemberInfo[] member = condition.GetType().GetMember("Init");
+		foreach (MemberInfo memberInfo in member)
+		{
+			// Only Init overloads with parameters are considered; one is invoked once per
+			// parameter that accepts the node type, so it may run more than once.
+			if (memberInfo.MemberType != MemberTypes.Method || ((MethodInfo)memberInfo).GetParameters().Length <= 0)
+			{
+				continue;
+			}
+			ParameterInfo[] parameters = ((MethodInfo)memberInfo).GetParameters();
+			foreach (ParameterInfo parameterInfo in parameters)
+			{
+				if (node != null && parameterInfo != null && node.GetType() != null && parameterInfo.ParameterType != null && (node.GetType().GetInterface(parameterInfo.ParameterType.ToString()) != null || node.GetType() == parameterInfo.ParameterType || parameterInfo.ParameterType.IsAssignableFrom(node.GetType())))
+				{
+					condition.GetType().InvokeMember("Init", BindingFlags.Default | BindingFlags.InvokeMethod, null, condition, new object[1] { node });
+				}
+			}
+		}
+	}
+
+	public virtual void CollapseOld()
+	{
+		// Conditions collapse before edges and actions before nodes, so wrapper references are
+		// redirected before the wrappers are destroyed.
+		CollapceMonobehs<Cond_Base>(false, true);
+		CollapceMonobehs<GameplayEdge>(true, true);
+		CollapceMonobehs<ANode_Base>(false, true);
+		CollapceMonobehs<GameplayNode>(true, true);
+	}
+
+	public virtual void Collapse()
+	{
+		// A creator that carries an action node itself is treated as already collapsed and left
+		// untouched.
+		if (!GetComponent<ANode_Base>())
+		{
+			_screenplayElements = new List<ScreenplayElement>();
+			_gameplayElements = new List<GameplayElement>();
+			Convert();
+			ClearMonobehs();
+			// The parallel lists only serve as an index map during conversion and are emptied
+			// afterwards.
+			_gameplayElements.Clear();
+			_screenplayElements.Clear();
+		}
+	}
+
+	/// <summary>
+	/// Edges and nodes must be converted before RestoreDependencies, which resolves references
+	/// through indices in the finished lists.
+	/// </summary>
+	public virtual void Convert()
+	{
+		CollapceMonobehs<Cond_Base>(false, false);
+		ConvertToObjects<GameplayEdge, ScreenplayEdge>(_screenplayEdges);
+		CollapceMonobehs<ANode_Base>(false, false);
+		ConvertToObjects<GameplayNode, ScreenplayNode>(_screenplayNodes);
+		ConvertToObjects<GameplayTree, ScreenplayTree>(_screenplayTrees);
+		RestoreDependencies<GameplayNode>();
+		RestoreDependencies<GameplayEdge>();
+		RestoreDependencies<GameplayTree>();
+	}
+
+	public virtual void ClearMonobehs()
+	{
+		DestroyMonobehs<GameplayEdge>(true);
+		DestroyMonobehs<GameplayNode>(true);
+		DestroyMonobehs<GameplayTree>(true);
+	}
+
+	protected void RestoreDependencies<T>() where T : MonoBehaviour
+	{
+		T[] componentsInChildren = GetComponentsInChildren<T>(true);
+		foreach (T t in componentsInChildren)
+		{
+			RestoreDependency(t);
+		}
+	}
+
+	protected void CollapceMonobehs<T>(bool destroyGameObject, bool switchAll) where T : MonoBehaviour
+	{
+		// The loop ends only when every enabled match is removed or disabled; the creator's own
+		// components are excluded so they are never moved onto itself.
+		while (GetComponentsInChildren<T>() != null && Array.Find(GetComponentsInChildren<T>(), (T x) => x.gameObject != base.gameObject && x.enabled) != null)
+		{
+			MonoBehaviour monoBehaviour = (MonoBehaviour)(object)Array.Find(GetComponentsInChildren<T>(), (T x) => x.gameObject != base.gameObject && x.enabled);
+			// Base placeholder types are discarded without being copied to the creator.
+			if (monoBehaviour.GetType() != typeof(ANode_Base) && monoBehaviour.GetType() != typeof(Cond_Base) && monoBehaviour.GetType() != typeof(TCond_Empty))
+			{
+				// The behaviour is copied onto the creator's own GameObject, and every child
+				// reference is redirected to the copy before the original is destroyed.
+				MonoBehaviour monoBehaviour2 = base.gameObject.AddComponent(monoBehaviour.GetType()) as MonoBehaviour;
+				Utils.OverrideObject(monoBehaviour, monoBehaviour2);
+				if ((bool)(monoBehaviour2 as Element_Base))
+				{
+					(monoBehaviour2 as Element_Base).creator = this;
+				}
+				MonoBehaviour[] componentsInChildren = GetComponentsInChildren<MonoBehaviour>(true);
+				foreach (MonoBehaviour addictor in componentsInChildren)
+				{
+					SwitchDependency(addictor, monoBehaviour, monoBehaviour2, switchAll);
+				}
+			}
+			if (destroyGameObject)
+			{
+				UnityEngine.Object.DestroyImmediate(monoBehaviour.gameObject);
+			}
+			else
+			{
+				UnityEngine.Object.DestroyImmediate(monoBehaviour);
+			}
+		}
+	}
+
+	protected void ConvertToObjects<T1, T2>(List<T2> list) where T1 : MonoBehaviour where T2 : ScreenplayElement
+	{
+		while (GetComponentsInChildren<T1>() != null && Array.Find(GetComponentsInChildren<T1>(), (T1 x) => x.gameObject != base.gameObject && x.enabled) != null)
+		{
+			MonoBehaviour monoBehaviour = (MonoBehaviour)(object)Array.Find(GetComponentsInChildren<T1>(), (T1 x) => x.gameObject != base.gameObject && x.enabled);
+			T2 val = Activator.CreateInstance<T2>();
+			val.creator = this;
+			Utils.OverrideObject(monoBehaviour, val);
+			foreach (ScreenplayElement screenplayElement in _screenplayElements)
+			{
+				SwitchDependency(screenplayElement, monoBehaviour, val, false);
+			}
+			list.Add(val);
+			_screenplayElements.Add(val);
+			_gameplayElements.Add(monoBehaviour as GameplayElement);
+			// Disabling, not destroying, ends the loop while keeping the index pairing with
+			// _screenplayElements.
+			monoBehaviour.enabled = false;
+		}
+	}
+
+	private T GetScreenplayElement<T>(GameplayElement gameplayElement) where T : ScreenplayElement
+	{
+		// _gameplayElements and _screenplayElements are filled in lockstep, so equal indices pair
+		// a component with its converted data.
+		int num = _gameplayElements.IndexOf(gameplayElement);
+		if (num >= 0 && num < _screenplayElements.Count)
+		{
+			return _screenplayElements[num] as T;
+		}
+		Debug.LogWarning(num + " out of range for " + gameplayElement);
+		// Returns null and logs instead of throwing when the component was never converted.
+		return (T)null;
+	}
+
+	protected virtual void RestoreDependency(MonoBehaviour example)
+	{
+		if (!(example as GameplayElement))
+		{
+			return;
+		}
+		ScreenplayElement screenplayElement = GetScreenplayElement<ScreenplayElement>(example as GameplayElement);
+		if ((bool)(example as GameplayNode) && screenplayElement is ScreenplayNode)
+		{
+			List<GameplayEdge> childEdges = (example as GameplayNode)._childEdges;
+			foreach (GameplayEdge item in childEdges)
+			{
+				if ((bool)item)
+				{
+					(screenplayElement as ScreenplayNode).AddChild(GetScreenplayElement<ScreenplayEdge>(item));
+				}
+			}
+		}
+		if ((bool)(example as GameplayEdge) && screenplayElement is ScreenplayEdge)
+		{
+			(screenplayElement as ScreenplayEdge).SetTargetNode(GetScreenplayElement<ScreenplayNode>((example as GameplayEdge)._targetNode));
+			(screenplayElement as ScreenplayEdge).SetOwnerNode(GetScreenplayElement<ScreenplayNode>((example as GameplayEdge)._ownerNode));
+		}
+		if ((bool)(example as GameplayTree) && screenplayElement is ScreenplayTree)
+		{
+			(screenplayElement as ScreenplayTree).SetRootNode(GetScreenplayElement<ScreenplayNode>((example as GameplayTree)._rootNode));
+		}
+	}
+
+	protected virtual void SwitchDependency(object addictor, MonoBehaviour component, object newComponent, bool switchAll)
+	{
+		// Without switchAll only the condition's Init target, edge conditions and node actions are
+		// redirected; structural links are left for RestoreDependencies.
+		if (component is IActionNode && addictor is IActionCondition && GetConditionNode(addictor as IActionCondition) == component as IActionNode)
+		{
+			InitConditionWithNode(addictor as IActionCondition, newComponent as IActionNode);
+		}
+		if (component is IActionCondition && (bool)(addictor as GameplayEdge) && (addictor as GameplayEdge).GetTargetNodeCondition() == component as IActionCondition)
+		{
+			(addictor as GameplayEdge).SetCondition(newComponent as IActionCondition);
+		}
+		if (component is IActionNode && (bool)(addictor as GameplayNode) && (addictor as GameplayNode).GetActionNode() == component as IActionNode)
+		{
+			(addictor as GameplayNode).SetActionNode(newComponent as IActionNode);
+		}
+		if (!switchAll)
+		{
+			return;
+		}
+		if ((bool)(addictor as GameplayEdge) && (bool)(component as GameplayNode) && (addictor as GameplayEdge).GetTargetNode() == component as ITreeNode)
+		{
+			(addictor as GameplayEdge).SetTargetNode(newComponent as GameplayNode);
+		}
+		if ((bool)(addictor as GameplayEdge) && (bool)(component as GameplayNode) && (addictor as GameplayEdge).GetOwnerNode() == component as GameplayNode)
+		{
+			(addictor as GameplayEdge).SetOwnerNode(newComponent as GameplayNode);
+		}
+		if ((bool)(addictor as GameplayNode) && (bool)(component as GameplayEdge) && (addictor as GameplayNode).IsInChildren(component as GameplayEdge))
+		{
+			(addictor as GameplayNode).RemoveChild(component as GameplayEdge);
+			(addictor as GameplayNode).AddChild(newComponent as GameplayEdge);
+		}
+		if ((bool)(addictor as GameplayTree) && (addictor as GameplayTree).GetRootNode() == component as ITreeNode)
+		{
+			(addictor as GameplayTree).SetRootNode(newComponent as GameplayNode);
+		}
+	}
+
+	protected void DestroyMonobehs<T>(bool destroyGameObject) where T : MonoBehaviour
+	{
+		// Unlike collapsing, disabled components also match here, so the components disabled by
+		// conversion get removed.
+		while (GetComponentsInChildren<T>() != null && Array.Find(GetComponentsInChildren<T>(), (T x) => x.gameObject != base.gameObject) != null)
+		{
+			MonoBehaviour monoBehaviour = (MonoBehaviour)(object)Array.Find(GetComponentsInChildren<T>(), (T x) => x.gameObject != base.gameObject);
+			if (destroyGameObject)
+			{
+				UnityEngine.Object.DestroyImmediate(monoBehaviour.gameObject);
+			}
+			else
+			{
+				UnityEngine.Object.DestroyImmediate(monoBehaviour);
+			}
+		}
+	}
+
+	public void RepairTree()
+	{
+		// Already-collapsed creators carry no child graph to repair.
+		if ((bool)GetComponent<ANode_Base>())
+		{
+			return;
+		}
+		if (_tree == null)
+		{
+			FindTree();
+		}
+		if (_tree == null)
+		{
+			Debug.LogWarning(base.name + " has no tree");
+			return;
+		}
+		List<IActionNode> childComponents = TreeUtils.GetChildComponents<IActionNode>(base.gameObject);
+		List<IActionCondition> childComponents2 = TreeUtils.GetChildComponents<IActionCondition>(base.gameObject);
+		if (_tree.GetRootNode() == null)
+		{
+			// Falls back to the first plain ANode_Base child as the root.
+			ANode_Base aNode_Base = (ANode_Base)childComponents.Find((IActionNode n) => n.GetType() == typeof(ANode_Base));
+			if (aNode_Base != null)
+			{
+				_tree.SetRootNode(TreeUtils.ConvertToComponent<GameplayNode>(aNode_Base));
+			}
+		}
+		foreach (IActionNode actionNode in childComponents)
+		{
+			GameplayNode gameplayNode = TreeUtils.ConvertToComponent<GameplayNode>(actionNode);
+			List<IActionCondition> list = childComponents2.FindAll((IActionCondition c) => TreeUtils.ConvertToComponent<GameplayEdge>(c).GetTargetNode() == gameplayNode);
+			// Pending notifications are capped by the real count of incoming edges, so deleted
+			// edges cannot leave a node waiting forever.
+			gameplayNode.ClampLeftNotifies(list.Count);
+			List<IActionCondition> list2 = childComponents2.FindAll((IActionCondition c) => TreeUtils.ConvertToComponent<IActionNode>(TreeUtils.ConvertToComponent<GameplayEdge>(c).GetOwnerNode()) == actionNode);
+			foreach (IActionCondition item in list2)
+			{
+				GameplayEdge gameplayEdge = TreeUtils.ConvertToComponent<GameplayEdge>(item);
+				gameplayEdge.gameObject.name = item.GetType().ToString();
+				gameplayNode.AddChild(gameplayEdge);
+			}
+			gameplayNode.SetActionNode(actionNode);
+			// Drops -1 indices that refer to edges missing from the flattened list.
+			gameplayNode.ClearEmptyChildren();
+		}
+		List<GameplayEdge> childComponents3 = TreeUtils.GetChildComponents<GameplayEdge>(base.gameObject);
+		foreach (GameplayEdge item2 in childComponents3)
+		{
+			// Edges that lost their condition component are rebuilt as a default Cond_Base between
+			// the same owner and target; otherwise they are dropped with a warning.
+			if (TreeUtils.ConvertToComponent<IActionCondition>(item2) != null)
+			{
+				continue;
+			}
+			IActionNode actionNode2 = TreeUtils.ConvertToComponent<IActionNode>(item2.GetOwnerNode());
+			IActionNode actionNode3 = TreeUtils.ConvertToComponent<IActionNode>(item2.GetTargetNode());
+			UnityEngine.Object.DestroyImmediate(item2.gameObject);
+			if (actionNode2 != null && actionNode3 != null)
+			{
+				IActionCondition condition = CreateConditionForNode(typeof(Cond_Base), actionNode2);
+				ConnectConditionWithTarget(condition, actionNode3);
+			}
+			else
+			{
+				Debug.LogWarning("Cond_Base of " + base.name + " has ownerNode=" + actionNode2 + " and targetNode=" + actionNode3);
+			}
+		}
+		// Conditions are re-initialised with their owner's action so reflection-bound links match
+		// the repaired owners.
+		foreach (IActionCondition item3 in childComponents2)
+		{
+			InitConditionWithNode(item3, TreeUtils.ConvertToComponent<IActionNode>(TreeUtils.ConvertToComponent<GameplayEdge>(item3).GetOwnerNode()));
+		}
+	}
+}
