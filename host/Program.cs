@@ -1,0 +1,93 @@
+// The start: plays Unity's part. It sets the data and save folders, creates the game's boot object,
+// runs frames, and reads commands on standard input, one a line:
+//   frames N     run N frames
+//   dump [PATH]  print the active hierarchy, or the part under PATH
+//   quit         end
+// The save folder is the first argument, else the UNITY_PERSISTENT_DATA_PATH setting, else a folder
+// under the user's home.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+public static class Program
+{
+	public const float FrameTime = 1f / 30f;
+
+	public static int Main(string[] args)
+	{
+		Environment.SetEnvironmentVariable(Application.DataPathVariable, Application.dataPath);
+		if (args.Length > 0)
+		{
+			Environment.SetEnvironmentVariable(Application.PersistentDataPathVariable, Path.GetFullPath(args[0]));
+		}
+		Console.WriteLine("Data folder: " + Application.dataPath);
+		Console.WriteLine("Save folder: " + Application.persistentDataPath);
+
+		MainSingleton boot = MainSingleton.Instance;
+		Engine.RunFrame(FrameTime);
+		Console.WriteLine("Started " + boot.name + ". Commands: frames N, dump [PATH], quit");
+
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0) continue;
+			string argument = words.Length > 1 ? words[1].Trim() : null;
+			switch (words[0])
+			{
+				case "frames":
+					int count;
+					if (!int.TryParse(argument, out count)) count = 1;
+					for (int i = 0; i < count; i++)
+					{
+						Engine.RunFrame(FrameTime);
+					}
+					Console.WriteLine("Ran " + count + " frames, time " + Time.time.ToString("0.00") + " s");
+					break;
+				case "dump":
+					Dump(argument);
+					break;
+				case "quit":
+					Console.WriteLine("Bye");
+					return 0;
+				default:
+					Console.WriteLine("Unknown command: " + words[0]);
+					break;
+			}
+		}
+		return 0;
+	}
+
+	static void Dump(string path)
+	{
+		if (path == null)
+		{
+			foreach (GameObject root in Engine.RootObjects.Where(r => r.activeInHierarchy))
+			{
+				Dump(root.transform, 0);
+			}
+			return;
+		}
+		GameObject found = GameObject.Find(path);
+		if (found == null)
+		{
+			Console.WriteLine("No active object at " + path);
+			return;
+		}
+		Dump(found.transform, 0);
+	}
+
+	static void Dump(Transform transform, int depth)
+	{
+		string components = string.Join(", ", transform.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name));
+		Console.WriteLine(new string(' ', depth * 2) + transform.name + (components.Length > 0 ? " [" + components + "]" : ""));
+		foreach (Transform child in transform)
+		{
+			if (child.gameObject.activeSelf)
+			{
+				Dump(child, depth + 1);
+			}
+		}
+	}
+}

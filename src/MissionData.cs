@@ -1,0 +1,6 @@
+/// <summary>
+/// One mission of the campaign.
+/// </summary>
+public class MissionData
+{
+}

@@ -1,0 +1,69 @@
+// Stand-in for the Unity engine (UnityEngine.Random): one seeded generator.
+namespace UnityEngine
+{
+	public static class Random
+	{
+		static System.Random s_Random = new System.Random(0);
+
+		public static int seed
+		{
+			set { s_Random = new System.Random(value); }
+		}
+
+		public static void InitState(int seed)
+		{
+			s_Random = new System.Random(seed);
+		}
+
+		/// <summary>A float in [0, 1], both ends included.</summary>
+		public static float value
+		{
+			get { return (float)(s_Random.Next(0, 16777217) / 16777216.0); }
+		}
+
+		/// <summary>Both ends included.</summary>
+		public static float Range(float min, float max)
+		{
+			return min + (max - min) * value;
+		}
+
+		/// <summary>The maximum is excluded; min when max is not above it.</summary>
+		public static int Range(int min, int max)
+		{
+			return max <= min ? min : s_Random.Next(min, max);
+		}
+
+		public static Vector3 insideUnitSphere
+		{
+			get
+			{
+				Vector3 point;
+				do
+				{
+					point = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
+				}
+				while (point.sqrMagnitude > 1f);
+				return point;
+			}
+		}
+
+		public static Vector2 insideUnitCircle
+		{
+			get
+			{
+				Vector2 point;
+				do
+				{
+					point = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
+				}
+				while (point.sqrMagnitude > 1f);
+				return point;
+			}
+		}
+
+		public static Vector3 onUnitSphere
+		{
+			get { return insideUnitSphere.normalized; }
+		}
+	}
+}
