@@ -1,7 +1,8 @@
 // The start: plays Unity's part. It sets the data and save folders, creates the game's boot object,
 // runs frames, and reads commands on standard input, one a line:
 //   frames N     run N frames
-//   dump [PATH]  print the active hierarchy, or the part under PATH
+//   click PATH   tap the active object at PATH (as NGUI does), then run a frame
+//   dump [PATH]  print the active hierarchy, or the part under PATH, with each label's text
 //   quit         end
 // The save folder is the first argument, else the UNITY_PERSISTENT_DATA_PATH setting, else a folder
 // under the user's home.
@@ -16,6 +17,20 @@ public static class Program
 
 	public static int Main(string[] args)
 	{
+		Boot(args);
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			if (!Execute(line))
+			{
+				return 0;
+			}
+		}
+		return 0;
+	}
+
+	public static void Boot(string[] args)
+	{
 		Environment.SetEnvironmentVariable(Application.DataPathVariable, Application.dataPath);
 		if (args.Length > 0)
 		{
@@ -26,37 +41,49 @@ public static class Program
 
 		MainSingleton boot = MainSingleton.Instance;
 		Engine.RunFrame(FrameTime);
-		Console.WriteLine("Started " + boot.name + ". Commands: frames N, dump [PATH], quit");
+		Console.WriteLine("Started " + boot.name + ". Commands: frames N, click PATH, dump [PATH], quit");
+	}
 
-		string line;
-		while ((line = Console.ReadLine()) != null)
+	/// <summary>
+	/// Runs one command line; false for quit.
+	/// </summary>
+	public static bool Execute(string line)
+	{
+		string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return true;
+		string argument = words.Length > 1 ? words[1].Trim() : null;
+		switch (words[0])
 		{
-			string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
-			if (words.Length == 0) continue;
-			string argument = words.Length > 1 ? words[1].Trim() : null;
-			switch (words[0])
-			{
-				case "frames":
-					int count;
-					if (!int.TryParse(argument, out count)) count = 1;
-					for (int i = 0; i < count; i++)
-					{
-						Engine.RunFrame(FrameTime);
-					}
-					Console.WriteLine("Ran " + count + " frames, time " + Time.time.ToString("0.00") + " s");
+			case "frames":
+				int count;
+				if (!int.TryParse(argument, out count)) count = 1;
+				for (int i = 0; i < count; i++)
+				{
+					Engine.RunFrame(FrameTime);
+				}
+				Console.WriteLine("Ran " + count + " frames, time " + Time.time.ToString("0.00") + " s");
+				break;
+			case "click":
+				GameObject target = argument == null ? null : GameObject.Find(argument);
+				if (target == null || !UICamera.Tap(target))
+				{
+					Console.WriteLine("Nothing to click at " + argument);
 					break;
-				case "dump":
-					Dump(argument);
-					break;
-				case "quit":
-					Console.WriteLine("Bye");
-					return 0;
-				default:
-					Console.WriteLine("Unknown command: " + words[0]);
-					break;
-			}
+				}
+				Console.WriteLine("Clicked " + argument);
+				Engine.RunFrame(FrameTime);
+				break;
+			case "dump":
+				Dump(argument);
+				break;
+			case "quit":
+				Console.WriteLine("Bye");
+				return false;
+			default:
+				Console.WriteLine("Unknown command: " + words[0]);
+				break;
 		}
-		return 0;
+		return true;
 	}
 
 	static void Dump(string path)
@@ -81,7 +108,9 @@ public static class Program
 	static void Dump(Transform transform, int depth)
 	{
 		string components = string.Join(", ", transform.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name));
-		Console.WriteLine(new string(' ', depth * 2) + transform.name + (components.Length > 0 ? " [" + components + "]" : ""));
+		UILabel label = transform.GetComponent<UILabel>();
+		string text = label != null && label.enabled ? " \"" + label.text + "\"" : "";
+		Console.WriteLine(new string(' ', depth * 2) + transform.name + (components.Length > 0 ? " [" + components + "]" : "") + text);
 		foreach (Transform child in transform)
 		{
 			if (child.gameObject.activeSelf)

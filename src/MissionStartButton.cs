@@ -56,16 +56,16 @@ public class MissionStartButton : UIMainButton
 
     public void Init(Action onClickAction, bool tuneRect)
     {
+        SetStyle(UIMainButton.Style.BattlePositive);
+        if (tuneRect)
+        {
+            SetSize(this.width, 168f);
+        }
         if (tuneRect)
         {
             // Puts the button's bottom 10 units above the bottom of the screen, with y measured
             // from screen center.
             Util.SetLocalY(cachedTransform, -UIUtil.ScreenHeight() / 2f + this.height / 2f + 10f);
-        }
-        SetStyle(UIMainButton.Style.BattlePositive);
-        if (tuneRect)
-        {
-            SetSize(this.width, 168f);
         }
         SetText(Zenmetor.Localization.Strings.GetString("Battle"));
         this.onClick = onClickAction;

@@ -67,8 +67,10 @@ public class UISpriteAnimationFillCustom : MonoBehaviour
 				if (!mLoop) 
 				{
 					mActive = false;
-                    // Only the stored value moves to the opposite end; the sprite keeps showing
-                    // the end value.
+				}
+				else
+				{
+                    // A looping fill wraps round to the opposite end and goes on.
                     mFillAmount = mFillAmount != 0f ? 0 : 1f;
 				}
 			}

@@ -21,6 +21,20 @@ public abstract class GameTest : IDisposable
 		Engine.Reset();
 	}
 
+	/// <summary>
+	/// Boots the game as the host does: the boot object, the save, the config and the UI root.
+	/// </summary>
+	protected static void Boot()
+	{
+		MainSingleton boot = MainSingleton.Instance;
+		Engine.RunFrame(1f / 30f);
+	}
+
+	protected static void AssertNear(Vector3 expected, Vector3 actual, float tolerance = 0.01f)
+	{
+		Assert.True((expected - actual).magnitude <= tolerance, "Expected " + expected + ", got " + actual);
+	}
+
 	public virtual void Dispose()
 	{
 		Engine.Reset();

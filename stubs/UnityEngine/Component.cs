@@ -34,6 +34,21 @@ namespace UnityEngine
 			return m_GameObject.tag == tag;
 		}
 
+		public Animation animation
+		{
+			get { return m_GameObject.animation; }
+		}
+
+		public Camera camera
+		{
+			get { return m_GameObject.camera; }
+		}
+
+		public Collider collider
+		{
+			get { return m_GameObject.collider; }
+		}
+
 		public T GetComponent<T>()
 		{
 			return m_GameObject.GetComponent<T>();

@@ -10,6 +10,14 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
+	/// <summary>
+	/// An engine component that moves with game time (animations, bodies, particles).
+	/// </summary>
+	internal interface IFrameTick
+	{
+		void Tick(float deltaTime);
+	}
+
 	public static class Engine
 	{
 		class PendingInvoke
@@ -102,6 +110,7 @@ namespace UnityEngine
 			Time.deltaTime = frameDelta;
 
 			CallAll("Update");
+			TickEngineComponents();
 			RunInvokes();
 			ResumeCoroutines(c => c.m_YieldFrame < s_Frame && (c.m_Waiting is WaitForSeconds
 				? Time.time >= c.m_ResumeTime
@@ -205,6 +214,18 @@ namespace UnityEngine
 				if (behaviour.m_Started && !behaviour.m_Destroyed && behaviour.isActiveAndEnabled)
 				{
 					Call(behaviour, message);
+				}
+			}
+		}
+
+		static void TickEngineComponents()
+		{
+			foreach (GameObject go in s_SceneObjects.ToArray())
+			{
+				if (!go.activeInHierarchy) continue;
+				foreach (IFrameTick component in go.m_Components.OfType<IFrameTick>().ToArray())
+				{
+					component.Tick(Time.deltaTime);
 				}
 			}
 		}

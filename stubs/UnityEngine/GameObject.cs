@@ -79,6 +79,21 @@ namespace UnityEngine
 			Engine.RefreshTree(this);
 		}
 
+		public Animation animation
+		{
+			get { return GetComponent<Animation>(); }
+		}
+
+		public Camera camera
+		{
+			get { return GetComponent<Camera>(); }
+		}
+
+		public Collider collider
+		{
+			get { return GetComponent<Collider>(); }
+		}
+
 		public bool CompareTag(string tag)
 		{
 			return this.tag == tag;

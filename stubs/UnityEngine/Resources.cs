@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.Resources and TextAsset): assets are files under
-// Assets/Resources in the data folder. A .xml, .txt or .bytes file loads as a TextAsset.
+// Assets/Resources in the data folder. A .prefab file loads as a GameObject template (see
+// PrefabLoader); a .xml, .txt or .bytes file as a TextAsset.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,9 +27,13 @@ namespace UnityEngine
 			Object asset;
 			if (s_Loaded.TryGetValue(path, out asset)) return asset;
 			string basePath = Path.Combine(Application.dataPath, "Resources", path);
+			if (File.Exists(basePath + ".prefab"))
+			{
+				asset = PrefabLoader.Load(File.ReadAllText(basePath + ".prefab"), path + ".prefab");
+			}
 			foreach (string extension in s_TextExtensions)
 			{
-				if (File.Exists(basePath + extension))
+				if (asset == null && File.Exists(basePath + extension))
 				{
 					byte[] bytes = File.ReadAllBytes(basePath + extension);
 					asset = new TextAsset { name = Path.GetFileName(path), bytes = bytes, text = File.ReadAllText(basePath + extension) };

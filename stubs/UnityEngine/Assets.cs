@@ -1,0 +1,70 @@
+// Stand-in for the Unity engine's rendering assets (Material, Shader, Texture): they keep the values
+// set on them and draw nothing.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Shader : Object
+	{
+		public static Shader Find(string name)
+		{
+			return new Shader { name = name };
+		}
+	}
+
+	public class Texture : Object
+	{
+		public int width;
+		public int height;
+	}
+
+	public class Texture2D : Texture
+	{
+		public Texture2D(int width, int height)
+		{
+			this.width = width;
+			this.height = height;
+		}
+	}
+
+	public class Material : Object
+	{
+		readonly Dictionary<string, object> m_Values = new Dictionary<string, object>();
+
+		public Shader shader;
+		public string[] shaderKeywords = new string[0];
+
+		public Material(Shader shader)
+		{
+			this.shader = shader;
+		}
+
+		public Material(Material source)
+		{
+			shader = source.shader;
+			m_Values = new Dictionary<string, object>(source.m_Values);
+		}
+
+		public Color color
+		{
+			get { return GetColor("_Color"); }
+			set { SetColor("_Color", value); }
+		}
+
+		public Texture mainTexture
+		{
+			get { return GetTexture("_MainTex"); }
+			set { SetTexture("_MainTex", value); }
+		}
+
+		public void SetColor(string propertyName, Color value) { m_Values[propertyName] = value; }
+		public void SetFloat(string propertyName, float value) { m_Values[propertyName] = value; }
+		public void SetVector(string propertyName, Vector4 value) { m_Values[propertyName] = value; }
+		public void SetTexture(string propertyName, Texture value) { m_Values[propertyName] = value; }
+		public Color GetColor(string propertyName) { return m_Values.TryGetValue(propertyName, out object v) ? (Color)v : Color.white; }
+		public float GetFloat(string propertyName) { return m_Values.TryGetValue(propertyName, out object v) ? (float)v : 0f; }
+		public Vector4 GetVector(string propertyName) { return m_Values.TryGetValue(propertyName, out object v) ? (Vector4)v : Vector4.zero; }
+		public Texture GetTexture(string propertyName) { return m_Values.TryGetValue(propertyName, out object v) ? (Texture)v : null; }
+		public bool HasProperty(string propertyName) { return m_Values.ContainsKey(propertyName); }
+	}
+}

@@ -1,0 +1,101 @@
+// Stand-in for the Unity engine (UnityEngine.Camera): projection math between world, screen and
+// viewport points. Nothing is rendered.
+using System.Linq;
+
+namespace UnityEngine
+{
+	public class Camera : Behaviour
+	{
+		public float fieldOfView = 60f;
+		public bool orthographic;
+		public float orthographicSize = 5f;
+		public float nearClipPlane = 0.3f;
+		public float farClipPlane = 1000f;
+		public int cullingMask = -1;
+		public float depth;
+		public Color backgroundColor = Color.black;
+		[SerializeField]
+		Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
+
+		public static Camera main
+		{
+			get { return allCameras.FirstOrDefault(c => c.CompareTag("MainCamera")); }
+		}
+
+		public static Camera[] allCameras
+		{
+			get { return FindObjectsOfType<Camera>(); }
+		}
+
+		/// <summary>The viewport rectangle, as fractions of the screen.</summary>
+		public Rect rect
+		{
+			get { return m_Rect; }
+			set { m_Rect = value; }
+		}
+
+		public Rect pixelRect
+		{
+			get { return new Rect(m_Rect.x * Screen.width, m_Rect.y * Screen.height, m_Rect.width * Screen.width, m_Rect.height * Screen.height); }
+		}
+
+		public float aspect
+		{
+			get { return pixelRect.height > 0f ? pixelRect.width / pixelRect.height : 1f; }
+		}
+
+		/// <summary>x and y in [-1, 1] across the view; z the distance along the view direction.</summary>
+		Vector3 ToView(Vector3 world)
+		{
+			Vector3 local = Quaternion.Inverse(transform.rotation) * (world - transform.position);
+			float halfHeight = orthographic ? orthographicSize : local.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			if (halfHeight == 0f) halfHeight = 1E-06f;
+			return new Vector3(local.x / (halfHeight * aspect), local.y / halfHeight, local.z);
+		}
+
+		Vector3 FromView(Vector3 view)
+		{
+			float halfHeight = orthographic ? orthographicSize : view.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			Vector3 local = new Vector3(view.x * halfHeight * aspect, view.y * halfHeight, view.z);
+			return transform.position + transform.rotation * local;
+		}
+
+		public Vector3 WorldToViewportPoint(Vector3 position)
+		{
+			Vector3 view = ToView(position);
+			return new Vector3((view.x + 1f) * 0.5f, (view.y + 1f) * 0.5f, view.z);
+		}
+
+		public Vector3 ViewportToWorldPoint(Vector3 position)
+		{
+			return FromView(new Vector3(position.x * 2f - 1f, position.y * 2f - 1f, position.z));
+		}
+
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			Vector3 viewport = WorldToViewportPoint(position);
+			Rect pixels = pixelRect;
+			return new Vector3(pixels.x + viewport.x * pixels.width, pixels.y + viewport.y * pixels.height, viewport.z);
+		}
+
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			Rect pixels = pixelRect;
+			return ViewportToWorldPoint(new Vector3((position.x - pixels.x) / pixels.width, (position.y - pixels.y) / pixels.height, position.z));
+		}
+	}
+
+	public static class Screen
+	{
+		public static int width { get; set; } = 1280;
+		public static int height { get; set; } = 800;
+	}
+
+	public static class SystemInfo
+	{
+		public static int graphicsShaderLevel
+		{
+			get { return 30; }
+		}
+	}
+}
