@@ -55,12 +55,11 @@ public class HeroicEventProgressionInformation
         }
         else if (this.ticksToReset > LevelProgression.GetHeroicTime().Ticks)
         {
-            // TimeSpan formats as [d.]hh:mm:ss[.fffffff]. Cutting at the last "." drops the
-            // fraction. When the span has no fraction but spans a day or more, LastIndexOf finds
-            // the dot after the day count and cuts there instead.
+            // TimeSpan formats as [d.]hh:mm:ss[.fffffff]. Cutting at a "." after the seconds drops
+            // the fraction; a span with no fraction is kept whole.
             string text = string.Format("{0}", new TimeSpan(this.ticksToReset - LevelProgression.GetHeroicTime().Ticks));
             int length = text.LastIndexOf(".");
-            result = text.Substring(0, length);
+            result = length > text.LastIndexOf(":") ? text.Substring(0, length) : text;
         }
         else
         {

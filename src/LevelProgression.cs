@@ -532,9 +532,7 @@ public class LevelProgression
             if (flag)
             {
                 this.SetEventoList(heroicEvent.HeroicEventID, 0);
-                // Reads back through the current region's event, so this assumes region is the
-                // player's current region. For another region the result can be null.
-                heroicEventProgressionInformation = this.GetCurrentHeroicEventProgressInfo();
+                heroicEventProgressionInformation = this.GetHeroicEventProgressInfo(heroicEvent.HeroicEventID);
                 heroicEventProgressionInformation.StartProgress(heroicEvent);
             }
             lastEventData = heroicEvent;

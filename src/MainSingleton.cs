@@ -8,6 +8,9 @@ public class MainSingleton : SingletonSpawningMonoBehaviour<MainSingleton>
 	public const string NUI_PREFAB = "NUI";
 
 	private NUI _nui;
+	private ShopData _shopData;
+	private LevelProgression _levelProgression;
+	private PlayerData _playerData;
 
 	/// <summary>
 	/// The UI root.
@@ -17,8 +20,27 @@ public class MainSingleton : SingletonSpawningMonoBehaviour<MainSingleton>
 		get { return Instance._nui; }
 	}
 
+	public static ShopData ShopData
+	{
+		get { return Instance._shopData; }
+	}
+
+	public static LevelProgression LevelProgression
+	{
+		get { return Instance._levelProgression; }
+	}
+
 	/// <summary>
-	/// Opens the save before anything reads it, then loads the game config and makes the UI root.
+	/// The player's profile.
+	/// </summary>
+	public static PlayerData PlayerData
+	{
+		get { return Instance._playerData; }
+	}
+
+	/// <summary>
+	/// Opens the save before anything reads it, loads the game config, makes the UI root, then loads
+	/// the shop, the campaign progress and the profile, which read the config and the shop.
 	/// </summary>
 	protected override void Awake()
 	{
@@ -31,5 +53,10 @@ public class MainSingleton : SingletonSpawningMonoBehaviour<MainSingleton>
 		_nui = ((GameObject)Instantiate(Resources.Load(NUI_PREFAB))).GetComponent<NUI>();
 		_nui.name = NUI_PREFAB;
 		DontDestroyOnLoad(_nui.gameObject);
+
+		_shopData = new ShopData();
+		_shopData.TimeOffersManager.Init();
+		_levelProgression = new LevelProgression();
+		_playerData = new PlayerData();
 	}
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -16,16 +15,24 @@ public class NUI : MonoBehaviour
 		windowManager = new NUIWindowManager(transform);
 		elementManager = new NUIElementManager();
 	}
-}
 
-/// <summary>
-/// Colours shared by the UI.
-/// </summary>
-[Serializable]
-public class NUIColors
-{
-	public Color statsPositive = new Color(0.4f, 0.9f, 0.2f);
-	public Color statsNegative = new Color(0.9f, 0.2f, 0.15f);
-	public Color mainButtonPositive = new Color(0.3f, 0.6f, 0.1f);
-	public Color mainButtonNegative = new Color(0.6f, 0.1f, 0.1f);
+	/// <summary>
+	/// Tells the player that amount of currency is needed, with the item's picture when given.
+	/// </summary>
+	public void ShowNotEnoughMoney(Texture itemTexture, string currency, int amount)
+	{
+		NotEnoughMoneyPopup.Open().Init(itemTexture, currency, amount);
+	}
+
+	/// <summary>
+	/// Refreshes the shop screen when it is open.
+	/// </summary>
+	public void ReloadShopScreen()
+	{
+		GameObject shop = Util.FindChildWithComponent<ShopScreen>(this);
+		if (shop != null)
+		{
+			shop.GetComponent<ShopScreen>().Reload();
+		}
+	}
 }

@@ -136,9 +136,9 @@ public class PackShopItem : CommonShopItem
         OverrideValue (ref otherPack.totalPrice, totalPrice);
         OverrideValue(ref otherPack._TOOrder, _TOOrder);
 
-        // Parts are cached per pack id, so the cache is dropped whenever values are overridden and
-        // rebuilt on the next read.
-        _parts = null;
+        // Parts are cached per pack id, so the overridden pack's cache is dropped and rebuilt on
+        // the next read.
+        otherPack._parts = null;
     }
 
     #endregion // CommonShopItem overrides

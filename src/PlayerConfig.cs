@@ -1,6 +1,70 @@
+using System;
+using System.Collections.Generic;
+using System.Xml.Serialization;
+
 /// <summary>
 /// The game config read from PlayerConfig.xml: defaults for a new player and gameplay constants.
+/// The weapon lists are parallel: slot i holds a weapon of WeaponTypes[i], saved under WeaponSaveIds[i].
 /// </summary>
 public class PlayerConfig
 {
+	[XmlAttribute]
+	public int DefaultSoftCurrency;
+	[XmlAttribute]
+	public int DefaultHardCurrency;
+	[XmlAttribute]
+	public int DefaultGemsCurrency;
+	[XmlAttribute]
+	public int GrenadesAmount;
+	[XmlAttribute]
+	public int MedkitsAmount;
+	[XmlAttribute]
+	public int RevivesAmount;
+	[XmlAttribute]
+	public float AirStrikeDamage;
+	[XmlAttribute]
+	public float AirStrikeSeconds;
+	[XmlAttribute]
+	public int AirStrikeAmount;
+	[XmlAttribute]
+	public int EnergyMax;
+	[XmlAttribute]
+	public float MaxHealth;
+	[XmlAttribute]
+	public float DamageReduction;
+	[XmlAttribute]
+	public string DefaultSuitId;
+	[XmlAttribute]
+	public string DefaultArmorId;
+	/// <summary>Free video rewards after a mission per 24 hours; 0 for no limit.</summary>
+	[XmlAttribute]
+	public int CVALimit;
+	/// <summary>Seconds before the next mission video reward.</summary>
+	[XmlAttribute]
+	public int CVADelay;
+	[XmlAttribute]
+	public int MaxTutorialArrowShowsNumber;
+	[XmlAttribute]
+	public string ShowGrindButtonAfterCompletingMission;
+	[XmlAttribute]
+	public int UnlockFlamethrowerAfterCompletingNumberOfMissions;
+	[XmlAttribute]
+	public bool UnlockFlamethrowerConditionIsConjunctive;
+
+	public WeaponType[] WeaponTypes;
+	public string[] WeaponSaveIds;
+	public string[] DefaultWeapons;
+	public string[] FirstRegionWeapons;
+	public string[] ShowRateMeDlgAfterCompletingMissions;
+	public string[] UnlockFlamethrowerAfterCompletingMissions;
+	[XmlArrayItem("feature")]
+	public List<FeatureData> features = new List<FeatureData>();
+
+	/// <summary>
+	/// The player's slot for a weapon type; -1 for a type the player does not carry.
+	/// </summary>
+	public int WeaponTypeToIndex(WeaponType type)
+	{
+		return Array.IndexOf(WeaponTypes, type);
+	}
 }

@@ -1773,15 +1773,15 @@ public class PlayerData : IPlayerStatistic
     {
         var oldSum = EnergySum;
 
-        // The raw field is changed here instead of the setter, so a negative interim value is
-        // possible. The setter calls below clamp it and persist the result.
-        _extraEnergy -= delta;
+        // The remainder is worked out first; the setters below clamp it and persist the result.
+        int extraEnergy = _extraEnergy - delta;
 
-        if (_extraEnergy < 0)
+        if (extraEnergy < 0)
         {
-            EnergyBase += _extraEnergy;
-            EnergyExtra = 0;
+            EnergyBase += extraEnergy;
+            extraEnergy = 0;
         }
+        EnergyExtra = extraEnergy;
 
         EnergyChanged(oldSum);
     }
@@ -2615,9 +2615,8 @@ public class PlayerData : IPlayerStatistic
             {
                 if(OffersHelper.Config.items[ind].offerType == OfferType.LIMITED)
                 {
-                    // Both branches store 0 as the start time. For limited offers the timer starts
-                    // at the first read of LastOfferTimeLeftSec.
-                    _activeOffers.Add(HashCode(OffersHelper.Config.items[ind].id), 0);
+                    // A limited offer's timer starts now.
+                    _activeOffers.Add(HashCode(OffersHelper.Config.items[ind].id), ServerTimeHelper.GetCurrentLocalTime().Ticks);
                 }
                 else
                 {
@@ -2932,6 +2931,7 @@ public class PlayerData : IPlayerStatistic
 
         // Refresh revives
         _revivesAmount = StorageHelper.ReadInt("Player.RevivesAmount", _revivesAmount);
+        _campaignsUnlock = StorageHelper.ReadInt("Player.UnlockCampaignForMoneyAmount", _campaignsUnlock);
 
         // Refresh current region
         _currentRegion = StorageHelper.ReadInt("Player.CurrentRegion", _currentRegion.Get());

@@ -10,6 +10,18 @@ public static class PlayerHelper
 		get; private set;
 	}
 
+	/// <summary>
+	/// The energy a player refills to: the config's, raised by the suit's bonus.
+	/// </summary>
+	public static int EnergyMax
+	{
+		get
+		{
+			int bonus = MainSingleton.Exists && MainSingleton.PlayerData != null ? MainSingleton.PlayerData.GetSuitBonus(SuitAttributeType.ENERGY_MAX) : 0;
+			return Config.EnergyMax + bonus;
+		}
+	}
+
 	public static void LoadConfig()
 	{
 		Config = Utils.DeserializeObject<PlayerConfig>(CONFIG_FILENAME);

@@ -38,6 +38,14 @@ public static class Util
 		return component != null ? component : go.AddComponent<T>();
 	}
 
+	/// <summary>
+	/// Whether time lies between from and to, both included.
+	/// </summary>
+	public static bool InRange(System.DateTime time, System.DateTime from, System.DateTime to)
+	{
+		return time >= from && time <= to;
+	}
+
 	public static void SetLocalY(Transform t, float y)
 	{
 		Vector3 position = t.localPosition;

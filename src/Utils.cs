@@ -10,16 +10,69 @@ using UnityEngine;
 /// </summary>
 public static class Utils
 {
+	public const string SOFT_CURRENCY = "soft";
+	public const string HARD_CURRENCY = "hard";
+	public const string GEMS_CURRENCY = "gems";
+	public const string ENERGY = "energy";
+
+	public static bool IsSoftCurrency(string id)
+	{
+		return id == SOFT_CURRENCY;
+	}
+
+	public static bool IsHardCurrency(string id)
+	{
+		return id == HARD_CURRENCY;
+	}
+
+	public static bool IsGemsCurrency(string id)
+	{
+		return id == GEMS_CURRENCY;
+	}
+
+	public static bool IsEnergy(string id)
+	{
+		return id == ENERGY;
+	}
+
+	public static string HardCurrencyName()
+	{
+		return HARD_CURRENCY;
+	}
+
+	/// <summary>
+	/// Copies each public field of from onto the field of the same name and type in to, except the
+	/// excluded names; with onlySet, null and default values are not copied.
+	/// </summary>
+	public static void OverrideObject(object from, object to, bool onlySet, List<string> excluded)
+	{
+		foreach (FieldInfo field in from.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+		{
+			FieldInfo target = to.GetType().GetField(field.Name, BindingFlags.Instance | BindingFlags.Public);
+			if (target == null || target.FieldType != field.FieldType || (excluded != null && excluded.Contains(field.Name)))
+			{
+				continue;
+			}
+			object value = field.GetValue(from);
+			if (onlySet && (value == null || (field.FieldType.IsValueType && value.Equals(Activator.CreateInstance(field.FieldType)))))
+			{
+				continue;
+			}
+			target.SetValue(to, value);
+		}
+	}
+
 	/// <summary>
 	/// Reads a config file given by its project path ("Assets/Configs/XML/X.xml") with XmlSerializer.
 	/// Nullable fields mapped to XML attributes are read too: a missing attribute leaves them null.
+	/// Properties without a setter are left out.
 	/// </summary>
 	public static T DeserializeObject<T>(string assetPath)
 	{
 		string path = Path.Combine(Path.GetDirectoryName(Application.dataPath), assetPath);
 		XmlAttributeOverrides overrides = new XmlAttributeOverrides();
 		List<MemberInfo> nullableAttributes = new List<MemberInfo>();
-		CollectNullableAttributes(typeof(T), overrides, nullableAttributes, new HashSet<Type>());
+		PrepareOverrides(typeof(T), overrides, nullableAttributes, new HashSet<Type>());
 
 		XmlSerializer serializer = new XmlSerializer(typeof(T), overrides);
 		// The serializer cannot map a nullable to an attribute, so those members are ignored by it
@@ -54,40 +107,46 @@ public static class Utils
 		return member is FieldInfo field ? field.FieldType : ((PropertyInfo)member).PropertyType;
 	}
 
-	static void CollectNullableAttributes(Type type, XmlAttributeOverrides overrides, List<MemberInfo> found, HashSet<Type> visited)
+	static void PrepareOverrides(Type type, XmlAttributeOverrides overrides, List<MemberInfo> found, HashSet<Type> visited)
 	{
 		if (type == null || type.IsPrimitive || type == typeof(string) || !visited.Add(type)) return;
 		if (type.IsArray)
 		{
-			CollectNullableAttributes(type.GetElementType(), overrides, found, visited);
+			PrepareOverrides(type.GetElementType(), overrides, found, visited);
 			return;
 		}
 		foreach (Type argument in type.IsGenericType ? type.GetGenericArguments() : Type.EmptyTypes)
 		{
-			CollectNullableAttributes(argument, overrides, found, visited);
+			PrepareOverrides(argument, overrides, found, visited);
 		}
 		foreach (XmlIncludeAttribute include in type.GetCustomAttributes<XmlIncludeAttribute>())
 		{
-			CollectNullableAttributes(include.Type, overrides, found, visited);
+			PrepareOverrides(include.Type, overrides, found, visited);
 		}
-		CollectNullableAttributes(type.BaseType, overrides, found, visited);
+		PrepareOverrides(type.BaseType, overrides, found, visited);
 		foreach (MemberInfo member in type.GetMembers(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
 		{
 			if (!(member is FieldInfo) && !(member is PropertyInfo)) continue;
 			Type memberType = GetMemberType(member);
+			// A property without a setter is computed, often from other game data: it is not read.
+			if (member is PropertyInfo property && !property.CanWrite)
+			{
+				overrides.Add(type, member.Name, new XmlAttributes { XmlIgnore = true });
+				continue;
+			}
 			if (member.GetCustomAttribute<XmlAttributeAttribute>() != null && Nullable.GetUnderlyingType(memberType) != null)
 			{
 				overrides.Add(type, member.Name, new XmlAttributes { XmlIgnore = true });
 				found.Add(member);
 			}
-			CollectNullableAttributes(memberType, overrides, found, visited);
+			PrepareOverrides(memberType, overrides, found, visited);
 			foreach (XmlElementAttribute element in member.GetCustomAttributes<XmlElementAttribute>())
 			{
-				CollectNullableAttributes(element.Type, overrides, found, visited);
+				PrepareOverrides(element.Type, overrides, found, visited);
 			}
 			foreach (XmlArrayItemAttribute item in member.GetCustomAttributes<XmlArrayItemAttribute>())
 			{
-				CollectNullableAttributes(item.Type, overrides, found, visited);
+				PrepareOverrides(item.Type, overrides, found, visited);
 			}
 		}
 	}

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -19,6 +20,42 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable(Application.PersistentDataPathVariable, SaveFolder);
 		Environment.SetEnvironmentVariable(Application.DataPathVariable, null);
 		Engine.Reset();
+		ResetSingletons();
+	}
+
+	/// <summary>
+	/// The game's plain singletons are dropped, as a new process would start without them.
+	/// </summary>
+	static void ResetSingletons()
+	{
+		foreach (Type type in typeof(MainSingleton).Assembly.GetTypes())
+		{
+			Type singleton = type.BaseType;
+			if (singleton != null && singleton.IsGenericType && singleton.GetGenericTypeDefinition() == typeof(Singleton<>))
+			{
+				singleton.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Ends the game and starts it again on the same save folder.
+	/// </summary>
+	protected static void Restart()
+	{
+		Engine.Reset();
+		ResetSingletons();
+		Boot();
+	}
+
+	protected static PlayerData Player
+	{
+		get { return MainSingleton.PlayerData; }
+	}
+
+	protected static T Item<T>(string id) where T : ShopConfigItem
+	{
+		return (T)MainSingleton.ShopData.ShopConfig.FindItemById(id);
 	}
 
 	/// <summary>

@@ -1,11 +1,72 @@
 // Stand-in for the analytics service: each event the game reports is written to the console.
+// Game objects are taken as object, since the service knows no game types.
 using System;
 using UnityEngine;
 
 public static class GameAnalytics
 {
+	static void Report(string name, params object[] values)
+	{
+		Debug.Log("GameAnalytics: " + name + " " + string.Join(" ", values));
+	}
+
 	public static void SaveLoadFail(string fileName, Exception exception)
 	{
-		Debug.Log("GameAnalytics: SaveLoadFail " + fileName + " (" + exception.GetType().Name + ")");
+		Report("SaveLoadFail", fileName, "(" + exception.GetType().Name + ")");
+	}
+
+	public static void ReceiveSC(int amount, string source, string sourceType)
+	{
+		Report("ReceiveSC", amount, source, sourceType);
+	}
+
+	public static void ReceiveHC(int amount, string source, string sourceType)
+	{
+		Report("ReceiveHC", amount, source, sourceType);
+	}
+
+	public static void ReceiveGC(int amount, string source, string sourceType)
+	{
+		Report("ReceiveGC", amount, source, sourceType);
+	}
+
+	public static void SinkSC(int amount, string itemId, string itemName, string itemType)
+	{
+		Report("SinkSC", amount, itemId, itemName, itemType);
+	}
+
+	public static void SinkHC(int amount, string itemId, string itemName, string itemType)
+	{
+		Report("SinkHC", amount, itemId, itemName, itemType);
+	}
+
+	public static void SinkGC(int amount, string itemId, string itemName, string itemType)
+	{
+		Report("SinkGC", amount, itemId, itemName, itemType);
+	}
+
+	public static void ReceiveItem(object item)
+	{
+		Report("ReceiveItem", item);
+	}
+
+	public static void TutorialStepCompleted(string step)
+	{
+		Report("TutorialStepCompleted", step);
+	}
+
+	public static string KontagentMissionType(object mission)
+	{
+		return mission == null ? string.Empty : mission.ToString();
+	}
+
+	public static string KontagentMissionTier(object mission)
+	{
+		return mission == null ? string.Empty : mission.ToString();
+	}
+
+	public static string KontagentMissionCounter(object mission)
+	{
+		return mission == null ? string.Empty : mission.ToString();
 	}
 }

@@ -1,0 +1,12 @@
+// Namespaces of the maker's libraries that some files import and take nothing from.
+namespace Direct.Statistics
+{
+}
+
+namespace Direct.PersistentContainers
+{
+}
+
+namespace Tanks.TankInventory
+{
+}

@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Serialization;
+
+/// <summary>
+/// The shop, from Shop.xml: the items (one element a kind: suitItem, weaponItem, packItem,
+/// packPartItem, consumableItem, reviveItem, mysteryBoxItem) and the groups that show them.
+/// </summary>
+public class ShopConfig
+{
+	public const string CONFIG_FILENAME = "Assets/Configs/XML/Shop.xml";
+
+	[XmlElement(typeof(SuitShopItem))]
+	[XmlElement(typeof(WeaponShopItem))]
+	[XmlElement(typeof(PackShopItem))]
+	[XmlElement(typeof(PackPartShopItem))]
+	[XmlElement(typeof(ConsumableShopItem))]
+	[XmlElement(typeof(ReviveShopItem))]
+	[XmlElement(typeof(MysteryBoxShopItem))]
+	public List<ShopConfigItem> items = new List<ShopConfigItem>();
+
+	[XmlElement("group")]
+	public List<ShopConfigGroup> groups = new List<ShopConfigGroup>();
+
+	public static ShopConfig LoadInstance()
+	{
+		ShopConfig config = Utils.DeserializeObject<ShopConfig>(CONFIG_FILENAME);
+		foreach (ShopConfigGroup group in config.groups)
+		{
+			group.rawItemRefs.ForEach(r => r.item = config.FindItemById(r.id));
+		}
+		return config;
+	}
+
+	public ShopConfigItem FindItemById(string id)
+	{
+		return items.Find(i => i.id == id);
+	}
+
+	public ShopConfigGroup FindGroup(string id)
+	{
+		return groups.Find(g => g.id == id);
+	}
+
+	public List<T> GetItemsByType<T>()
+	{
+		return items.OfType<T>().ToList();
+	}
+}

@@ -1,0 +1,10 @@
+// Stand-in for the platform achievements service: each unlocked achievement is written to the console.
+using UnityEngine;
+
+public static class AchievementsManager
+{
+	public static void CollectFullArmor()
+	{
+		Debug.Log("Achievement: CollectFullArmor");
+	}
+}
