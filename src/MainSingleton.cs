@@ -11,6 +11,7 @@ public class MainSingleton : SingletonSpawningMonoBehaviour<MainSingleton>
 	private ShopData _shopData;
 	private LevelProgression _levelProgression;
 	private PlayerData _playerData;
+	private SoundManager _soundManager;
 
 	/// <summary>
 	/// The UI root.
@@ -38,6 +39,11 @@ public class MainSingleton : SingletonSpawningMonoBehaviour<MainSingleton>
 		get { return Instance._playerData; }
 	}
 
+	public static SoundManager SoundManager
+	{
+		get { return Instance._soundManager; }
+	}
+
 	/// <summary>
 	/// Opens the save before anything reads it, loads the game config, makes the UI root, then loads
 	/// the shop, the campaign progress and the profile, which read the config and the shop.
@@ -47,6 +53,7 @@ public class MainSingleton : SingletonSpawningMonoBehaviour<MainSingleton>
 		base.Awake();
 		DontDestroyOnLoad(gameObject);
 
+		_soundManager = gameObject.AddComponent<SoundManager>();
 		StorageManagerCached.Reset();
 		PlayerHelper.LoadConfig();
 

@@ -24,6 +24,11 @@ public class NUI : MonoBehaviour
 		NotEnoughMoneyPopup.Open().Init(itemTexture, currency, amount);
 	}
 
+	public void ShowSettingsPopup()
+	{
+		SettingsPopup.Open();
+	}
+
 	/// <summary>
 	/// Refreshes the shop screen when it is open.
 	/// </summary>

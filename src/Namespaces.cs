@@ -10,3 +10,11 @@ namespace Direct.PersistentContainers
 namespace Tanks.TankInventory
 {
 }
+
+namespace AAds
+{
+}
+
+namespace Zenmetor.Analytics
+{
+}

@@ -161,10 +161,10 @@ public class TimeManager: SingletonSpawningMonoBehaviour<TimeManager> {
     /// Just limit delta regarding potential visual jumps that might appear on lags
     /// </summary>
     public static float GetUIAnimationDeltaTime(bool ignoreTimeScale) {
-        // The delta is clamped to 0.05 s so one slow frame cannot make a UI animation jump. The
-        // ignoreTimeScale flag has no effect here.
-        return (SingletonSpawningMonoBehaviour<TimeManager>.Instance._realtimeDelta > 0.05f) ? 0.05f :
-            SingletonSpawningMonoBehaviour<TimeManager>.Instance._realtimeDelta;
+        // The delta is clamped to 0.05 s so one slow frame cannot make a UI animation jump. Real
+        // time is used when the time scale is ignored, game time otherwise.
+        float delta = ignoreTimeScale ? SingletonSpawningMonoBehaviour<TimeManager>.Instance._realtimeDelta : UnityEngine.Time.deltaTime;
+        return (delta > 0.05f) ? 0.05f : delta;
     }
 
 	#region unscaled time staff

@@ -10,4 +10,17 @@ public class TutorialRoot
 	{
 		return TutorialSteps.IsStepCompleted(TutorialSteps.TutorialCompleted);
 	}
+
+	/// <summary>
+	/// After the second combat mission of the tutorial, the main tutorial is complete.
+	/// </summary>
+	public static void TryStartAfterSecondCombatTutorial()
+	{
+		if (GameStatisticAnalytics.TutorialStepName == TutorialSteps.SecondMissionLoadingStarted)
+		{
+			GameStatistic.SetValue(GameStatistic.TUTORIAL_COMBAT_2_COMPLETE, true);
+			GameStatisticAnalytics.TutorialStepName = TutorialSteps.TutorialCompleted;
+			GameAnalytics.TutorialStepCompleted(TutorialSteps.TutorialCompleted);
+		}
+	}
 }

@@ -11,6 +11,8 @@ public abstract class UIAnimation : MonoBehaviour
 	public float duration = 0.3f;
 	public Interpolators.EasingType easing = Interpolators.EasingType.Linear;
 	public bool destroyOnFinish = true;
+	/// <summary>The animation runs on real time, also while the game is paused.</summary>
+	public bool ignoreTimeScale = true;
 
 	private bool _isPlaying;
 	private float _elapsed;
@@ -66,7 +68,7 @@ public abstract class UIAnimation : MonoBehaviour
 		{
 			return;
 		}
-		_elapsed += UnityEngine.Time.deltaTime;
+		_elapsed += TimeManager.GetUIAnimationDeltaTime(ignoreTimeScale);
 		if (_elapsed < delayBeforeStart)
 		{
 			return;

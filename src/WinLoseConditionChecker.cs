@@ -107,6 +107,8 @@ public class WinLoseConditionChecker : SingletonMonoBehaviour<WinLoseConditionCh
 
     public void OnPlayerFinishedRevive()
     {
+        // The next death is reported only once the player has fallen again.
+        _playerFallen = false;
         if (_isLastBlockingComplete)
         {
             _isConditionMetAndReported = ConditionReportedType.NONE;

@@ -24,10 +24,11 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
-	/// The game's plain singletons are dropped, as a new process would start without them.
+	/// The game's plain singletons and message subscriptions are dropped, as a new process would start without them.
 	/// </summary>
 	static void ResetSingletons()
 	{
+		((System.Collections.IDictionary)typeof(GameMessenger).GetField("_subscribers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		foreach (Type type in typeof(MainSingleton).Assembly.GetTypes())
 		{
 			Type singleton = type.BaseType;

@@ -85,6 +85,9 @@ namespace UnityEngine
 			s_FixedTimeLeft = 0f;
 			FixedStep = null;
 			Time.Reset();
+			Input.BeginFrame();
+			Input.BeginFrame();
+			AudioListener.pause = false;
 			Resources.ClearCache();
 		}
 
@@ -95,6 +98,7 @@ namespace UnityEngine
 		{
 			s_Frame++;
 			Time.BeginFrame(deltaTime);
+			Input.BeginFrame();
 			CallStarts();
 
 			s_FixedTimeLeft += Time.deltaTime;
@@ -128,6 +132,21 @@ namespace UnityEngine
 			for (float passed = 0f; passed < seconds - 1e-5f; passed += deltaTime)
 			{
 				RunFrame(deltaTime);
+			}
+		}
+
+		/// <summary>
+		/// The application goes to the background (true) or comes back (false): OnApplicationPause
+		/// goes to every active script, as in Unity.
+		/// </summary>
+		public static void SendApplicationPause(bool paused)
+		{
+			foreach (MonoBehaviour behaviour in s_Behaviours.ToArray())
+			{
+				if (!behaviour.m_Destroyed && behaviour.isActiveAndEnabled)
+				{
+					InvokeMessage(behaviour, "OnApplicationPause", paused, true);
+				}
 			}
 		}
 

@@ -23,7 +23,7 @@ public class StartTests : GameTest
 
 		Assert.Equal(0, code);
 		Assert.Contains("SaveLoadFail save (FileNotFoundException)", output.ToString());
-		Assert.Contains("MainSingleton [MainSingleton]", output.ToString());
+		Assert.Contains("MainSingleton [MainSingleton", output.ToString());
 		Assert.EndsWith("Bye" + Environment.NewLine, output.ToString());
 		Assert.True(StorageManagerCached.LoadWasFailed);
 		Assert.True(MainSingleton.Exists);

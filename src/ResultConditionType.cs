@@ -1,0 +1,11 @@
+/// <summary>
+/// How a mission ended, as the win/lose checker reports it.
+/// </summary>
+public enum ResultConditionType
+{
+	MissionWin,
+	MissionSuccess,
+	MissionEndlessFinishedWaveGroup,
+	MissionFailed,
+	MissionFailedPlayerDead
+}

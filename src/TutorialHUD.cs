@@ -1,0 +1,6 @@
+/// <summary>
+/// The tutorial's hints over the game.
+/// </summary>
+public class TutorialHUD : NUIWindow
+{
+}
