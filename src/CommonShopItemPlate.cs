@@ -13,6 +13,8 @@ public class CommonShopItemPlate : BaseShopItemPlate
 	public UITexture flagFrame;
 	public UILabel region;
 
+	private BaseShopItem _item;
+
 	protected override void Awake()
 	{
 		base.Awake();
@@ -26,10 +28,19 @@ public class CommonShopItemPlate : BaseShopItemPlate
 
 	public override void Init(BaseShopItem item)
 	{
+		_item = item;
 		CommonShopItem commonItem = item as CommonShopItem;
 		if (commonItem != null)
 		{
 			commonItem.SetupShopPlate(this);
+		}
+	}
+
+	private void OnClick()
+	{
+		if (onClick != null)
+		{
+			onClick(_item);
 		}
 	}
 

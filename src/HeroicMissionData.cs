@@ -16,4 +16,8 @@ public class HeroicMissionData
 	public int RewardHC;
 	[XmlAttribute]
 	public int RewardTC;
+	[XmlAttribute]
+	public string RewardItemId;
+	[XmlAttribute]
+	public int RewardItemCount;
 }

@@ -75,7 +75,8 @@ public class HeroicPopupSlot : NUIElement
         var shopItem = MainSingleton.ShopData.ShopConfig.FindItemById( missionData.RewardItemId ) as MysteryBoxShopItem;
 
         // Relies on slots being initialised in mission order; a run of the same box gives indices
-        // 0, 1, 2, and any other reward resets the count to 0.
+        // 0, 1, 2, and any other reward resets the count to 0. The first slot starts a new run.
+        if ( i == 0 ) lastRewardItemId = null;
         if ( shopItem != null && lastRewardItemId == missionData.RewardItemId )
         {
             counter++;

@@ -77,6 +77,10 @@ public class HeroicRecommendationsPopup : NUIPopup
         _mainTitle.text = Strings.GetString("Warning!");
         _mainText.text  = Strings.GetString("We recommend to buy:");
 
+        // A reused popup drops the plates of its last opening.
+        _slots.ForEach(s => Destroy(s.gameObject));
+        _slots.Clear();
+
         for (int i = 0; i < buffsList.Count; i++)
         {
             // If the plate prefab failed to load, no plate is added, so _slots stays empty for
@@ -87,8 +91,7 @@ public class HeroicRecommendationsPopup : NUIPopup
 
             _slots.Add(item.GetComponent<PackShopItemContentPlate>());
 
-            // _slots[i] assumes _slots was empty when Init began, so Init is meant to be called
-            // once per popup.
+            // _slots was emptied when Init began, so _slots[i] is the plate just added.
             _slots[i].transform.parent = _listItems.transform;
 
             // Plates are centred around 0; 3 buffs give x = -400, 0 and 400.

@@ -1,6 +1,67 @@
+using System;
+using UnityEngine;
+
 /// <summary>
-/// The loading screen between scenes; it exists only while a scene loads.
+/// The loading screen between scenes: it exists while a scene loads and sets itself up, then sends
+/// LoadingDoTap and goes. It keeps the mission it loaded last.
 /// </summary>
 public class Loading : SingletonSpawningMonoBehaviour<Loading>
 {
+	public const string MAP_SCENE = "Map";
+
+	/// <summary>
+	/// The loaded scene's setup progress, from 0 to 1; set by the scene's root.
+	/// </summary>
+	public static Func<float> GetInitializationProgressDelegate;
+
+	/// <summary>
+	/// The mission loaded last.
+	/// </summary>
+	public static MissionData LoadedMission
+	{
+		get; private set;
+	}
+
+	/// <summary>
+	/// Starts a mission: the mission's statistics start afresh, it is recorded as the last one
+	/// played, and its scene loads.
+	/// </summary>
+	public static void LoadMission(MissionData missionData)
+	{
+		GameStatistic.Reset();
+		GameStatisticAnalytics.LastPlayedMission = missionData;
+		MainSingleton.LevelProgression.ReplaceLastProgressionStatistics(missionData);
+		LoadedMission = missionData;
+		LoadScene(missionData.GetSceneName());
+	}
+
+	public static void ReloadMission()
+	{
+		LoadMission(LoadedMission);
+	}
+
+	/// <summary>
+	/// Back to the map after a mission.
+	/// </summary>
+	public static void LoadSceneAfterLevelFinished()
+	{
+		LoadScene(MAP_SCENE);
+	}
+
+	private static void LoadScene(string sceneName)
+	{
+		GetInitializationProgressDelegate = null;
+		Loading loading = Instance;
+		Application.LoadLevel(sceneName);
+	}
+
+	private void Update()
+	{
+		if (Application.isLoadingLevel || (GetInitializationProgressDelegate != null && GetInitializationProgressDelegate() < 1f))
+		{
+			return;
+		}
+		GameMessenger.Send(GameMessenger.Messages.LoadingDoTap);
+		Destroy(gameObject);
+	}
 }

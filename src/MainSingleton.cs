@@ -12,6 +12,7 @@ public class MainSingleton : SingletonSpawningMonoBehaviour<MainSingleton>
 	private LevelProgression _levelProgression;
 	private PlayerData _playerData;
 	private SoundManager _soundManager;
+	private EnergyManager _energyManager;
 
 	/// <summary>
 	/// The UI root.
@@ -44,6 +45,24 @@ public class MainSingleton : SingletonSpawningMonoBehaviour<MainSingleton>
 		get { return Instance._soundManager; }
 	}
 
+	public static EnergyManager EnergyManager
+	{
+		get { return Instance._energyManager; }
+	}
+
+	public static bool IsTutorialCompleted
+	{
+		get { return TutorialRoot.IsMainCompleted(); }
+	}
+
+	/// <summary>
+	/// The tutorial while it runs, else null.
+	/// </summary>
+	public static TutorialRoot TutorialRoot
+	{
+		get { return FindObjectOfType<TutorialRoot>(); }
+	}
+
 	/// <summary>
 	/// Opens the save before anything reads it, loads the game config, makes the UI root, then loads
 	/// the shop, the campaign progress and the profile, which read the config and the shop.
@@ -65,5 +84,11 @@ public class MainSingleton : SingletonSpawningMonoBehaviour<MainSingleton>
 		_shopData.TimeOffersManager.Init();
 		_levelProgression = new LevelProgression();
 		_playerData = new PlayerData();
+		_energyManager = new EnergyManager();
+	}
+
+	private void Update()
+	{
+		_energyManager.Update();
 	}
 }

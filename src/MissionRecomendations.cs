@@ -277,7 +277,7 @@ public class MissionRecomendations : MonoBehaviour
                         (weaponRestrictedByRegion && (currRegionIndex < player.FirstRegionFromZero || player.LastRegionFromZero < currRegionIndex)) ||
                         maxWeaponPower < tipInfo.powerRequirement)
                     {
-                        WeaponShopItem swapWeaponItem = MissionRecomendations.GetSwapWeaponItem(currRegionIndex, item.GetWeaponData().Type);
+                        WeaponShopItem swapWeaponItem = MissionRecomendations.GetSwapWeaponItem(currRegionIndex, tipInfo.wType);
 
                         if (swapWeaponItem != null)
                         {
@@ -289,10 +289,10 @@ public class MissionRecomendations : MonoBehaviour
                         {
                             // A pack is offered only for pack-able types when the player owns no
                             // pack-able weapon for this region; otherwise a single weapon.
-                            if (!MissionRecomendations.CanBeInPack(item.GetWeaponData().Type) || MissionRecomendations.HasAnyWeaponForRegion(currRegionIndex))
+                            if (!MissionRecomendations.CanBeInPack(tipInfo.wType) || MissionRecomendations.HasAnyWeaponForRegion(currRegionIndex))
                             {
                                 tipInfo.requirementType = RequirementType.NeedBuy;
-                                tipInfo.item = MissionRecomendations.GetSiutableWeaponItem(currRegionIndex, item.GetWeaponData().Type);
+                                tipInfo.item = MissionRecomendations.GetSiutableWeaponItem(currRegionIndex, tipInfo.wType);
                             }
                             // buy pack
                             else

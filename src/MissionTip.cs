@@ -107,9 +107,9 @@ public class MissionTip : MonoBehaviour
         else
         {
             int wTypeIndex = PlayerHelper.Config.WeaponTypeToShopIndex(tipInfo.wType);
-            // Shop views come in pairs per weapon type from ShopMainFirst; e.g. shop index 2 maps
-            // to ShopMainFirst + 4.
-            MapFlowScript.GoToView((MapFlowScript.TypeView)(MapFlowScript.TypeView.ShopMainFirst + wTypeIndex * 2), tipInfo.item);
+            // Shop views come in Brief/Map pairs per weapon type; the map one of shop index 2 is
+            // RiflesFromMap + 4 (BazookasFromMap).
+            MapFlowScript.GoToView((MapFlowScript.TypeView)(MapFlowScript.TypeView.RiflesFromMap + wTypeIndex * 2), tipInfo.item);
         }
     }     
 }

@@ -9,6 +9,7 @@ public class MissionsHelper : Singleton<MissionsHelper>
 	private HeroicEventsConfig _heroicEventsConfig;
 	private HeroicMissionsConfig _heroicMissionsConfig;
 	private BuffsConfig _buffsConfig;
+	private MapIconsConfig _mapIconsConfig;
 
 	public MissionsConfig MissionConfig
 	{
@@ -28,6 +29,11 @@ public class MissionsHelper : Singleton<MissionsHelper>
 	public BuffsConfig BuffsConfig
 	{
 		get { return _buffsConfig ?? (_buffsConfig = Utils.DeserializeObject<BuffsConfig>("Assets/Configs/XML/Buffs.xml")); }
+	}
+
+	public MapIconsConfig MapIconsConfig
+	{
+		get { return _mapIconsConfig ?? (_mapIconsConfig = Utils.DeserializeObject<MapIconsConfig>("Assets/Configs/XML/MapIcons.xml")); }
 	}
 
 	public List<MissionData> MissionDatas
@@ -59,11 +65,34 @@ public class MissionsHelper : Singleton<MissionsHelper>
 	}
 
 	/// <summary>
-	/// The missions of a track in every region.
+	/// The missions of a track in every region; weapon NONE takes the class's missions of any weapon.
 	/// </summary>
 	public List<MissionData> GetMissionsData(MissionClass missionClass, WeaponType weaponType)
 	{
-		return MissionDatas.FindAll(m => m.Class == missionClass && m.WeaponTypes.Length > 0 && m.WeaponTypes[0] == weaponType);
+		return MissionDatas.FindAll(m => m.Class == missionClass && (weaponType == WeaponType.NONE || (m.WeaponTypes.Length > 0 && m.WeaponTypes[0] == weaponType)));
+	}
+
+	public bool HasMissions(string regionId)
+	{
+		return MissionDatas.Exists(m => m.RegionID == regionId);
+	}
+
+	/// <summary>
+	/// The current region's grind missions take turns, one a win.
+	/// </summary>
+	public MissionData GetNextGrindMission()
+	{
+		int region = MainSingleton.PlayerData.CurrentRegion;
+		List<MissionData> grind = GetMissionsData(region).FindAll(m => m.Class == MissionClass.GRIND);
+		return grind.Count == 0 ? null : grind[MainSingleton.LevelProgression.GrindProgressForRegion(region).WinAmount % grind.Count];
+	}
+
+	/// <summary>
+	/// A mission of a locked region cannot be played yet.
+	/// </summary>
+	public static bool IsLocked(MissionData mission, int region)
+	{
+		return MainSingleton.LevelProgression.IsRegionLocked(region);
 	}
 
 	/// <summary>

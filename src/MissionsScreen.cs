@@ -565,11 +565,11 @@ public sealed class MissionsScreen : BaseHomeScreen, IEnergyHolder
     
     private void ClearAll()
     {
-        // Pops from the end while the last entry still converts to true (not destroyed); the loop
-        // stops at the first destroyed element, so anything below it stays in the list.
-        while (_mapElements.Count > 0 && (_mapElements[_mapElements.Count - 1] == true))
+        // Pops from the end; an element already destroyed is only dropped from the list.
+        while (_mapElements.Count > 0)
         {
-            _mapElements[_mapElements.Count - 1].Remove();
+            if (_mapElements[_mapElements.Count - 1] == true)
+                _mapElements[_mapElements.Count - 1].Remove();
             _mapElements.RemoveAt(_mapElements.Count - 1);
         }
 

@@ -86,10 +86,8 @@ public class MysteryBoxItem : NUIElement
 			if(commonShopItem is MysteryBoxShopItem && (commonShopItem as MysteryBoxShopItem).Parts.Count > 0)
 			{
 				List<MysteryBoxPartShopItem> list = new List<MysteryBoxPartShopItem>((commonShopItem as MysteryBoxShopItem).Parts);
-				// Puts featured parts first, then lower reward weight first. The comparer never
-				// returns 0 and only checks x.featured, so two featured parts compare as "x first"
-				// both ways and their order is not stable.
-				list.Sort((MysteryBoxPartShopItem x, MysteryBoxPartShopItem y) => (x.featured.GetValueOrDefault() || x.rewardWeight < y.rewardWeight) ? (-1) : 1);
+				// Puts featured parts first, then lower reward weight first.
+				list.Sort((MysteryBoxPartShopItem x, MysteryBoxPartShopItem y) => x.featured.GetValueOrDefault() != y.featured.GetValueOrDefault() ? (x.featured.GetValueOrDefault() ? (-1) : 1) : x.rewardWeight.CompareTo(y.rewardWeight));
 				// An index past the end falls back to the first sorted part, so idx must not be
 				// negative.
 				MysteryBoxPartShopItem mysteryBoxPartShopItem = list[(idx < list.Count) ? idx : 0];

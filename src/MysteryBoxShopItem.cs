@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Xml.Serialization;
 
 /// <summary>
@@ -6,4 +7,20 @@ using System.Xml.Serialization;
 [XmlType("mysteryBoxItem")]
 public class MysteryBoxShopItem : CommonShopItem
 {
+	private List<MysteryBoxPartShopItem> _parts;
+
+	/// <summary>
+	/// The rewards of the box.
+	/// </summary>
+	public List<MysteryBoxPartShopItem> Parts
+	{
+		get
+		{
+			if (_parts == null)
+			{
+				_parts = MainSingleton.ShopData.ShopConfig.GetItemsByType<MysteryBoxPartShopItem>().FindAll(p => p.boxId == id);
+			}
+			return _parts;
+		}
+	}
 }

@@ -10,6 +10,11 @@ public class NUI : MonoBehaviour
 	public NUIWindowManager windowManager;
 	public NUIElementManager elementManager;
 
+	/// <summary>
+	/// The screen opened last.
+	/// </summary>
+	public BaseHomeScreen screen;
+
 	void Awake()
 	{
 		windowManager = new NUIWindowManager(transform);
@@ -22,6 +27,34 @@ public class NUI : MonoBehaviour
 	public void ShowNotEnoughMoney(Texture itemTexture, string currency, int amount)
 	{
 		NotEnoughMoneyPopup.Open().Init(itemTexture, currency, amount);
+	}
+
+	/// <summary>
+	/// Opens the shop on the item's group with the item selected.
+	/// </summary>
+	public void OpenShopScreen(CommonShopItem item)
+	{
+		ShopConfigGroup group = item == null ? null : MainSingleton.ShopData.ShopConfig.groups.Find(g => g.itemRefs.Exists(r => r.item == item));
+		ShopScreen.Open(group != null ? group.id : ShopScreen.lastGroupName).Select(item);
+	}
+
+	/// <summary>
+	/// Opens the shop with opener (on a tab), then selects the item.
+	/// </summary>
+	public void OpenShopScreen(CommonShopItem item, System.Action opener)
+	{
+		opener();
+		((ShopScreen)screen).Select(item);
+	}
+
+	public void OpenShopScreenMysteryBoxes()
+	{
+		ShopScreen.Open("mysteryboxes");
+	}
+
+	public void OpenShopScreenSuits()
+	{
+		ShopScreen.Open("suits");
 	}
 
 	public void ShowSettingsPopup()

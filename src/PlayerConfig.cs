@@ -50,11 +50,23 @@ public class PlayerConfig
 	public int UnlockFlamethrowerAfterCompletingNumberOfMissions;
 	[XmlAttribute]
 	public bool UnlockFlamethrowerConditionIsConjunctive;
+	/// <summary>Ladder and heroic missions also ask for a weapon of the mission's region.</summary>
+	[XmlAttribute]
+	public bool LadderWeaponResctictionByRegion;
+	[XmlAttribute]
+	public bool TurnOnEnergy;
+	/// <summary>Seconds for one energy point to come back.</summary>
+	[XmlAttribute]
+	public int EnergyRegenSeconds;
 
 	public WeaponType[] WeaponTypes;
 	public string[] WeaponSaveIds;
 	public string[] DefaultWeapons;
 	public string[] FirstRegionWeapons;
+	/// <summary>The shop group of each slot's weapons.</summary>
+	public string[] WeaponShopGroups;
+	/// <summary>The text key of each slot's weapon kind.</summary>
+	public string[] WeaponNames;
 	public string[] ShowRateMeDlgAfterCompletingMissions;
 	public string[] UnlockFlamethrowerAfterCompletingMissions;
 	[XmlArrayItem("feature")]
@@ -66,5 +78,25 @@ public class PlayerConfig
 	public int WeaponTypeToIndex(WeaponType type)
 	{
 		return Array.IndexOf(WeaponTypes, type);
+	}
+
+	/// <summary>
+	/// The shop's weapon groups follow the slots.
+	/// </summary>
+	public int WeaponTypeToShopIndex(WeaponType type)
+	{
+		return WeaponTypeToIndex(type);
+	}
+
+	public string GetShopGroupbyWeaponType(WeaponType type)
+	{
+		int index = WeaponTypeToIndex(type);
+		return index < 0 ? null : WeaponShopGroups[index];
+	}
+
+	public string GetWeaponNameLocByWeaponType(WeaponType type)
+	{
+		int index = WeaponTypeToIndex(type);
+		return Zenmetor.Localization.Strings.GetString(index < 0 ? type.ToString() : WeaponNames[index]);
 	}
 }

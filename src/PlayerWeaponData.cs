@@ -64,6 +64,14 @@ public class PlayerWeaponData
 		get { return WeaponData.id; }
 	}
 
+	/// <summary>
+	/// The flag of the weapon's country.
+	/// </summary>
+	public RegionFlag Flag
+	{
+		get { return Singleton<WeaponManager>.Instance.RegionFlags.items.Find(f => f.id == WeaponData.Flag); }
+	}
+
 	public bool Purchased
 	{
 		get { return _purchased; }

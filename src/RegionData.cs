@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using FastSerializer;
@@ -24,6 +25,27 @@ public class RegionData : ISerializable
 	}
 
 	public RegionData() { }
+
+	/// <summary>
+	/// The asset packs the region's levels need.
+	/// </summary>
+	public IList<string> GetDependancies()
+	{
+		return AssetBundlePacksProvider.GetAllPacksForEntity(RegionID);
+	}
+
+	public bool ArePacksForRegionReadyOrLoaded()
+	{
+		return AssetBundlePacksProvider.ArePacksAlreadyLoaded(AssetBundlePacksProvider.GetPackUrlsForPacks(GetDependancies()));
+	}
+
+	/// <summary>
+	/// The images shown for the region while it is locked or not downloaded.
+	/// </summary>
+	public RegionPreloadImages RegionPreloadImages
+	{
+		get { return Singleton<RegionsHelper>.Instance.PreloadImages.items.Find(i => i.regionId == RegionID); }
+	}
 
 	public void GetObjectData(SerializationInfo info, StreamingContext context)
 	{

@@ -22,6 +22,14 @@ public class RegionPreloadImages : ISerializable
 
 	public RegionPreloadImages() { }
 
+	/// <summary>
+	/// The picture from the region's packs; art is not shipped, so it is a blank placeholder.
+	/// </summary>
+	public UnityEngine.Texture ImageTexture
+	{
+		get { return new UnityEngine.Texture { name = id }; }
+	}
+
 	public void GetObjectData(SerializationInfo info, StreamingContext context)
 	{
 		var writer = SerializationWriter.GetWriter();

@@ -4,6 +4,7 @@
 public class RegionsHelper : Singleton<RegionsHelper>
 {
 	private RegionsConfig _config;
+	private RegionPreloadImagesConfig _preloadImages;
 
 	public RegionsConfig Config
 	{
@@ -15,6 +16,11 @@ public class RegionsHelper : Singleton<RegionsHelper>
 			}
 			return _config;
 		}
+	}
+
+	public RegionPreloadImagesConfig PreloadImages
+	{
+		get { return _preloadImages ?? (_preloadImages = RegionPreloadImagesConfig.LoadInstance()); }
 	}
 
 	public static int GetRegionsCount()
@@ -42,5 +48,30 @@ public class RegionsHelper : Singleton<RegionsHelper>
 	public RegionData GetRegionByIndex(int index)
 	{
 		return index >= 0 && index < Config.items.Count ? Config.items[index] : null;
+	}
+
+	/// <summary>
+	/// Regions are numbered from one on screen: R1 is the first.
+	/// </summary>
+	public RegionData GetRegionByNumber(int number)
+	{
+		return GetRegionByIndex(number - 1);
+	}
+
+	/// <summary>
+	/// The region of the missions played in the scene.
+	/// </summary>
+	public RegionData GetRegionDataBySceneName(string sceneName)
+	{
+		MissionData mission = Singleton<MissionsHelper>.Instance.MissionDatas.Find(m => m.GetSceneName() == sceneName);
+		return mission == null ? null : GetRegionByIndex(RegionId2Index(mission.RegionID));
+	}
+
+	/// <summary>
+	/// Loads the region's asset packs (they are on this machine, so at once) and calls back.
+	/// </summary>
+	public void LoadRegionPack(RegionData regionData, System.Action onLoaded)
+	{
+		onLoaded();
 	}
 }

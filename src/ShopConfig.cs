@@ -4,7 +4,8 @@ using System.Xml.Serialization;
 
 /// <summary>
 /// The shop, from Shop.xml: the items (one element a kind: suitItem, weaponItem, packItem,
-/// packPartItem, consumableItem, reviveItem, mysteryBoxItem) and the groups that show them.
+/// packPartItem, consumableItem, reviveItem, mysteryBoxItem, mysteryBoxPartItem) and the groups
+/// that show them. A weapon's most power (GUIParamMax) is its power with every upgrade.
 /// </summary>
 public class ShopConfig
 {
@@ -17,6 +18,7 @@ public class ShopConfig
 	[XmlElement(typeof(ConsumableShopItem))]
 	[XmlElement(typeof(ReviveShopItem))]
 	[XmlElement(typeof(MysteryBoxShopItem))]
+	[XmlElement(typeof(MysteryBoxPartShopItem))]
 	public List<ShopConfigItem> items = new List<ShopConfigItem>();
 
 	[XmlElement("group")]
@@ -28,6 +30,14 @@ public class ShopConfig
 		foreach (ShopConfigGroup group in config.groups)
 		{
 			group.rawItemRefs.ForEach(r => r.item = config.FindItemById(r.id));
+		}
+		foreach (WeaponShopItem weapon in config.GetItemsByType<WeaponShopItem>())
+		{
+			PlayerWeaponData data = weapon.GetWeaponData();
+			if (data != null)
+			{
+				weapon.GUIParamMax[UpgradeTreeData.UpgradeStatsType.Power] = data.WeaponData.maxGuiPower;
+			}
 		}
 		return config;
 	}
@@ -45,5 +55,10 @@ public class ShopConfig
 	public List<T> GetItemsByType<T>()
 	{
 		return items.OfType<T>().ToList();
+	}
+
+	public List<ShopConfigItem> GetItemsByType(System.Type type)
+	{
+		return items.FindAll(type.IsInstanceOfType);
 	}
 }

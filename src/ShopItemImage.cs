@@ -27,8 +27,50 @@ public class ShopItemImage : MonoBehaviour
 		SetIcon(item.shopIconPath, scale);
 	}
 
+	/// <summary>
+	/// A shop item's icon.
+	/// </summary>
+	public void Init(ShopConfigItem item)
+	{
+		CommonShopItem commonItem = item as CommonShopItem;
+		SetIcon(commonItem != null && commonItem.shopIconPath != null ? commonItem.shopIconPath : item.id, 1f);
+	}
+
+	/// <summary>
+	/// A weapon's picture.
+	/// </summary>
+	public void Init(WeaponShopItem item, bool animate, bool withShadow, bool rotate)
+	{
+		SetIcon("Weapons/" + item.id, 1f);
+	}
+
+	/// <summary>
+	/// A suit piece shown on the player's model, rendered to a texture.
+	/// </summary>
+	public void InitWithPlayerRoot(SuitShopItem item, bool animate)
+	{
+		SetIcon("Suits/" + item.id, 1f);
+		hasRenderTexture = true;
+	}
+
+	/// <summary>
+	/// Keeps the picture shown last.
+	/// </summary>
+	public void Reuse()
+	{
+	}
+
+	/// <summary>
+	/// Whether the picture is a model rendered to a texture.
+	/// </summary>
+	public bool hasRenderTexture
+	{
+		get; private set;
+	}
+
 	private void SetIcon(string icon, float scale)
 	{
+		hasRenderTexture = false;
 		itemImage.mainTexture = new Texture { name = icon };
 		itemImage.cachedTransform.localScale = Vector3.one * scale;
 	}

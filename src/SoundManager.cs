@@ -1,10 +1,31 @@
 using UnityEngine;
 
 /// <summary>
-/// Plays the game's sounds and music. Pausing the sounds pauses every audio source.
+/// Plays the game's sounds and music; a played sound is named on the console (no audio here).
+/// Pausing the sounds pauses every audio source.
 /// </summary>
 public class SoundManager : MonoBehaviour
 {
+	public const string SOUND_PROCEED_BUTTON_CLICK = "ProceedButtonClick";
+	public const string SOUND_STORE_MYSTERY_BOX_REWARD_BEGIN = "StoreMysteryBoxRewardBegin";
+	public const string SOUND_STORE_MYSTERY_BOX_REWARD_END = "StoreMysteryBoxRewardEnd";
+
+	public string LastSound
+	{
+		get; private set;
+	}
+
+	public void PlaySound(string sound)
+	{
+		LastSound = sound;
+		Debug.Log("Sound: " + sound);
+	}
+
+	public void PlaySound(string sound, Vector3 position)
+	{
+		PlaySound(sound);
+	}
+
 	public void PauseSounds()
 	{
 		AudioListener.pause = true;

@@ -10,11 +10,14 @@ public class SpeakerData : ISerializable
 {
 	[XmlAttribute("id")]
 	public string id;
+	[XmlAttribute("nameId")]
+	public string nameId;
 
 	public SpeakerData(SerializationInfo info, StreamingContext context)
 	{
 		var reader = SerializationReader.GetReader(info);
 		id = reader.ReadString();
+		nameId = reader.ReadString();
 	}
 
 	public SpeakerData() { }
@@ -23,6 +26,7 @@ public class SpeakerData : ISerializable
 	{
 		var writer = SerializationWriter.GetWriter();
 		writer.Write(id);
+		writer.Write(nameId);
 		writer.AddToInfo(info);
 	}
 }

@@ -10,11 +10,20 @@ public class StorylineData : ISerializable
 {
 	[XmlAttribute("id")]
 	public string id;
+	[XmlAttribute("textId")]
+	public string textId;
+	[XmlAttribute("speakerId")]
+	public string speakerId;
+	[XmlAttribute("regionId")]
+	public string regionId;
 
 	public StorylineData(SerializationInfo info, StreamingContext context)
 	{
 		var reader = SerializationReader.GetReader(info);
 		id = reader.ReadString();
+		regionId = reader.ReadString();
+		speakerId = reader.ReadString();
+		textId = reader.ReadString();
 	}
 
 	public StorylineData() { }
@@ -23,6 +32,9 @@ public class StorylineData : ISerializable
 	{
 		var writer = SerializationWriter.GetWriter();
 		writer.Write(id);
+		writer.Write(regionId);
+		writer.Write(speakerId);
+		writer.Write(textId);
 		writer.AddToInfo(info);
 	}
 }

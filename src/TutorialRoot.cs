@@ -1,7 +1,9 @@
+using UnityEngine;
+
 /// <summary>
-/// The tutorial's progress.
+/// The tutorial: its progress, and the object that leads it while it runs.
 /// </summary>
-public class TutorialRoot
+public class TutorialRoot : MonoBehaviour
 {
 	/// <summary>
 	/// Whether the main tutorial has been played through.

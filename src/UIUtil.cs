@@ -20,6 +20,37 @@ public static class UIUtil
 	}
 
 	/// <summary>
+	/// Sets the sprite's size to its art's size times scale; art is not shipped, so sprites are a
+	/// unit square.
+	/// </summary>
+	public static void ResizeToSpriteSize(UISprite sprite, float scale)
+	{
+		sprite.cachedTransform.localScale = new Vector3(scale, scale, 1f);
+	}
+
+	public static void SetTexture(UITexture widget, Texture texture)
+	{
+		widget.mainTexture = texture;
+	}
+
+	/// <summary>
+	/// NGUI's colour markup, "[rrggbb]".
+	/// </summary>
+	public static string ToNGUIString(Color color)
+	{
+		Color32 c = color;
+		return string.Format("[{0:x2}{1:x2}{2:x2}]", c.r, c.g, c.b);
+	}
+
+	/// <summary>
+	/// The screen's width in UI units.
+	/// </summary>
+	public static float ScreenWidth()
+	{
+		return ScreenHeight() * Screen.width / Screen.height;
+	}
+
+	/// <summary>
 	/// The screen's height in UI units: the UI root's active height.
 	/// </summary>
 	public static float ScreenHeight()

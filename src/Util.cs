@@ -32,6 +32,58 @@ public static class Util
 		return found != null ? found.gameObject : null;
 	}
 
+	public static T FindComponentUpwards<T>(GameObject go) where T : Component
+	{
+		return go.GetComponentInParent<T>();
+	}
+
+	/// <summary>
+	/// The child (at any depth) named name, or null.
+	/// </summary>
+	public static GameObject FindChild(GameObject root, string name)
+	{
+		return FindCustomChild(root, child => child.name == name);
+	}
+
+	/// <summary>
+	/// The first object under root, depth first, that matches.
+	/// </summary>
+	public static GameObject FindCustomChild(GameObject root, System.Func<GameObject, bool> match)
+	{
+		if (root == null)
+		{
+			return null;
+		}
+		foreach (Transform child in root.transform)
+		{
+			if (match(child.gameObject))
+			{
+				return child.gameObject;
+			}
+			GameObject found = FindCustomChild(child.gameObject, match);
+			if (found != null)
+			{
+				return found;
+			}
+		}
+		return null;
+	}
+
+	public static Color ColorFromBytes(byte r, byte g, byte b, byte a)
+	{
+		return new Color32(r, g, b, a);
+	}
+
+	/// <summary>
+	/// A colour from "#rrggbb" (or "#rrggbbaa").
+	/// </summary>
+	public static Color ColorFromHex(string hex)
+	{
+		string digits = hex.TrimStart('#');
+		byte alpha = digits.Length >= 8 ? System.Convert.ToByte(digits.Substring(6, 2), 16) : (byte)255;
+		return ColorFromBytes(System.Convert.ToByte(digits.Substring(0, 2), 16), System.Convert.ToByte(digits.Substring(2, 2), 16), System.Convert.ToByte(digits.Substring(4, 2), 16), alpha);
+	}
+
 	public static T GetOrAddComponent<T>(GameObject go) where T : Component
 	{
 		T component = go.GetComponent<T>();

@@ -35,6 +35,11 @@ public static class Utils
 		return id == ENERGY;
 	}
 
+	public static float ConvertBytesToMegabytes(long bytes)
+	{
+		return bytes / 1048576f;
+	}
+
 	public static string HardCurrencyName()
 	{
 		return HARD_CURRENCY;

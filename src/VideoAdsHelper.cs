@@ -10,4 +10,12 @@ public static class VideoAdsHelper
 	{
 		get; private set;
 	}
+
+	/// <summary>
+	/// Whether rewarded videos are offered.
+	/// </summary>
+	public static bool IsTurnedOn
+	{
+		get { return true; }
+	}
 }

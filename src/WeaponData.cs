@@ -22,6 +22,9 @@ public class WeaponData
 	public int LastRegion;
 	[XmlAttribute]
 	public int guiPower;
+	/// <summary>The power with every upgrade.</summary>
+	[XmlAttribute]
+	public int maxGuiPower;
 	[XmlAttribute]
 	public string Flag;
 }

@@ -8,11 +8,20 @@ public class WeaponManager : Singleton<WeaponManager>
 	public const string CONFIG_FILENAME = "Assets/Configs/XML/Weapons.xml";
 
 	private WeaponsConfig _weaponsConfig;
+	private RegionFlagsConfig _regionFlags;
 	private readonly Dictionary<string, PlayerWeaponData> _weapons = new Dictionary<string, PlayerWeaponData>();
 
 	public WeaponsConfig WeaponsConfig
 	{
 		get { return _weaponsConfig ?? (_weaponsConfig = Utils.DeserializeObject<WeaponsConfig>(CONFIG_FILENAME)); }
+	}
+
+	/// <summary>
+	/// The flags weapons show.
+	/// </summary>
+	public RegionFlagsConfig RegionFlags
+	{
+		get { return _regionFlags ?? (_regionFlags = RegionFlagsConfig.LoadInstance()); }
 	}
 
 	/// <summary>

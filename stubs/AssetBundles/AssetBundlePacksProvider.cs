@@ -29,4 +29,15 @@ public static class AssetBundlePacksProvider
 	{
 		return true;
 	}
+
+	public static bool IsEntityLoaded(string entityId)
+	{
+		return true;
+	}
+
+	/// <summary>Nothing is left to download.</summary>
+	public static long CalculateOfflineSizeToDownloadForPacks(IList<string> packs)
+	{
+		return 0;
+	}
 }

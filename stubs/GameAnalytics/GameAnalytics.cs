@@ -50,6 +50,11 @@ public static class GameAnalytics
 		Report("ReceiveItem", item);
 	}
 
+	public static void RecievedMysteryBoxReward(string boxId, string rewardId, int amount)
+	{
+		Report("RecievedMysteryBoxReward", boxId, rewardId, amount);
+	}
+
 	public static void TutorialStepCompleted(string step)
 	{
 		Report("TutorialStepCompleted", step);

@@ -66,16 +66,23 @@ namespace UnityEngine
 
 		public static int targetFrameRate { get; set; } = -1;
 
-		public static string loadedLevelName { get; private set; } = "";
+		public static string loadedLevelName { get; internal set; } = "";
 
 		/// <summary>
-		/// Destroys the current scene's objects, except those kept with DontDestroyOnLoad, and builds the named one.
+		/// Whether a scene load waits for the end of the frame.
+		/// </summary>
+		public static bool isLoadingLevel
+		{
+			get { return Engine.PendingScene != null; }
+		}
+
+		/// <summary>
+		/// At the end of the frame, destroys the current scene's objects, except those kept with
+		/// DontDestroyOnLoad, and builds the named one.
 		/// </summary>
 		public static void LoadLevel(string name)
 		{
-			loadedLevelName = name;
-			Time.LevelLoaded();
-			Engine.LoadScene(name);
+			Engine.PendingScene = name;
 		}
 	}
 }

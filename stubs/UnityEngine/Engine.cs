@@ -35,6 +35,7 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, float>> s_DestroyQueue = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<string, MethodInfo[]> s_Methods = new Dictionary<string, MethodInfo[]>();
 		static int s_Frame;
+		internal static string PendingScene;
 		static int s_PhaseStamp;
 		static float s_FixedTimeLeft;
 
@@ -83,6 +84,7 @@ namespace UnityEngine
 			s_DestroyQueue.Clear();
 			s_Frame = 0;
 			s_FixedTimeLeft = 0f;
+			PendingScene = null;
 			FixedStep = null;
 			Time.Reset();
 			Input.BeginFrame();
@@ -122,6 +124,12 @@ namespace UnityEngine
 			CallAll("LateUpdate");
 			ResumeCoroutines(c => c.m_Waiting is WaitForEndOfFrame);
 			ProcessDestroyQueue();
+			if (PendingScene != null)
+			{
+				string scene = PendingScene;
+				PendingScene = null;
+				LoadScene(scene);
+			}
 		}
 
 		/// <summary>
@@ -578,6 +586,8 @@ namespace UnityEngine
 		/// </summary>
 		internal static void LoadScene(string sceneName)
 		{
+			Application.loadedLevelName = sceneName;
+			Time.LevelLoaded();
 			foreach (GameObject root in RootObjects)
 			{
 				if (!root.m_DontDestroyOnLoad)
@@ -619,6 +629,23 @@ namespace UnityEngine
 			AddToScene(clone);
 			RefreshTree(clone);
 			return (Object)map[original];
+		}
+
+		/// <summary>
+		/// A copy of a template that stays a template (outside the scene).
+		/// </summary>
+		internal static GameObject CloneTemplate(GameObject source)
+		{
+			Dictionary<object, object> map = new Dictionary<object, object>();
+			GameObject clone = CloneObject(source, map);
+			foreach (KeyValuePair<object, object> pair in map.ToArray())
+			{
+				if (pair.Key is Component component && !(component is Transform))
+				{
+					CopyFields(component, pair.Value, map);
+				}
+			}
+			return clone;
 		}
 
 		static GameObject CloneObject(GameObject source, Dictionary<object, object> map)

@@ -26,6 +26,7 @@ public class MissionOutcomeTests : GameTest
 	[Fact]
 	public void TheResultIsReportedOnceAndAgainOnlyAfterItStoppedHolding()
 	{
+		Boot();
 		GameObject level = new GameObject("Level");
 		level.AddComponent<WinLoseConditionChecker>();
 		Listener listener = new Listener(GameMessenger.Messages.ConditionMet);

@@ -98,23 +98,23 @@ public class ProfileTests : GameTest
 	public void EnergyOverTheMaximumGoesToExtraAndExtraIsSpentFirstAcrossARestart()
 	{
 		Boot();
+		Assert.Equal(10, Player.EnergyBase);
 		int changes = 0;
 		Player.AddAmountChangedDelegate(PlayerData.AmountType.ENERGY, () => changes++);
 
-		Player.AddEnergy(8, true);
-		Assert.True(changes > 0);
 		Player.AddEnergy(5, true);
+		Assert.True(changes > 0);
 		Assert.Equal(10, Player.EnergyBase);
-		Assert.Equal(3, Player.EnergyExtra);
+		Assert.Equal(5, Player.EnergyExtra);
 		Player.AddEnergy(5, false);
-		Assert.Equal(13, Player.EnergySum);
+		Assert.Equal(15, Player.EnergySum);
 
 		Player.SpendEnergy(2);
 		Assert.Equal(10, Player.EnergyBase);
-		Assert.Equal(1, Player.EnergyExtra);
+		Assert.Equal(3, Player.EnergyExtra);
 		Restart();
-		Assert.Equal(1, Player.EnergyExtra);
-		Player.SpendEnergy(4);
+		Assert.Equal(3, Player.EnergyExtra);
+		Player.SpendEnergy(6);
 		Assert.Equal(7, Player.EnergyBase);
 		Assert.Equal(0, Player.EnergyExtra);
 		Restart();

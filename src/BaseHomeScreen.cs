@@ -1,0 +1,39 @@
+using System;
+
+/// <summary>
+/// A full screen of the menus. Opening one makes it the UI's current screen; its back button
+/// (child BackButton) runs the action set for it.
+/// </summary>
+public class BaseHomeScreen : NUIWindow
+{
+	protected ENUIElementType _type;
+	private Action _backAction;
+
+	public ENUIElementType ElementType
+	{
+		get { return _type; }
+	}
+
+	/// <summary>
+	/// Whether the screen takes all input while open.
+	/// </summary>
+	public virtual bool IsBlockingInput()
+	{
+		return true;
+	}
+
+	public void SetBackButtonAction(Action action)
+	{
+		_backAction = action;
+		UIBaseButton backButton = Util.FindComponentInChilds<UIBaseButton>(transform, "BackButton");
+		if (backButton != null)
+		{
+			backButton.onClick = () => _backAction();
+		}
+	}
+
+	protected override void OnActivate()
+	{
+		MainSingleton.NUI.screen = this;
+	}
+}

@@ -1,0 +1,25 @@
+/// <summary>
+/// The briefing of the mission about to start.
+/// </summary>
+public class BriefView : BaseView
+{
+	public MissionData Mission
+	{
+		get; private set;
+	}
+
+	public bool Shown
+	{
+		get; private set;
+	}
+
+	public override void EnableView(bool enable, MapFlowScript.TypeView type, object param)
+	{
+		Shown = enable;
+	}
+
+	public void Init(MissionData mission)
+	{
+		Mission = mission;
+	}
+}
