@@ -1,4 +1,5 @@
-// The start: plays Unity's part. It sets the data and save folders, creates the game's boot object,
+// The start: plays Unity's part. It sets the data and save folders, creates the game's boot object
+// and the first scene (the map), builds each scene the game loads the way the scene file would,
 // runs frames, and reads commands on standard input, one a line:
 //   frames N     run N frames
 //   click PATH   tap the active object at PATH (as NGUI does), then run a frame
@@ -39,7 +40,9 @@ public static class Program
 		Console.WriteLine("Data folder: " + Application.dataPath);
 		Console.WriteLine("Save folder: " + Application.persistentDataPath);
 
+		Engine.SceneBuilder = BuildScene;
 		MainSingleton boot = MainSingleton.Instance;
+		BuildScene(Loading.MAP_SCENE);
 		Engine.RunFrame(FrameTime);
 		Console.WriteLine("Started " + boot.name + ". Commands: frames N, click PATH, dump [PATH], quit");
 	}
@@ -84,6 +87,32 @@ public static class Program
 				break;
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// A scene's root objects, as the scene file holds them. The map scene: the map view (with its
+	/// camera) and the store view under the map flow.
+	/// </summary>
+	public static void BuildScene(string sceneName)
+	{
+		if (sceneName == Loading.MAP_SCENE)
+		{
+			GameObject root = new GameObject("Map");
+			root.SetActive(false);
+			root.AddComponent<AudioListener>();
+			GameObject mapView = new GameObject("MapView");
+			mapView.transform.parent = root.transform;
+			GameObject mapCamera = new GameObject("MapCamera");
+			mapCamera.transform.parent = mapView.transform;
+			mapCamera.AddComponent<Camera>();
+			mapCamera.AddComponent<MapCamera>();
+			mapView.AddComponent<MapView>();
+			GameObject storeView = new GameObject("StoreView");
+			storeView.transform.parent = root.transform;
+			storeView.AddComponent<StoreView>();
+			root.AddComponent<MapFlowScript>();
+			root.SetActive(true);
+		}
 	}
 
 	static void Dump(string path)

@@ -14,8 +14,22 @@ public class HomeScreen : BaseHomeScreen
 	private void Awake()
 	{
 		_type = ENUIElementType.HOME_SCREEN;
-		Util.FindComponentInChilds<UIBaseButton>(transform, "BattleButton").onClick = () => MapFlowScript.GoToView(MapFlowScript.TypeView.Map);
-		Util.FindComponentInChilds<UIBaseButton>(transform, "ShopButton").onClick = () => MapFlowScript.GoToView(MapFlowScript.TypeView.Weapons);
-		Util.FindComponentInChilds<UIBaseButton>(transform, "UpgradeButton").onClick = () => MapFlowScript.GoToView(MapFlowScript.TypeView.UpgradeCurrentWeaponFromMap);
+	}
+
+	/// <summary>
+	/// After the buttons' own Awake.
+	/// </summary>
+	private void Start()
+	{
+		SetButton("BattleButton", "BATTLE", () => MapFlowScript.GoToView(MapFlowScript.TypeView.Map));
+		SetButton("ShopButton", "STORE", () => MapFlowScript.GoToView(MapFlowScript.TypeView.Weapons));
+		SetButton("UpgradeButton", "UPGRADE", () => MapFlowScript.GoToView(MapFlowScript.TypeView.UpgradeCurrentWeaponFromMap));
+	}
+
+	private void SetButton(string path, string text, System.Action onClick)
+	{
+		UISimpleButton button = Util.FindComponentInChilds<UISimpleButton>(transform, path);
+		button.SetText(Zenmetor.Localization.Strings.GetString(text));
+		button.onClick = onClick;
 	}
 }

@@ -2,8 +2,9 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The loading screen between scenes: it exists while a scene loads and sets itself up, then sends
-/// LoadingDoTap and goes. It keeps the mission it loaded last.
+/// The loading screen between scenes: it exists while a scene loads, until the scene's root reports
+/// ready (Init_LevelRootReady); then it sends LoadingDoTap and goes. It keeps the mission it loaded
+/// last.
 /// </summary>
 public class Loading : SingletonSpawningMonoBehaviour<Loading>
 {
@@ -13,6 +14,8 @@ public class Loading : SingletonSpawningMonoBehaviour<Loading>
 	/// The loaded scene's setup progress, from 0 to 1; set by the scene's root.
 	/// </summary>
 	public static Func<float> GetInitializationProgressDelegate;
+
+	private bool _sceneReady;
 
 	/// <summary>
 	/// The mission loaded last.
@@ -51,13 +54,30 @@ public class Loading : SingletonSpawningMonoBehaviour<Loading>
 	private static void LoadScene(string sceneName)
 	{
 		GetInitializationProgressDelegate = null;
-		Loading loading = Instance;
+		Instance._sceneReady = false;
 		Application.LoadLevel(sceneName);
+	}
+
+	protected override void Awake()
+	{
+		base.Awake();
+		GameMessenger.Subscribe(GameMessenger.Messages.Init_LevelRootReady, this);
+	}
+
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+		GameMessenger.Unsubscribe(GameMessenger.Messages.Init_LevelRootReady, this);
+	}
+
+	private void OnInit_LevelRootReady()
+	{
+		_sceneReady = true;
 	}
 
 	private void Update()
 	{
-		if (Application.isLoadingLevel || (GetInitializationProgressDelegate != null && GetInitializationProgressDelegate() < 1f))
+		if (!_sceneReady)
 		{
 			return;
 		}

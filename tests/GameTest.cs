@@ -64,6 +64,7 @@ public abstract class GameTest : IDisposable
 	/// </summary>
 	protected static void Boot()
 	{
+		Engine.SceneBuilder = Program.BuildScene;
 		MainSingleton boot = MainSingleton.Instance;
 		Engine.RunFrame(1f / 30f);
 	}

@@ -69,14 +69,6 @@ namespace UnityEngine
 		public static string loadedLevelName { get; internal set; } = "";
 
 		/// <summary>
-		/// Whether a scene load waits for the end of the frame.
-		/// </summary>
-		public static bool isLoadingLevel
-		{
-			get { return Engine.PendingScene != null; }
-		}
-
-		/// <summary>
 		/// At the end of the frame, destroys the current scene's objects, except those kept with
 		/// DontDestroyOnLoad, and builds the named one.
 		/// </summary>
