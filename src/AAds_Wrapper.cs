@@ -27,4 +27,25 @@ public class AAds_Wrapper
 			MainSingleton.PlayerData.AddSoftCurrency(reward.BaseRewardAmount, scSource);
 		}
 	}
+
+	/// <summary>
+	/// Set when the player taps a button that leads to a video or an offer wall.
+	/// </summary>
+	public bool WatchVideoButtonPressed;
+
+	/// <summary>
+	/// Shows a free item video of the zone.
+	/// </summary>
+	public void ShowVideoAd(string zone)
+	{
+		VideoAdsHelper.OpenCVAInterface(zone);
+	}
+
+	/// <summary>
+	/// Opens the offer wall for free hard currency.
+	/// </summary>
+	public void LaunchFreeCredits()
+	{
+		TrialPayManager.GetFreeGold();
+	}
 }

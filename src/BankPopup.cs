@@ -111,7 +111,7 @@ public class BankPopup : NUIPopup {
         MainSingleton.NUI.NoNetworkWarningWasShown = false;
 
         MainSingleton.PlayerData.AddCurrencyChangedDelegate(UpdatePlayerInfo);
-        // Reset before populating so AddItem can pick the first plate whose reward exceeds the
+        // Reset before populating so AddItem can pick the first plate whose reward covers the
         // shortfall.
         _selectedPlate = null;
         // With no validated products, the list fills later from the callback. The preselection
@@ -209,7 +209,7 @@ public class BankPopup : NUIPopup {
         _shopItems.Add(itemPlate);
         // iapItem comes from an `as` cast and is used without a null check, so every bank item
         // must be an IAPShopItem.
-        if (iapItem.RewardAmount > _needMoneyCount && _selectedPlate == null) {
+        if (iapItem.RewardAmount >= _needMoneyCount && _selectedPlate == null) {
             _selectedPlate = itemPlate;
         }
     }

@@ -45,6 +45,7 @@ public class CVAPopup : NUIPopup
     private UILabel _message;
     private ShopItemImage _shopItemImage;
     private UITexture _girlImage;
+    private Vector3 _girlImageScale;
 
     void Awake()
     {
@@ -58,6 +59,7 @@ public class CVAPopup : NUIPopup
         GetComponent(ref _message, "All/Message");
         GetComponent(ref _shopItemImage, "All/ShopItemImage");
         GetComponent(ref _girlImage, "All/GirlImage");
+        _girlImageScale = _girlImage.transform.localScale;
         // OfferReward may replace this handler to also clear the mission reward on close.
         _closeButton.onClick = () =>
         {
@@ -191,7 +193,7 @@ public class CVAPopup : NUIPopup
         Vector3 p = _girlImage.transform.localPosition;
         // Example: texture width 400 and x -250 give factor 400 / -2 / -250 = 0.8.
         float factor = _girlImage.mainTexture.width / -2.0f / p.x;
-        Vector3 scale = _girlImage.transform.localScale;
+        Vector3 scale = _girlImageScale;
         Vector3 newScale = new Vector3(factor * scale.x, factor * scale.y , scale.z);
         _girlImage.transform.localScale = newScale;
     }
@@ -281,11 +283,11 @@ public class CVAPopup : NUIPopup
                         break;
                     }
                 }
-                // Nothing to offer and no lock: the popup closes, though the code below still
-                // fills in the watch branch.
+                // Nothing to offer and no lock: the popup closes.
                 if (!MainSingleton.PlayerData.IsCVALocked() && !MainSingleton.PlayerData.IsCVARewardAvailable())
                 {
                     Close();
+                    return;
                 }
             }
             if (MainSingleton.PlayerData.IsCVALocked())
@@ -428,9 +430,7 @@ public class CVAPopup : NUIPopup
                 _button1.label1.text = Strings.GetString("CLAIM");
                 _button1.onClick = () =>
                 {
-                    // The shop lookup uses the consumable table, so it may return null for a
-                    // mystery box id.
-                    MainSingleton.NUI.OpenShopScreen(MainSingleton.ShopData.FindConsumableItemByGameId(rewardId));
+                    MainSingleton.NUI.OpenShopScreen(MainSingleton.ShopData.FindMysteryBoxItemByGameId(rewardId));
                     Close();
                 };
                 _button2.SetStyle(UIMainButton.Style.Positive);
@@ -472,7 +472,7 @@ public class CVAPopup : NUIPopup
                 _button1.label1.text = Strings.GetString("CLAIM");
                 _button1.onClick = () =>
                 {
-                    MainSingleton.NUI.OpenShopScreen(MainSingleton.ShopData.FindConsumableItemByGameId(rewardId));
+                    MainSingleton.NUI.OpenShopScreen(MainSingleton.ShopData.FindMysteryBoxItemByGameId(rewardId));
                     Close();
                 };
             }

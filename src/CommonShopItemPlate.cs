@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A shop plate: the item's name, power and the regions it belongs to ("R1-3").
+/// A shop plate: the item's name, power and the regions it belongs to ("R1-3"); a store product's
+/// plate shows its name.
 /// Children: Name, Power, PowerIcon, Region, RegionBackground, FlagFrame.
 /// </summary>
 public class CommonShopItemPlate : BaseShopItemPlate
@@ -33,6 +34,10 @@ public class CommonShopItemPlate : BaseShopItemPlate
 		if (commonItem != null)
 		{
 			commonItem.SetupShopPlate(this);
+		}
+		else
+		{
+			itemName.text = item.name;
 		}
 	}
 

@@ -193,12 +193,10 @@ public class EnergyStatesPopup : BasePopup
     }
 
     /// <summary>
-    /// Unsubscribes here so a repeat Start does not stack the restore handler.
+    /// The restore handler added in Start, which runs once, stays for each reopening.
     /// </summary>
     protected override void OnDeactivate()
     {
         base.OnDeactivate();
-        if (null != _restoreNowButton)
-            _restoreNowButton.onClick -= Handle_OnClick;
     }
 }

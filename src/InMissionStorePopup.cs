@@ -100,14 +100,14 @@ public class InMissionStorePopup : BasePopup
     }
 
     /// <summary>
-    /// _title is read before its null check, so SetTitle needs OnActivate to have run first.
+    /// The title is attached by OnActivate, so SetTitle does nothing before it.
     /// </summary>
     public void SetTitle(string text)
     {
-        _title.label.text = text;
-
         if( _title != null )
         {
+            _title.label.text = text;
+
             // An empty title is hidden by zero alpha instead of disabling the object.
             _title.SetAlpha(text != string.Empty ? 1.0f : 0.0f );
         }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Zenmetor.Localization;
 
 /// <summary>
 /// The root of the game's UI (a UIRoot with the UI camera under it): windows open under it.
@@ -22,11 +23,54 @@ public class NUI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Tells the player that amount of currency is needed, with the item's picture when given.
+	/// Whether the no-network popup has been shown (the bank clears it when it opens).
+	/// </summary>
+	public bool NoNetworkWarningWasShown;
+
+	/// <summary>
+	/// Tells the player that amount of currency is needed, with the item's picture when given; for
+	/// hard currency the bank opens, with the pack that covers it chosen.
 	/// </summary>
 	public void ShowNotEnoughMoney(Texture itemTexture, string currency, int amount)
 	{
+		if (Utils.IsHardCurrency(currency))
+		{
+			BankPopup.Open(amount);
+			return;
+		}
 		NotEnoughMoneyPopup.Open().Init(itemTexture, currency, amount);
+	}
+
+	public void ShowNoNetworkPopup()
+	{
+		NoNetworkWarningWasShown = true;
+		MessagePopup.Open().Init(Strings.GetString("NO NETWORK CONNECTION"));
+	}
+
+	/// <summary>
+	/// Whether the network is down; the no-network popup then shows, unless it was shown already.
+	/// </summary>
+	public bool TryShowNoNetworkPopup()
+	{
+		if (Utils.IsNetworkReachable())
+		{
+			return false;
+		}
+		if (!NoNetworkWarningWasShown)
+		{
+			ShowNoNetworkPopup();
+		}
+		return true;
+	}
+
+	public void ShowIAPCanceledPopup()
+	{
+		MessagePopup.Open().Init(Strings.GetString("PURCHASE CANCELED"));
+	}
+
+	public void ShowIAPDeferredPopup()
+	{
+		MessagePopup.Open().Init(Strings.GetString("PURCHASE PENDING APPROVAL"));
 	}
 
 	/// <summary>

@@ -18,3 +18,19 @@ namespace AAds
 namespace Zenmetor.Analytics
 {
 }
+
+namespace Zenmetor.Constants
+{
+}
+
+namespace ZENMETORCommon
+{
+}
+
+namespace ZenmetorSocial
+{
+}
+
+namespace ZenmetorOn.Requester
+{
+}

@@ -55,6 +55,15 @@ public class PlayerConfig
 	public bool LadderWeaponResctictionByRegion;
 	[XmlAttribute]
 	public bool TurnOnEnergy;
+	/// <summary>Hard currency for an instant energy refill.</summary>
+	[XmlAttribute]
+	public int RestoreNowEnergyCostHC;
+	/// <summary>The shop id of the energy product sold through the store.</summary>
+	[XmlAttribute]
+	public string EnergyIAPProductId;
+	/// <summary>Mission video rewards are offered from AdColony's zones when it has a video.</summary>
+	[XmlAttribute]
+	public bool TurnOnAdColony;
 	/// <summary>Seconds for one energy point to come back.</summary>
 	[XmlAttribute]
 	public int EnergyRegenSeconds;

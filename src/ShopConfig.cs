@@ -19,6 +19,8 @@ public class ShopConfig
 	[XmlElement(typeof(ReviveShopItem))]
 	[XmlElement(typeof(MysteryBoxShopItem))]
 	[XmlElement(typeof(MysteryBoxPartShopItem))]
+	[XmlElement(typeof(IAPShopItem))]
+	[XmlElement(typeof(EnergyShopItem))]
 	public List<ShopConfigItem> items = new List<ShopConfigItem>();
 
 	[XmlElement("group")]

@@ -8,12 +8,40 @@ public class ShopItemImage : MonoBehaviour
 {
 	public UITexture itemImage;
 
+	private Vector2 _imageSize = Vector2.one;
+
 	private void Awake()
 	{
 		if (itemImage == null)
 		{
 			itemImage = Util.FindComponentInChilds<UITexture>(transform, "Image");
 		}
+	}
+
+	/// <summary>
+	/// The picture's size at scale 1.
+	/// </summary>
+	public void SetImageSize(float width, float height)
+	{
+		_imageSize = new Vector2(width, height);
+	}
+
+	/// <summary>
+	/// The icon at iconPath (models are not drawn).
+	/// </summary>
+	public void Init(string iconPath, string shopModel, float scale, bool animate, bool withShadow)
+	{
+		SetIcon(iconPath, scale);
+	}
+
+	public void Init(ConsumableShopItem item, float scale, bool animate)
+	{
+		Init(item, scale, animate, false, false);
+	}
+
+	public void Init(WeaponShopItem item, float scale)
+	{
+		SetIcon("Weapons/" + item.id, scale);
 	}
 
 	public void Init(RewardType rewardType, float scale, bool animate, bool withShadow)
@@ -72,6 +100,6 @@ public class ShopItemImage : MonoBehaviour
 	{
 		hasRenderTexture = false;
 		itemImage.mainTexture = new Texture { name = icon };
-		itemImage.cachedTransform.localScale = Vector3.one * scale;
+		itemImage.cachedTransform.localScale = new Vector3(_imageSize.x * scale, _imageSize.y * scale, 1f);
 	}
 }

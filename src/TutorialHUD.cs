@@ -3,4 +3,11 @@
 /// </summary>
 public class TutorialHUD : NUIWindow
 {
+	/// <summary>
+	/// Shows or hides the hints while a popup pauses the game.
+	/// </summary>
+	public void SetVisibleOnPause(bool visible)
+	{
+		gameObject.SetActive(visible);
+	}
 }

@@ -6,6 +6,11 @@ using UnityEngine;
 public class TutorialRoot : MonoBehaviour
 {
 	/// <summary>
+	/// The tutorial's hints.
+	/// </summary>
+	public TutorialHUD HUD;
+
+	/// <summary>
 	/// Whether the main tutorial has been played through.
 	/// </summary>
 	public static bool IsMainCompleted()

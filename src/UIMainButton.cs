@@ -83,6 +83,11 @@ public class UIMainButton : UIBaseButton
 		}
 	}
 
+	public void SetWidth(float width)
+	{
+		SetSize(width, _background.cachedTransform.localScale.y);
+	}
+
 	public void SetSize(float width, float height)
 	{
 		UIUtil.SetSize(_background, width, height);

@@ -58,4 +58,47 @@ public static class UIUtil
 		UIRoot root = MainSingleton.Exists ? MainSingleton.NUI.GetComponent<UIRoot>() : null;
 		return root != null ? root.activeHeight : Screen.height;
 	}
+
+	public static float GetWidth(UIWidget widget)
+	{
+		return widget.cachedTransform.localScale.x;
+	}
+
+	public static void SetWidth(UIWidget widget, float width)
+	{
+		SetSize(widget, width, widget.cachedTransform.localScale.y);
+	}
+
+	/// <summary>
+	/// The symbol of research points, the upgrades' currency.
+	/// </summary>
+	public const string RpSymbol = "RP";
+
+	/// <summary>
+	/// An amount of a currency, after the currency's symbol when asked: "G 50".
+	/// </summary>
+	public static string FormatCurrencyString(int amount, string currency, bool withSymbol)
+	{
+		if (!withSymbol)
+		{
+			return amount.ToString();
+		}
+		string symbol = Utils.IsSoftCurrency(currency) ? "$" : Utils.IsHardCurrency(currency) ? "G" : Utils.IsGemsCurrency(currency) ? "GEMS" : currency;
+		return symbol + " " + amount;
+	}
+
+	public static string FormatHcCurrencyString(int amount, bool withSymbol)
+	{
+		return FormatCurrencyString(amount, Utils.HARD_CURRENCY, withSymbol);
+	}
+
+	public static string FormatScCurrencyString(int amount, bool withSymbol)
+	{
+		return FormatCurrencyString(amount, Utils.SOFT_CURRENCY, withSymbol);
+	}
+
+	public static string FormatRpCurrencyString(int amount, bool withSymbol)
+	{
+		return FormatCurrencyString(amount, RpSymbol, withSymbol);
+	}
 }

@@ -16,4 +16,14 @@ public class UpgradeTreeData
 	{
 		Power
 	}
+
+	/// <summary>
+	/// An upgrade: its price, and the most research points (RP) that may be added to raise its chance.
+	/// </summary>
+	public class Node
+	{
+		public int price1;
+		public string currency1;
+		public int optionalPrice;
+	}
 }

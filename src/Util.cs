@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -46,7 +47,7 @@ public static class Util
 	}
 
 	/// <summary>
-	/// The first object under root, depth first, that matches.
+	/// The first object under root (root not included), depth first, that matches.
 	/// </summary>
 	public static GameObject FindCustomChild(GameObject root, System.Func<GameObject, bool> match)
 	{
@@ -114,5 +115,44 @@ public static class Util
 		t.localPosition = Vector3.zero;
 		t.localRotation = Quaternion.identity;
 		t.localScale = Vector3.one;
+	}
+
+	private static readonly Dictionary<string, float> _rareTimes = new Dictionary<string, float>();
+
+	/// <summary>
+	/// True at most once a second for each owner and key.
+	/// </summary>
+	public static bool DoRarely(object owner, string key)
+	{
+		string id = owner.GetHashCode() + key;
+		float last;
+		if (_rareTimes.TryGetValue(id, out last) && Time.realtimeSinceStartup - last < 1f)
+		{
+			return false;
+		}
+		_rareTimes[id] = Time.realtimeSinceStartup;
+		return true;
+	}
+
+	/// <summary>
+	/// Two digits at least: 7 gives "07".
+	/// </summary>
+	public static string GetNumberWithZero(int number)
+	{
+		return number.ToString("00");
+	}
+
+	public static void SetLocal(Transform t, float x, float y, float z)
+	{
+		t.localPosition = new Vector3(x, y, z);
+	}
+
+	/// <summary>
+	/// A new object from the prefab view of that name, or null when there is none.
+	/// </summary>
+	public static GameObject CreateGameObject(string prefabName)
+	{
+		GameObject prefab = Resources.Load(prefabName) as GameObject;
+		return prefab != null ? (GameObject)Object.Instantiate(prefab) : null;
 	}
 }

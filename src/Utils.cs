@@ -155,4 +155,18 @@ public static class Utils
 			}
 		}
 	}
+
+	public static bool IsNetworkReachable()
+	{
+		return Application.internetReachability != NetworkReachability.NotReachable;
+	}
+
+	/// <summary>
+	/// The component of the first object named name under go, at any depth.
+	/// </summary>
+	public static T FindComponent<T>(GameObject go, string name) where T : Component
+	{
+		GameObject found = Util.FindChild(go, name);
+		return found != null ? found.GetComponent<T>() : null;
+	}
 }

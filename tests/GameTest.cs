@@ -29,6 +29,7 @@ public abstract class GameTest : IDisposable
 	static void ResetSingletons()
 	{
 		((System.Collections.IDictionary)typeof(GameMessenger).GetField("_subscribers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+		ZenmetorOnHandler.PlayerId = null;
 		foreach (Type type in typeof(MainSingleton).Assembly.GetTypes())
 		{
 			Type singleton = type.BaseType;

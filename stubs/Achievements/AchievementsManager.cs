@@ -7,4 +7,9 @@ public static class AchievementsManager
 	{
 		Debug.Log("Achievement: CollectFullArmor");
 	}
+
+	public static void PurchaseEnergy()
+	{
+		Debug.Log("Achievement: PurchaseEnergy");
+	}
 }

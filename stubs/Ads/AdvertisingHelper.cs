@@ -23,4 +23,14 @@ public static class AdvertisingHelper
 	{
 		Placement("MissionFail");
 	}
+
+	public static void BankLaunch()
+	{
+		Placement("BankLaunch");
+	}
+
+	public static void BankClose()
+	{
+		Placement("BankClose");
+	}
 }

@@ -74,4 +74,29 @@ public static class GameAnalytics
 	{
 		return mission == null ? string.Empty : mission.ToString();
 	}
+
+	public static void ReceiveItem(string itemId, string itemType, string itemName, string currency, int price, int amount, string region, string source, string sourceType)
+	{
+		Report("ReceiveItem", itemId, itemType, itemName, currency, price, amount, region, source, sourceType);
+	}
+
+	public static void NavigationBetweenScreens(string screen)
+	{
+		Report("NavigationBetweenScreens", screen);
+	}
+
+	public static void AddCurrencyClicked(string place)
+	{
+		Report("AddCurrencyClicked", place);
+	}
+
+	public static void ADWindow(object offer)
+	{
+		Report("ADWindow", offer);
+	}
+
+	public static void ADConversation(object offer)
+	{
+		Report("ADConversation", offer);
+	}
 }

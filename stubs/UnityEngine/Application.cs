@@ -49,6 +49,11 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>
+		/// The device's network: reachable unless a test or the host says otherwise.
+		/// </summary>
+		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+
 		public static bool isPlaying
 		{
 			get { return true; }

@@ -90,6 +90,7 @@ namespace UnityEngine
 			Input.BeginFrame();
 			Input.BeginFrame();
 			AudioListener.pause = false;
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			Resources.ClearCache();
 		}
 

@@ -39,3 +39,13 @@ namespace UnityEngine
 		LinuxPlayer = 13
 	}
 }
+
+namespace UnityEngine
+{
+	public enum NetworkReachability
+	{
+		NotReachable = 0,
+		ReachableViaCarrierDataNetwork = 1,
+		ReachableViaLocalAreaNetwork = 2
+	}
+}

@@ -12,6 +12,8 @@ public class RewardOfferTests : GameTest
 		Assert.Equal("2 GOLD", Player.GetCVARewardName());
 
 		Player.NextCVA();
+		Player.NextCVA();
+		Player.NextCVA();
 		Assert.Equal("soft", Player.GetCVARewardId());
 		Assert.False(Player.IsCVARewardAvailable());
 		Assert.True(Player.IsCVALocked());
@@ -24,7 +26,6 @@ public class RewardOfferTests : GameTest
 		Restart();
 		Assert.False(Player.IsCVALocked());
 		Assert.Equal(0, Player.GetCVALockTimeLeftSec());
-		Player.NextCVA();
 		Player.NextCVA();
 		Assert.Equal("hard", Player.GetCVARewardId());
 	}

@@ -10,9 +10,7 @@ public class ShopItemTests : GameTest
 		WeaponShopItem kar = Item<WeaponShopItem>("rifle_kar98");
 		kar.PurchaseForSecondPrice();
 		Assert.False(kar.IsBought());
-		NotEnoughMoneyPopup lack = (NotEnoughMoneyPopup)MainSingleton.NUI.windowManager.activeWindows.Last();
-		Assert.Equal("hard", lack.currency);
-		Assert.Equal(15, lack.amount);
+		Assert.IsType<BankPopup>(MainSingleton.NUI.windowManager.activeWindows.Last());
 
 		Player.AddHardCurrency(10, PlayerData.HCSource.IAP);
 		kar.PurchaseForSecondPrice();
