@@ -1,11 +1,21 @@
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The main menu: the way to battle (the map), the shop and the upgrades.
-/// Children: BattleButton, ShopButton, UpgradeButton.
+/// The main menu: the way to battle (the map), the shop and the upgrades, and the spending event
+/// (its button and screen), which it shows for the events service it runs: hard currency spent
+/// moves the event on. Children: BattleButton, ShopButton, UpgradeButton, VIPEventButton,
+/// VIPEventScreen.
 /// </summary>
-public class HomeScreen : BaseHomeScreen
+public class HomeScreen : BaseHomeScreen, IVIPEventsUIView
 {
+	public event Action FullInfoRequested = delegate { };
+
+	private static readonly string[] Additions = { "BattleButton", "ShopButton", "UpgradeButton" };
+
+	private VIPEventsService _vipEventsService;
+
 	public static HomeScreen Open()
 	{
 		return Open<HomeScreen>();
@@ -14,6 +24,16 @@ public class HomeScreen : BaseHomeScreen
 	private void Awake()
 	{
 		_type = ENUIElementType.HOME_SCREEN;
+		_vipEventsService = new VIPEventsService(this);
+		MainSingleton.PlayerData.HardCurrencySpended += _vipEventsService.AddSpended;
+	}
+
+	private void OnDestroy()
+	{
+		if (MainSingleton.Exists)
+		{
+			MainSingleton.PlayerData.HardCurrencySpended -= _vipEventsService.AddSpended;
+		}
 	}
 
 	/// <summary>
@@ -26,10 +46,66 @@ public class HomeScreen : BaseHomeScreen
 		SetButton("UpgradeButton", "UPGRADE", () => MapFlowScript.GoToView(MapFlowScript.TypeView.UpgradeCurrentWeaponFromMap));
 	}
 
+	/// <summary>
+	/// Each showing grants the event tiers that waited, and picks the current event.
+	/// </summary>
+	protected override void OnActivate()
+	{
+		base.OnActivate();
+		_vipEventsService.ProcessPendingAcquiredTiers();
+		_vipEventsService.CheckEvent();
+	}
+
 	private void SetButton(string path, string text, System.Action onClick)
 	{
 		UISimpleButton button = Util.FindComponentInChilds<UISimpleButton>(transform, path);
 		button.SetText(Zenmetor.Localization.Strings.GetString(text));
 		button.onClick = onClick;
+	}
+
+	/// <summary>
+	/// Shows or hides the menu buttons (hidden while the event screen shows).
+	/// </summary>
+	public void ShowAdditions(bool show)
+	{
+		foreach (string addition in Additions)
+		{
+			transform.Find(addition).gameObject.SetActive(show);
+		}
+	}
+
+	/// <summary>
+	/// Announces the event with its prize weapon.
+	/// </summary>
+	public void ShowEventPopup(IReward bestReward, DateTime endDate)
+	{
+		WeaponShopItem weapon = bestReward.CommonShopItem as WeaponShopItem;
+		if (weapon != null)
+		{
+			VIPEventLaunchPopup popup = VIPEventLaunchPopup.Open();
+			popup.Init(weapon, endDate);
+			popup.FullInfoRequested -= RequestFullInfo;
+			popup.FullInfoRequested += RequestFullInfo;
+		}
+	}
+
+	public void ShowRewardPopup(int goal, IEnumerable<IReward> rewards)
+	{
+		VIPEventRewardsPopup.Open().Init(goal, rewards);
+	}
+
+	public IVIPEventShortInfoUIView GetEventShortInfo()
+	{
+		return GetComponentInChildren<VIPEventButton>(true);
+	}
+
+	public IVIPEventInfoUIView GetEventInfo()
+	{
+		return GetComponentInChildren<VIPEventScreen>(true);
+	}
+
+	private void RequestFullInfo()
+	{
+		FullInfoRequested();
 	}
 }

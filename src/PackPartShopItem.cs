@@ -48,22 +48,7 @@ public class PackPartShopItem : ShopConfigItem, IReward
 	/// </summary>
 	public override string name
 	{
-		get
-		{
-			switch (RewardType)
-			{
-				case RewardType.SC:
-					return RewardAmount + " " + Strings.GetString("WARCASH");
-				case RewardType.HC:
-					return RewardAmount + " " + Strings.GetString("GOLD");
-				case RewardType.GC:
-					return RewardAmount + " " + Strings.GetString("GEMS");
-				default:
-					CommonShopItem item = CommonShopItem;
-					string itemName = item != null ? item.name : rewardId;
-					return RewardAmount > 1 ? itemName + " x" + RewardAmount : itemName;
-			}
-		}
+		get { return RewardHelper.GetRewardName(this); }
 	}
 
 	/// <summary>

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Zenmetor.Localization;
 
 /// <summary>
 /// Gives rewards to the player and finds the rewards a pack holds.
@@ -13,6 +14,26 @@ public static class RewardHelper
 	{
 		List<PackPartShopItem> found = parts.FindAll(p => p.packId == containerId);
 		return keepConfigOrder ? found : found.OrderBy(p => p.order ?? 0).ToList();
+	}
+
+	/// <summary>
+	/// "500 WARCASH" for a currency, "GRENADES x3" for an item.
+	/// </summary>
+	public static string GetRewardName(IReward reward)
+	{
+		switch (reward.RewardType)
+		{
+			case RewardType.SC:
+				return reward.RewardAmount + " " + Strings.GetString("WARCASH");
+			case RewardType.HC:
+				return reward.RewardAmount + " " + Strings.GetString("GOLD");
+			case RewardType.GC:
+				return reward.RewardAmount + " " + Strings.GetString("GEMS");
+			default:
+				CommonShopItem item = reward.CommonShopItem;
+				string itemName = item != null ? item.name : reward.RewardId;
+				return reward.RewardAmount > 1 ? itemName + " x" + reward.RewardAmount : itemName;
+		}
 	}
 
 	/// <summary>

@@ -39,12 +39,12 @@ public class ShopItemImage : MonoBehaviour
 		Init(item, scale, animate, false, false);
 	}
 
-	public void Init(WeaponShopItem item, float scale)
+	public void Init(WeaponShopItem item, float scale = 1f)
 	{
 		SetIcon("Weapons/" + item.id, scale);
 	}
 
-	public void Init(RewardType rewardType, float scale, bool animate, bool withShadow)
+	public void Init(RewardType rewardType, float scale = 1f, bool animate = false, bool withShadow = false)
 	{
 		string icon = rewardType == RewardType.HC ? "Gold_Icon" : rewardType == RewardType.SC ? "Warcash_icon" : rewardType == RewardType.GC ? "Gems_icon" : rewardType.ToString();
 		SetIcon(icon, scale);
@@ -75,7 +75,7 @@ public class ShopItemImage : MonoBehaviour
 	/// <summary>
 	/// A suit piece shown on the player's model, rendered to a texture.
 	/// </summary>
-	public void InitWithPlayerRoot(SuitShopItem item, bool animate)
+	public void InitWithPlayerRoot(SuitShopItem item, bool animate = false)
 	{
 		SetIcon("Suits/" + item.id, 1f);
 		hasRenderTexture = true;

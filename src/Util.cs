@@ -155,4 +155,20 @@ public static class Util
 		GameObject prefab = Resources.Load(prefabName) as GameObject;
 		return prefab != null ? (GameObject)Object.Instantiate(prefab) : null;
 	}
+
+	/// <summary>
+	/// The component on go or the nearest of its parents that has one.
+	/// </summary>
+	public static T FindComponentInParents<T>(GameObject go) where T : Component
+	{
+		for (Transform t = go.transform; t != null; t = t.parent)
+		{
+			T found = t.GetComponent<T>();
+			if (found != null)
+			{
+				return found;
+			}
+		}
+		return null;
+	}
 }

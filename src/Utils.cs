@@ -169,4 +169,27 @@ public static class Utils
 		GameObject found = Util.FindChild(go, name);
 		return found != null ? found.GetComponent<T>() : null;
 	}
+
+	private static readonly Dictionary<string, string> _sinkGuids = new Dictionary<string, string>();
+
+	/// <summary>
+	/// A new id that ties an analytics sink to the items it paid for.
+	/// </summary>
+	public static string CreateSinkGUID(string itemId)
+	{
+		return Guid.NewGuid().ToString("N");
+	}
+
+	public static void SetSinkGUID(string itemId, string sinkGuid)
+	{
+		_sinkGuids[itemId] = sinkGuid;
+	}
+
+	/// <summary>
+	/// The currency as analytics name it: "SC", "HC" or "GC".
+	/// </summary>
+	public static string GetCurrencyAnalyticsName(string currency)
+	{
+		return IsSoftCurrency(currency) ? "SC" : IsHardCurrency(currency) ? "HC" : IsGemsCurrency(currency) ? "GC" : currency;
+	}
 }

@@ -56,7 +56,7 @@ public class VIPEventLaunchPopup : NUIPopup
         var resultTimeSpan = _endDate - DateTime.UtcNow;
         // TotalHours is used so that days fold into hours, e.g. 1 day 2 h 5 min 9 s reads
         // "26:05:09"; once past the end date the values go negative.
-        _timeToEndLabel.text = string.Format("{0:0}:{1:D2}:{2:D2}", resultTimeSpan.TotalHours, resultTimeSpan.Minutes, resultTimeSpan.Seconds);
+        _timeToEndLabel.text = string.Format("{0:0}:{1:D2}:{2:D2}", (int)resultTimeSpan.TotalHours, resultTimeSpan.Minutes, resultTimeSpan.Seconds);
     }
 
     protected virtual void Awake()

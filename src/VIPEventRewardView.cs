@@ -87,6 +87,7 @@ public class VIPEventRewardView : MonoBehaviour, IVIPEventTierUIView
             // not shown.
             if (reward.exclusive)
             {
+                _exclusiveReward = reward;
                 exclusiveReward = true;
                 break;
             }
@@ -94,9 +95,7 @@ public class VIPEventRewardView : MonoBehaviour, IVIPEventTierUIView
 
         if (exclusiveReward)
         {
-            // The plate and details button use the first reward, not the exclusive one found by
-            // the loop; the two agree only when the exclusive reward comes first.
-            _exclusiveReward = rewards.First();
+            // The plate and details button show the exclusive reward the loop found.
             _exclusiveDetailsButton.gameObject.SetActive(true);
             _exclusivePlate.SetActive(true);
             _exclusivePlateWeaponLabel.text = _exclusiveReward.RewardName;

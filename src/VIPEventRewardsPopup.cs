@@ -11,8 +11,7 @@ public class VIPEventRewardsPopup : NUIPopup
     public event Action<VIPEventRewardsPopup> Closed = a => { };
 
     /// <summary>
-    /// Matches the three reward root transforms; more than three rewards would overrun _rewardRoots
-    /// in Init.
+    /// Matches the three reward root transforms; Init shows no more than three rewards.
     /// </summary>
     private const int maxRewardsNum = 3;
 
@@ -25,6 +24,14 @@ public class VIPEventRewardsPopup : NUIPopup
     public static VIPEventRewardsPopup Open()
     {
         return NUIWindow.Open<VIPEventRewardsPopup>();
+    }
+
+    /// <summary>
+    /// Each tier gets a fresh popup: Awake lays the slots out and Init only adds to them.
+    /// </summary>
+    public override bool IsCached()
+    {
+        return false;
     }
 
     private void Awake()
@@ -64,7 +71,7 @@ public class VIPEventRewardsPopup : NUIPopup
         _hardCurrencyAmountLabel.text = goal.ToString();
 
         var rewardsArray = rewards.ToArray();
-        for (int i = 0; i < rewardsArray.Length; i++)
+        for (int i = 0; i < Mathf.Min(rewardsArray.Length, maxRewardsNum); i++)
         {
             var rewardGameObject = ResourcesManager.LoadAndInstantiateAsset<GameObject>("Resources/VIPEventRewardsItemTemplate");
             rewardGameObject.transform.SetParent(_rewardRoots[i], false);

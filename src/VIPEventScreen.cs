@@ -55,9 +55,9 @@ public class VIPEventScreen : MonoBehaviour, IVIPEventInfoUIView
                     // spend of 250 gives x = 75.
                     int prevGoal = i > 0 ? _sortedGoals[i-1] : 0;
                     float globalX1 = _goalToViewCollection[goal].vipEventProgressPlate.position;
-                    // A previous goal of 0 or less is treated as the bar start, so a plate for
-                    // goal 0 is never used as the left end.
-                    float globalX2 = prevGoal > 0 ? _goalToViewCollection[prevGoal].vipEventProgressPlate.position : 0f; 
+                    // A previous goal with no plate (none, or the last goal of a lower level, which
+                    // is startGoal) is treated as the bar start.
+                    float globalX2 = prevGoal > 0 && _goalToViewCollection[prevGoal].vipEventProgressPlate != null ? _goalToViewCollection[prevGoal].vipEventProgressPlate.position : 0f;
                     var progressBarGlobalX = (globalX1 - globalX2) * (value - prevGoal)/(goal - prevGoal) + globalX2;
 
                     // The bar stays empty until at least 5 has been spent beyond startGoal. An x
@@ -310,9 +310,9 @@ public class VIPEventScreen : MonoBehaviour, IVIPEventInfoUIView
 
     private void FillToReward(int totalSpended)
     {
-        // The lookup goes by dictionary key order, not sorted order, and treats goal 0 as "none
-        // found". Past the last goal both labels keep their previous text.
-        var currentGoal = _goalToViewCollection.Keys.FirstOrDefault(item => item > totalSpended);
+        // The smallest goal above the total; 0 means none found. Past the last goal both labels
+        // keep their previous text.
+        var currentGoal = _sortedGoals.FirstOrDefault(item => item > totalSpended);
 
         if (currentGoal != 0)
         {

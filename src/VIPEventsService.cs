@@ -35,9 +35,12 @@ public class VIPEventsService
 		// Events are sorted by priority, so the first one that passes Check becomes current.
 		VIPEvent vipEvent = _prioritySortedPossibleEvents.FirstOrDefault(item => item.Check());
 		// Subscriptions and the popup happen only when the current event changes, so a repeated
-		// check neither doubles handlers nor repeats the popup.
+		// check neither doubles handlers nor repeats the popup; an outranked event drops its
+		// handlers, as if it had completed.
 		if (_currentVIPEvent != vipEvent && vipEvent != null)
 		{
+			if (_currentVIPEvent != null)
+				HandleCompleted(_currentVIPEvent);
 			vipEvent.Start();
 			vipEvent.Completed += HandleCompleted;
 			vipEvent.TierAcquired += HandleTierAcquired;

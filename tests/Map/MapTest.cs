@@ -9,8 +9,16 @@ public abstract class MapTest : GameTest
 {
 	protected static void BootMap()
 	{
-		MapFlowScript.SetViewToGoOnStart(MapFlowScript.TypeView.Store);
 		Boot();
+		BuildMap();
+	}
+
+	/// <summary>
+	/// The map scene, built as the host builds it, on the home screen.
+	/// </summary>
+	protected static void BuildMap()
+	{
+		MapFlowScript.SetViewToGoOnStart(MapFlowScript.TypeView.Store);
 		Program.BuildScene(Loading.MAP_SCENE);
 		Engine.RunFor(0.5f);
 	}
