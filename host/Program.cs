@@ -4,6 +4,8 @@
 //   frames N     run N frames
 //   click PATH   tap the active object at PATH (as NGUI does), then run a frame
 //   dump [PATH]  print the active hierarchy, or the part under PATH, with each label's text
+//   send MESSAGE [RESULT]  send a game message as the level's content would (its blockings and
+//                the player are not written), e.g. "send ConditionMet MissionWin", then run a frame
 //   quit         end
 // The save folder is the first argument, else the UNITY_PERSISTENT_DATA_PATH setting, else a folder
 // under the user's home.
@@ -44,7 +46,7 @@ public static class Program
 		MainSingleton boot = MainSingleton.Instance;
 		BuildScene(Loading.MAP_SCENE);
 		Engine.RunFrame(FrameTime);
-		Console.WriteLine("Started " + boot.name + ". Commands: frames N, click PATH, dump [PATH], quit");
+		Console.WriteLine("Started " + boot.name + ". Commands: frames N, click PATH, dump [PATH], send MESSAGE [RESULT], quit");
 	}
 
 	/// <summary>
@@ -79,6 +81,26 @@ public static class Program
 			case "dump":
 				Dump(argument);
 				break;
+			case "send":
+				string[] message = (argument ?? string.Empty).Split(' ');
+				GameMessenger.Messages name;
+				ResultConditionType result = ResultConditionType.MissionWin;
+				if (!Enum.TryParse(message[0], out name) || (message.Length > 1 && !Enum.TryParse(message[1], out result)))
+				{
+					Console.WriteLine("Unknown message " + argument);
+					break;
+				}
+				if (message.Length > 1)
+				{
+					GameMessenger.Send(name, result);
+				}
+				else
+				{
+					GameMessenger.Send(name);
+				}
+				Console.WriteLine("Sent " + argument);
+				Engine.RunFrame(FrameTime);
+				break;
 			case "quit":
 				Console.WriteLine("Bye");
 				return false;
@@ -91,7 +113,8 @@ public static class Program
 
 	/// <summary>
 	/// A scene's root objects, as the scene file holds them. The map scene: the map view (with its
-	/// camera) and the store view under the map flow.
+	/// camera) and the store view under the map flow. A mission scene: the level root with the
+	/// mission's result and play time; the level's content is not written.
 	/// </summary>
 	public static void BuildScene(string sceneName)
 	{
@@ -112,6 +135,14 @@ public static class Program
 			storeView.AddComponent<StoreView>();
 			root.AddComponent<MapFlowScript>();
 			root.SetActive(true);
+		}
+		else
+		{
+			GameObject level = new GameObject("Level");
+			level.AddComponent<LevelRoot>();
+			level.AddComponent<WinLoseConditionChecker>();
+			level.AddComponent<WinLoseProcessor>();
+			level.AddComponent<GameplayTimeManager>();
 		}
 	}
 

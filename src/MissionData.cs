@@ -61,6 +61,19 @@ public class MissionData
 	public int LoseRewardHC;
 	[XmlAttribute]
 	public int LoseRewardTC;
+	/// <summary>The free video reward offered after the first win (and after a loss).</summary>
+	[XmlAttribute]
+	public string WinCVAItemId;
+	[XmlAttribute]
+	public int WinCVAItemCount;
+	[XmlAttribute]
+	public string WinCVAAdZone;
+	[XmlAttribute]
+	public string LoseCVAItemId;
+	[XmlAttribute]
+	public int LoseCVAItemCount;
+	[XmlAttribute]
+	public string LoseCVAAdZone;
 
 	public int RewardSC()
 	{

@@ -375,7 +375,7 @@ public class MissionFinalPopup : NUIPopup
     public void Init(ResultConditionType missionResult, Action positiveAction, Action negativeAction)
     {
         // Finishing an endless wave group counts as a win, as a normal success does.
-        bool isWinner = missionResult == ResultConditionType.MissionSuccess || missionResult == ResultConditionType.MissionEndlessFinishedWaveGroup;
+        bool isWinner = missionResult == ResultConditionType.MissionWin || missionResult == ResultConditionType.MissionEndlessFinishedWaveGroup;
 
         if (isWinner)
         {
@@ -526,17 +526,17 @@ public class MissionFinalPopup : NUIPopup
         // itself is not added in this method.
         if (summaryScReward > objectiveRewardSC)
         {
-            MainSingleton.PlayerData.AddSoftCurrency(summaryScReward - objectiveRewardSC, isWinner ? PlayerData.SCSource.MISSION_WIN_REWARD : PlayerData.SCSource.MISSION_LOSE_REWARD, @event, segment1);
+            MainSingleton.PlayerData.AddSoftCurrency(summaryScReward - objectiveRewardSC, isWinner ? PlayerData.SCSource.WinMission : PlayerData.SCSource.LoseMission, @event, segment1);
         }
 
         if (summaryHcReward > objectiveRewardHC)
         {
-            MainSingleton.PlayerData.AddHardCurrency(summaryHcReward - objectiveRewardHC, isWinner ? PlayerData.HCSource.MISSION_WIN_REWARD : PlayerData.HCSource.MISSION_LOSE_REWARD, @event, segment1);
+            MainSingleton.PlayerData.AddHardCurrency(summaryHcReward - objectiveRewardHC, isWinner ? PlayerData.HCSource.WinMission : PlayerData.HCSource.LoseMission, @event, segment1);
         }
 
         if (sammaryTcReward > objectiveRewardTC)
         {
-            MainSingleton.PlayerData.AddGemsCurrency(sammaryTcReward - objectiveRewardTC, isWinner ? PlayerData.GCSource.MISSION_WIN_REWARD : PlayerData.GCSource.MISSION_LOSE_REWARD, @event, segment1);
+            MainSingleton.PlayerData.AddGemsCurrency(sammaryTcReward - objectiveRewardTC, isWinner ? PlayerData.GCSource.WinMission : PlayerData.GCSource.LoseMission, @event, segment1);
         }
 
         SetMultiCurrencyReward(true, "All/Base/Rewards/Total", Strings.GetString("TOTAL:"), string.Empty,

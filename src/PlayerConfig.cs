@@ -55,6 +55,16 @@ public class PlayerConfig
 	public bool LadderWeaponResctictionByRegion;
 	[XmlAttribute]
 	public bool TurnOnEnergy;
+	/// <summary>Seconds from the player's death to the mission's result.</summary>
+	[XmlAttribute]
+	public float DelayAfterDeath;
+	/// <summary>Kill bonuses, in percent of the lose reward: the first kill of a kind, each next one, and the cap.</summary>
+	[XmlAttribute]
+	public int FirstKillReward;
+	[XmlAttribute]
+	public int SubsequentKillReward;
+	[XmlAttribute]
+	public int KillRewardCap;
 	/// <summary>Hard currency for an instant energy refill.</summary>
 	[XmlAttribute]
 	public int RestoreNowEnergyCostHC;

@@ -11,6 +11,11 @@ public static class PlayerHelper
 	}
 
 	/// <summary>
+	/// Seconds from a mission's end (other than the player's death) to its result.
+	/// </summary>
+	public const float DelayAfterMissionComplete = 2f;
+
+	/// <summary>
 	/// The energy a player refills to: the config's, raised by the suit's bonus.
 	/// </summary>
 	public static int EnergyMax

@@ -4,7 +4,6 @@
 public enum ResultConditionType
 {
 	MissionWin,
-	MissionSuccess,
 	MissionEndlessFinishedWaveGroup,
 	MissionFailed,
 	MissionFailedPlayerDead

@@ -7,6 +7,8 @@ using UnityEngine;
 public class SoundManager : MonoBehaviour
 {
 	public const string SOUND_PROCEED_BUTTON_CLICK = "ProceedButtonClick";
+	public const string MISSION_COMPLETE_SOUND = "MissionComplete";
+	public const string MISSION_FAIL_SOUND = "MissionFail";
 	public const string SOUND_STORE_MYSTERY_BOX_REWARD_BEGIN = "StoreMysteryBoxRewardBegin";
 	public const string SOUND_STORE_MYSTERY_BOX_REWARD_END = "StoreMysteryBoxRewardEnd";
 

@@ -13,6 +13,8 @@ public abstract class UIAnimation : MonoBehaviour
 	public bool destroyOnFinish = true;
 	/// <summary>The animation runs on real time, also while the game is paused.</summary>
 	public bool ignoreTimeScale = true;
+	/// <summary>The animation plays by itself when the object starts.</summary>
+	public bool playOnStart;
 
 	private bool _isPlaying;
 	private float _elapsed;
@@ -60,6 +62,14 @@ public abstract class UIAnimation : MonoBehaviour
 	{
 		float t = duration > 0f ? Mathf.Clamp01((_elapsed - delayBeforeStart) / duration) : 1f;
 		return Interpolators.Ease(easing, t);
+	}
+
+	protected virtual void Start()
+	{
+		if (playOnStart)
+		{
+			Play();
+		}
 	}
 
 	protected virtual void Update()

@@ -30,6 +30,7 @@ public abstract class GameTest : IDisposable
 	{
 		((System.Collections.IDictionary)typeof(GameMessenger).GetField("_subscribers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		ZenmetorOnHandler.PlayerId = null;
+		typeof(Storyline).GetProperty("active").SetValue(null, false);
 		foreach (Type type in typeof(MainSingleton).Assembly.GetTypes())
 		{
 			Type singleton = type.BaseType;

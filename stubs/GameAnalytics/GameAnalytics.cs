@@ -99,4 +99,22 @@ public static class GameAnalytics
 	{
 		Report("ADConversation", offer);
 	}
+
+	/// <summary>
+	/// The mission's id as the analytics name it.
+	/// </summary>
+	public static string KontagentMissionID(string tier, string type, string counter, string heroicMission)
+	{
+		return string.Join("_", tier, type, counter, heroicMission);
+	}
+
+	public static void MissionCompleted(int rewardSC, int rewardHC)
+	{
+		Report("MissionCompleted", rewardSC, rewardHC);
+	}
+
+	public static void MissionFailed(int rewardSC, int rewardHC, string reason)
+	{
+		Report("MissionFailed", rewardSC, rewardHC, reason);
+	}
 }

@@ -78,10 +78,10 @@ public class MapFlowTests : MapTest
 		}));
 
 		Loading.LoadMission(Singleton<MissionsHelper>.Instance.MissionDatas[0]);
+		Engine.RunFor(0.1f);
 		MainSingleton.LevelProgression.LastProgressionStatistics.Victory = true;
 		string back = Console(() =>
 		{
-			Engine.RunFrame(1f / 30f);
 			Loading.LoadSceneAfterLevelFinished();
 			Engine.RunFor(2f);
 		});

@@ -1,0 +1,6 @@
+/// <summary>
+/// A main button in the style of the mission result screens.
+/// </summary>
+public class UIDDayButton : UIMainButton
+{
+}
