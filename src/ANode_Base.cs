@@ -41,12 +41,9 @@ public class ANode_Base : Element_Base, IActionNode
 		return null;
 	}
 
-	/// <summary>
-	/// The argument is ignored, and _visible is always set to false.
-	/// </summary>
 	public void SetVisible(bool visible)
 	{
-		_visible = false;
+		_visible = visible;
 	}
 
 	/// <summary>

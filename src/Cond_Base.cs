@@ -1,5 +1,32 @@
 using UnityEngine;
 
+/// <summary>
+/// A plain condition: it always holds, so its edge passes at once.
+/// </summary>
+public class Cond_Base : Element_Base, IActionCondition
+{
+	public virtual void FirstCheck()
+	{}
+
+	public virtual bool Check()
+	{
+		return true;
+	}
+
+	public virtual void Terminate()
+	{}
+
+	public bool IsVisible()
+	{
+		return _visible;
+	}
+
+	public void SetVisible(bool visible)
+	{
+		_visible = visible;
+	}
+}
+
 public class Cond_Base<T> : Cond_Base, IActionCondition, IActionCondition<T>
 	where T : IActionNode
 {

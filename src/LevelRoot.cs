@@ -1,7 +1,11 @@
+using System.Linq;
+using UnityEngine;
+
 /// <summary>
 /// The root of a mission scene: the mission it plays (the one Loading loaded) and the blocking (a
 /// stage of the level, scene content that sets these as it starts) being played. Gameplay starts
-/// once the level has started, and the scene then reports ready to the loading screen.
+/// once the level has started: the scene's mission script runs while it does, and the scene
+/// reports ready to the loading screen.
 /// </summary>
 public class LevelRoot : SingletonMonoBehaviour<LevelRoot>
 {
@@ -34,9 +38,37 @@ public class LevelRoot : SingletonMonoBehaviour<LevelRoot>
 		get { return Loading.LoadedMission; }
 	}
 
+	private IActionTree _tree;
+
+	/// <summary>
+	/// Gameplay starts: the scene's mission script (the tree of the highest priority) is launched.
+	/// </summary>
 	private void Start()
 	{
 		_isGameplayStarted = true;
+		ITreeCreator creator = FindObjectsOfType<MonoBehaviour>().OfType<ITreeCreator>().OrderByDescending(c => c.Priority).FirstOrDefault();
+		_tree = creator != null ? creator.ActionTree : null;
+		if (_tree != null)
+		{
+			_tree.Launch();
+		}
 		GameMessenger.Send(GameMessenger.Messages.Init_LevelRootReady);
+	}
+
+	private void Update()
+	{
+		if (_tree != null)
+		{
+			_tree.Process();
+		}
+	}
+
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+		if (_tree != null)
+		{
+			_tree.Terminate();
+		}
 	}
 }

@@ -286,9 +286,8 @@ public class RefsGameplayTreeCreator : SceneGameplayTreeCreator, IRefsTreeCreato
 	{
 		if (switchAll && component as ExternalVariable && addictor as Element_Base)
 		{
-			// Only the first external pointing at the old variable is retargeted.
-			if ((addictor as Element_Base).externals.Find(e => e.externalVar == component as ExternalVariable)!=null)
-				(addictor as Element_Base).externals.Find(e => e.externalVar == component as ExternalVariable).externalVar = newComponent as ExternalVariable;
+			// Every external pointing at the old variable is retargeted.
+			(addictor as Element_Base).externals.FindAll(e => e.externalVar == component as ExternalVariable).ForEach(e => e.externalVar = newComponent as ExternalVariable);
 		}
 		base.SwitchDependency(addictor, component, newComponent, switchAll);
 	}

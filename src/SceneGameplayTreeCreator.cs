@@ -335,7 +335,8 @@ public class SceneGameplayTreeCreator : MonoBehaviour, ITreeCreator
 		}
 		if ((bool)(example as GameplayEdge) && screenplayElement is ScreenplayEdge)
 		{
-			(screenplayElement as ScreenplayEdge).SetTargetNode(GetScreenplayElement<ScreenplayNode>((example as GameplayEdge)._targetNode));
+			// The target's notify count came over with the node, so it is not counted again.
+			(screenplayElement as ScreenplayEdge)._targetNode = _screenplayNodes.IndexOf(GetScreenplayElement<ScreenplayNode>((example as GameplayEdge)._targetNode));
 			(screenplayElement as ScreenplayEdge).SetOwnerNode(GetScreenplayElement<ScreenplayNode>((example as GameplayEdge)._ownerNode));
 		}
 		if ((bool)(example as GameplayTree) && screenplayElement is ScreenplayTree)

@@ -117,9 +117,9 @@ public class ScreenplayNode : ScreenplayElement, ITreeNode
 	public void Terminate()
 	{
 		_active = false;
-		// Restores the count reached before the first notification, so the node can be triggered
-		// again.
-		_leftNotifies = _savedLeftNotifies;
+		// Restores the count it had before its first notification, so the node can be triggered
+		// again; a node never notified keeps its count.
+		_leftNotifies = Mathf.Max(_leftNotifies, _savedLeftNotifies);
 	}
 
 	public void Notify()

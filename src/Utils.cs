@@ -67,6 +67,11 @@ public static class Utils
 		}
 	}
 
+	public static void OverrideObject(object from, object to)
+	{
+		OverrideObject(from, to, false, null);
+	}
+
 	/// <summary>
 	/// Reads a config file given by its project path ("Assets/Configs/XML/X.xml") with XmlSerializer.
 	/// Nullable fields mapped to XML attributes are read too: a missing attribute leaves them null.

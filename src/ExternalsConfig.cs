@@ -1,0 +1,6 @@
+/// <summary>
+/// The external variables' settings, read from Externals.xml.
+/// </summary>
+public class ExternalsConfig
+{
+}
