@@ -297,7 +297,7 @@ public abstract class AIBehaviour : MonoBehaviour
 		// Only a BurningAffector is matched; any other affector type found casts to null.
 		var af = _affectors.Find(a => a.affectorType == afType) as BurningAffector;
 		
-		return af == null || !af.IsAffectorPlay();
+		return af != null && af.IsAffectorPlay();
 	}
 	
 	public void AddAffector(WeaponFlameData flamethrowerData, HitDescriptor hitDescriptor)
@@ -342,10 +342,10 @@ public abstract class AIBehaviour : MonoBehaviour
 			int suitBonus		        
 				= MainSingleton.PlayerData.GetSuitBonus(SuitAttributeType.FLAMETHROWER_IMMOLATION_CHANCE);
 			
-			// Chance bonus is added as a flat value, e.g. chance 20 with bonus 15 gives 35.
+			// The chance bonus is a whole percent, e.g. chance 0.2 with bonus 15 gives 0.35.
 			if (suitBonus > 0)
 			{
-				bPLP.plagueChance += suitBonus;
+				bPLP.plagueChance += suitBonus / 100f;
 			}
 			
 			suitBonus					   

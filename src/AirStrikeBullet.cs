@@ -52,19 +52,17 @@ public class AirStrikeBullet : BulletBase
             hitDescriptor.tag = _launchParameters.Tag;
             hit.transform.SendMessageUpwards("OnHit", hitDescriptor, SendMessageOptions.DontRequireReceiver);
             
-            // The secondary explosion spawns only when the struck collider itself carries an
-            // AIBehaviour.
-            if (Explosion != null && hit.collider.GetComponent<AIBehaviour>() != null)
+            // The secondary explosion spawns when the struck collider belongs to an AIBehaviour.
+            if (Explosion != null && hit.collider.GetComponentInParent<AIBehaviour>() != null)
             {
                 StrikeBulletFactory.SpawnStrikeBullet(Explosion, hit.point);
             }
 
             DestroyBullet();
+            return;
         }
 
         _timeLife -= Time.deltaTime;
-        // The lifetime check still runs after a hit in the same frame, so DestroyBullet can be
-        // called twice.
         if (_timeLife < 0f)
         {
             DestroyBullet();

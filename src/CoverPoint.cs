@@ -32,7 +32,8 @@ public class CoverPoint: GizmoMonoBehaviour
 	{
 		if (null != instance)
 		{
-			// Clearing instance first lets EnableInstance spawn again later.
+			// Clearing instance first lets EnableInstance spawn again later; the prop goes.
+			LevelBuilderUtility.DestroySafe(instance);
 			instance = null;
             
 			var destructionBehaviours = gameObject.GetComponentsInChildren<AIDestructionBehaviour>();

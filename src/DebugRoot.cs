@@ -7,4 +7,9 @@ public static class DebugRoot
 	/// Mission timers count down.
 	/// </summary>
 	public static bool TimersEnabled = true;
+
+	/// <summary>
+	/// Every killing shot shows the kill camera.
+	/// </summary>
+	public static bool AlwaysEnableBulletCamera = false;
 }

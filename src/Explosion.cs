@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 using UnityEngine;
 
@@ -174,16 +175,20 @@ public class Explosion : Projectile
 
 		int layerMask = CalculateLayerMask();
 
-		float damage = launchParameters.GetDamage2();
-		float range = launchParameters.GetRange2();
+		float damage = launchParameters.GetDamage1();
+		float range = launchParameters.GetRange1();
 		RecalculateLaunchParameters(launchParameters, ref damage, ref range);
+		float tankDamage = launchParameters.GetDamage2();
+		float tankRange = launchParameters.GetRange2();
+		RecalculateLaunchParameters(launchParameters, ref tankDamage, ref tankRange);
 
 		List<AIBehaviour> killedAIBeh = new List<AIBehaviour>();
-		// Enemy tanks are added to the first-pass mask, while damage and range come from the
-		// second pass.
-		Collider[] cols = Physics.OverlapSphere(point, range, layerMask | 1 << Const.EnemyTankLayer);
+		// As Fire deals it: the first-pass layers with range and damage 1, enemy tanks with 2.
+		Collider[] cols = Physics.OverlapSphere(point, range, layerMask).Concat(Physics.OverlapSphere(point, tankRange, 1 << Const.EnemyTankLayer)).ToArray();
 		HitDescriptor hitDescriptor = new HitDescriptor();
 		FillHitDescription(point, hitDescriptor, launchParameters, range, damage, cols);
+		HitDescriptor tankHitDescriptor = new HitDescriptor();
+		FillHitDescription(point, tankHitDescriptor, launchParameters, tankRange, tankDamage, cols);
 		foreach (Collider col in cols)
 		{
 			RootResponder responder = col.GetComponent<RootResponder>();
@@ -199,7 +204,7 @@ public class Explosion : Projectile
 			if (DebugRoot.AlwaysEnableBulletCamera)
 				return killedAIBehaviour;
 
-			bool isNear = killedAIBehaviour.WillDead(hitDescriptor);
+			bool isNear = killedAIBehaviour.WillDead(col.gameObject.layer == Const.EnemyTankLayer ? tankHitDescriptor : hitDescriptor);
 			if (isNear)
 			{
 				// Returns the first enemy that this blast would kill and whose death would win the

@@ -141,13 +141,13 @@ public class FlamethrowerBullet : Projectile
 
 			if (col.gameObject.layer == Const.EnemyLayer)
 			{
-				// Damage is per second scaled by frame time. Example: Damage1 30 at 0.02 s per
-				// frame gives 0.6. Infantry uses Damage1 and tanks use Damage2.
-				_hitDescriptor.damage = Time.deltaTime * _launchParameters.weaponData.Damage1;
+				// Damage is per second scaled by frame time and the multiplier. Example: Damage1
+				// 30 at 0.02 s per frame gives 0.6. Infantry uses Damage1 and tanks use Damage2.
+				_hitDescriptor.damage = Time.deltaTime * _launchParameters.weaponData.Damage1 * _launchParameters.GetDamageMultiplier();
 			}
 			else
 			{
-				_hitDescriptor.damage = Time.deltaTime * _launchParameters.weaponData.Damage2;
+				_hitDescriptor.damage = Time.deltaTime * _launchParameters.weaponData.Damage2 * _launchParameters.GetDamageMultiplier();
 			}
 
 			_hitDescriptor.headShotKoef		= _launchParameters.weaponData.HeadShotCoef;
@@ -155,7 +155,7 @@ public class FlamethrowerBullet : Projectile
 			_hitDescriptor.position			= closestHitInfo.point;
 			_hitDescriptor.normal			= closestHitInfo.normal;
 			_hitDescriptor.weaponId			= _launchParameters.weaponData.Id;
-			_hitDescriptor.procMessageId	= _launchParameters.weaponData.KilledMessageId;
+			_hitDescriptor.killedMessageId	= _launchParameters.weaponData.KilledMessageId;
 			_hitDescriptor.additionalData	= additionalWeaponData;
 
 			_hitDescriptor.projectileOwner	= _launchParameters.Owner;

@@ -8,6 +8,8 @@ public class HUD_Controller : SingletonMonoBehaviour<HUD_Controller>
 		get; private set;
 	}
 
+	public readonly EnemiesHealthBars EnemiesHealthBars = new EnemiesHealthBars();
+
 	protected override void Awake()
 	{
 		base.Awake();

@@ -1,5 +1,6 @@
 /// <summary>
-/// A stage of a level (scene content): the enemies to beat from one vantage point.
+/// A stage of a level (scene content): the enemies to beat from a row of vantage points, with the
+/// weapon the player uses there.
 /// </summary>
 public interface IBlocking
 {
@@ -7,4 +8,13 @@ public interface IBlocking
 	/// The blocking's name for logs and analytics.
 	/// </summary>
 	string GetDebugName();
+
+	BlockingParameters GetParameters();
+
+	BlockingPointsController GetPointsController();
+
+	/// <summary>
+	/// Whether the unit's death would win the blocking.
+	/// </summary>
+	bool WillWinBlocking(AIBehaviour unit);
 }

@@ -29,14 +29,13 @@ public class InstantaneousBullet : BulletBase
 		if (launchParameters.Owner == WeaponOwner.Player
 		 || launchParameters.Owner == WeaponOwner.Ally)
 		{
-			// XOR flips these bits, so own-side layers are removed only if they were set in the
-			// incoming mask. If a bit was clear, XOR adds that layer instead.
-			layerMask ^= (1 << (Const.PlayerLayer  & 31)
+			// Own-side layers are removed from the mask, whether or not they were in it.
+			layerMask &= ~(1 << (Const.PlayerLayer  & 31)
 						 | 1 << (Const.AllyLayer & 31));
 		}
 		else
 		{
-			layerMask ^= (1 << (Const.EnemyLayer & 31));
+			layerMask &= ~(1 << (Const.EnemyLayer & 31));
 		}
 
 		bool killCamera = false;

@@ -13,6 +13,7 @@ public class MainSingleton : SingletonSpawningMonoBehaviour<MainSingleton>
 	private PlayerData _playerData;
 	private SoundManager _soundManager;
 	private EnergyManager _energyManager;
+	private readonly ProjectileFactory _projectileFactory = new ProjectileFactory();
 
 	/// <summary>
 	/// The UI root.
@@ -48,6 +49,14 @@ public class MainSingleton : SingletonSpawningMonoBehaviour<MainSingleton>
 	public static EnergyManager EnergyManager
 	{
 		get { return Instance._energyManager; }
+	}
+
+	/// <summary>
+	/// The projectiles' pools.
+	/// </summary>
+	public static ProjectileFactory ProjectileFactory
+	{
+		get { return Instance._projectileFactory; }
 	}
 
 	public static bool IsTutorialCompleted

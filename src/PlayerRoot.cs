@@ -1,6 +1,39 @@
+using UnityEngine;
+
 /// <summary>
-/// The player's root object in a mission.
+/// The player's root object in a mission: where the player is, where enemies aim at, and whether
+/// the player is in cover.
 /// </summary>
 public class PlayerRoot : SingletonMonoBehaviour<PlayerRoot>
 {
+	/// <summary>
+	/// The height of the player's chest above the root, where enemies aim.
+	/// </summary>
+	public float AimHeight = 1.2f;
+
+	private bool _inCover;
+
+	public static Vector3 Position
+	{
+		get { return Instance.transform.position; }
+	}
+
+	public static Transform RotationTransform
+	{
+		get { return Instance.transform; }
+	}
+
+	/// <summary>
+	/// Set by the player's pose: sitting or standing behind the cover of the vantage point.
+	/// </summary>
+	public static bool IsInCover
+	{
+		get { return Exists && Instance._inCover; }
+		set { Instance._inCover = value; }
+	}
+
+	public static TargetInfo PointThatEnemyWillAim()
+	{
+		return new TargetInfo { point = Position + Vector3.up * Instance.AimHeight };
+	}
 }

@@ -114,4 +114,12 @@ public class PlayerWeaponData
 	{
 		return guiPower;
 	}
+
+	/// <summary>
+	/// Adjusts the weapon's values to the game's difficulty; the game has one difficulty, so they stay
+	/// as configured.
+	/// </summary>
+	public void ChangeParamsByDiffitucltType()
+	{
+	}
 }

@@ -65,9 +65,8 @@ public class SerializableProjectileLaunchParameters : ProjectileLaunchParameters
 
 	public override bool GetOverpowered()
 	{
-		// This is true for any positive multiplier, including the default 1. The Overpowered field
-		// is not read.
-		return GetDamageMultiplier() > 0f;
+		// Overpowered means any multiplier above 1. The Overpowered field is not read.
+		return GetDamageMultiplier() > 1f;
 	}
 
 	public override float GetFireRate()

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Xml.Serialization;
 using UnityEngine;
@@ -196,5 +197,172 @@ public static class Utils
 	public static string GetCurrencyAnalyticsName(string currency)
 	{
 		return IsSoftCurrency(currency) ? "SC" : IsHardCurrency(currency) ? "HC" : IsGemsCurrency(currency) ? "GC" : currency;
+	}
+
+	/// <summary>
+	/// Reads a config file of Assets/Configs/XML by its name.
+	/// </summary>
+	public static T DeserializeObjectFromConfigs<T>(string fileName)
+	{
+		return DeserializeObject<T>("Assets/Configs/XML/" + fileName);
+	}
+
+	/// <summary>
+	/// The hit nearest the origin (triggers only when asked); false when there is none.
+	/// </summary>
+	public static bool ClosestRayCastHit(Vector3 origin, RaycastHit[] hits, bool includeTriggers, out RaycastHit closest)
+	{
+		return ClosestRayCastHit(origin, hits, includeTriggers, out closest, 0f);
+	}
+
+	/// <summary>
+	/// The hit nearest the origin that is at least minDistance away.
+	/// </summary>
+	public static bool ClosestRayCastHit(Vector3 origin, RaycastHit[] hits, bool includeTriggers, out RaycastHit closest, float minDistance)
+	{
+		closest = default(RaycastHit);
+		float best = float.MaxValue;
+		foreach (RaycastHit hit in hits)
+		{
+			float distance = (hit.point - origin).magnitude;
+			if ((includeTriggers || !hit.collider.isTrigger) && distance >= minDistance && distance < best)
+			{
+				best = distance;
+				closest = hit;
+			}
+		}
+		return best < float.MaxValue;
+	}
+
+	/// <summary>
+	/// Sends OnHit once to each unit (or object) the colliders belong to.
+	/// </summary>
+	public static void DeliverOnHitMessage(Collider[] colliders, HitDescriptor hitDescriptor)
+	{
+		List<GameObject> reached = new List<GameObject>();
+		foreach (Collider collider in colliders)
+		{
+			RootResponder responder = collider.GetComponent<RootResponder>();
+			GameObject owner = responder != null ? responder.RootObject : collider.gameObject;
+			AIBehaviour unit = owner.GetComponentInParent<AIBehaviour>();
+			GameObject receiver = unit != null ? unit.gameObject : owner;
+			if (!reached.Contains(receiver))
+			{
+				reached.Add(receiver);
+				owner.SendMessageUpwards("OnHit", hitDescriptor, SendMessageOptions.DontRequireReceiver);
+			}
+		}
+	}
+
+	public static Quaternion QuaternionNormalize(Quaternion q)
+	{
+		float length = Mathf.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
+		return length > 0f ? new Quaternion(q.x / length, q.y / length, q.z / length, q.w / length) : Quaternion.identity;
+	}
+
+	public static void DestroyChildren(Component parent)
+	{
+		foreach (Transform child in parent.transform.Cast<Transform>().ToArray())
+		{
+			LevelBuilderUtility.DestroySafe(child.gameObject);
+		}
+	}
+
+	/// <summary>
+	/// The transform named name under root (root included), at any depth; inactive ones only when
+	/// asked.
+	/// </summary>
+	public static Transform FindTransform(Transform root, string name, bool includeInactive = false)
+	{
+		if (root == null || (!includeInactive && !root.gameObject.activeSelf))
+		{
+			return null;
+		}
+		if (root.name == name)
+		{
+			return root;
+		}
+		foreach (Transform child in root)
+		{
+			Transform found = FindTransform(child, name, includeInactive);
+			if (found != null)
+			{
+				return found;
+			}
+		}
+		return null;
+	}
+
+	public static Transform FindTransformRecursive(Transform root, string name)
+	{
+		return FindTransform(root, name, true);
+	}
+
+	/// <summary>
+	/// A child of parent with a capsule (along axis) or sphere collider on the layer, a kinematic
+	/// body, and the owner as the root that takes its hits.
+	/// </summary>
+	public static void AddColliderToTransform(out GameObject colliderObject, string name, Transform parent, ColliderParams colliderParams, Vector3 axis, GameObject owner)
+	{
+		colliderObject = new GameObject(name);
+		colliderObject.layer = colliderParams.Layer;
+		colliderObject.transform.parent = parent;
+		colliderObject.transform.localPosition = colliderParams.ColliderOffset;
+		colliderObject.transform.localRotation = Quaternion.identity;
+		CapsuleParams capsule = colliderParams as CapsuleParams;
+		if (capsule != null)
+		{
+			CapsuleCollider collider = colliderObject.AddComponent<CapsuleCollider>();
+			collider.radius = capsule.ColliderRadius;
+			collider.height = capsule.ColliderLength;
+			collider.direction = axis == Vector3.right ? 0 : axis == Vector3.forward ? 2 : 1;
+			collider.center = axis * capsule.ColliderLength * 0.5f;
+		}
+		else
+		{
+			colliderObject.AddComponent<SphereCollider>().radius = ((ShpereParams)colliderParams).ColliderRadius;
+		}
+		colliderObject.AddComponent<Rigidbody>().isKinematic = true;
+		colliderObject.AddComponent<RootResponder>().RootObject = owner;
+	}
+
+	/// <summary>
+	/// Puts the colliders under root on the layer, but for those under a component of the type.
+	/// </summary>
+	public static void SetLayerColliders(Transform root, int layer, Type exceptUnder)
+	{
+		foreach (Collider collider in root.GetComponentsInChildren<Collider>(true))
+		{
+			if (exceptUnder == null || collider.GetComponentInParent(exceptUnder) == null)
+			{
+				collider.gameObject.layer = layer;
+			}
+		}
+	}
+
+	public static void EnableColliders(Transform root, bool enable, Type exceptUnder)
+	{
+		foreach (Collider collider in root.GetComponentsInChildren<Collider>(true))
+		{
+			if (exceptUnder == null || collider.GetComponentInParent(exceptUnder) == null)
+			{
+				collider.enabled = enable;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Binds the model's skinned meshes to the skeleton's bones of the same names.
+	/// </summary>
+	public static void ReplaceBonesByRootBones(GameObject model, GameObject skeleton)
+	{
+		foreach (SkinnedMeshRenderer renderer in model.GetComponentsInChildren<SkinnedMeshRenderer>(true))
+		{
+			renderer.bones = renderer.bones.Select(bone => bone == null ? null : FindTransform(skeleton.transform, bone.name, true) ?? bone).ToArray();
+			if (renderer.rootBone != null)
+			{
+				renderer.rootBone = FindTransform(skeleton.transform, renderer.rootBone.name, true) ?? renderer.rootBone;
+			}
+		}
 	}
 }

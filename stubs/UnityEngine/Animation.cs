@@ -60,6 +60,16 @@ namespace UnityEngine
 			get { return clip.length; }
 		}
 
+		/// <summary>
+		/// The bones this state animates; none means all.
+		/// </summary>
+		public readonly List<Transform> mixingTransforms = new List<Transform>();
+
+		public void AddMixingTransform(Transform mix, bool recursive = true)
+		{
+			mixingTransforms.Add(mix);
+		}
+
 		public float normalizedTime
 		{
 			get { return length > 0f ? time / length : 0f; }

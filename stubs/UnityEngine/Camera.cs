@@ -83,6 +83,26 @@ namespace UnityEngine
 			Rect pixels = pixelRect;
 			return ViewportToWorldPoint(new Vector3((position.x - pixels.x) / pixels.width, (position.y - pixels.y) / pixels.height, position.z));
 		}
+
+		public int pixelWidth
+		{
+			get { return (int)pixelRect.width; }
+		}
+
+		public int pixelHeight
+		{
+			get { return (int)pixelRect.height; }
+		}
+
+		/// <summary>
+		/// The ray from the camera through a screen point.
+		/// </summary>
+		public Ray ScreenPointToRay(Vector3 position)
+		{
+			Vector3 far = ScreenToWorldPoint(new Vector3(position.x, position.y, 1f));
+			Vector3 origin = orthographic ? ScreenToWorldPoint(new Vector3(position.x, position.y, 0f)) : transform.position;
+			return new Ray(origin, far - origin);
+		}
 	}
 
 	public static class Screen

@@ -49,6 +49,16 @@ namespace UnityEngine
 			get { return m_GameObject.collider; }
 		}
 
+		public Rigidbody rigidbody
+		{
+			get { return m_GameObject.rigidbody; }
+		}
+
+		public Light light
+		{
+			get { return m_GameObject.light; }
+		}
+
 		public T GetComponent<T>()
 		{
 			return m_GameObject.GetComponent<T>();
@@ -102,6 +112,16 @@ namespace UnityEngine
 		public T GetComponentInParent<T>()
 		{
 			return m_GameObject.GetComponentInParent<T>();
+		}
+
+		public Component GetComponentInParent(Type type)
+		{
+			for (Transform t = transform; t != null; t = t.parent)
+			{
+				Component found = t.gameObject.GetComponent(type);
+				if (found != null) return found;
+			}
+			return null;
 		}
 
 		public T[] GetComponentsInParent<T>(bool includeInactive = false)

@@ -94,6 +94,16 @@ namespace UnityEngine
 			get { return GetComponent<Collider>(); }
 		}
 
+		public Rigidbody rigidbody
+		{
+			get { return GetComponent<Rigidbody>(); }
+		}
+
+		public Light light
+		{
+			get { return GetComponent<Light>(); }
+		}
+
 		public bool CompareTag(string tag)
 		{
 			return this.tag == tag;

@@ -3,14 +3,6 @@ using Xunit;
 
 public class MissionResultTests : MissionTest
 {
-	class Blocking : IBlocking
-	{
-		public string GetDebugName()
-		{
-			return "Bunker";
-		}
-	}
-
 	[Fact]
 	public void AWonMissionShowsVictoryWithItsBonusesAndPaysAndSavesThem()
 	{
@@ -49,7 +41,7 @@ public class MissionResultTests : MissionTest
 	public void ALostMissionShowsDefeatPaysTheLoseRewardAndRestartsForEnergy()
 	{
 		StartMission("r1_story_rifle_1");
-		LevelRoot.CurrentBlocking = new Blocking();
+		LevelRoot.CurrentBlocking = new TestBlocking();
 		LevelRoot.Instance.CurrentBlockingIndex = 1;
 		GameMessenger.Send(GameMessenger.Messages.PlayerFallen);
 		Engine.RunFor(3.5f);

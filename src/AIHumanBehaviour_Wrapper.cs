@@ -1,0 +1,61 @@
+using UnityEngine;
+
+/// <summary>
+/// A soldier: its kind's parameters and animated body; spawned with full health, it takes hits
+/// (OnHit) until it dies, and flame sets it on fire.
+/// </summary>
+public class AIHumanBehaviour_Wrapper : AIBehaviour
+{
+	public AIHumanParameters Params;
+
+	public AIAnimatedModel_Human Model
+	{
+		get { return GetComponent<AIAnimatedModel_Human>(); }
+	}
+
+	/// <summary>
+	/// The gun in the soldier's hands.
+	/// </summary>
+	public AIHumanWeaponBehaviour Weapon
+	{
+		get { return GetComponentInChildren<AIHumanWeaponBehaviour>(); }
+	}
+
+	public override void OnSpawn(IBlocking parentBlocking, ISpawner parentSpawner, EnemySetting setting, bool prespawn)
+	{
+		base.OnSpawn(parentBlocking, parentSpawner, setting, prespawn);
+		ParentBlocking = parentBlocking;
+		_health = MaxHealth;
+	}
+
+	/// <summary>
+	/// The chest, where the player aims.
+	/// </summary>
+	public override TargetInfo PointThatPlayerWillAim()
+	{
+		return new TargetInfo { point = transform.position + Vector3.up * 1.2f };
+	}
+
+	public override TargetInfo PointThatEnemyWillAim()
+	{
+		return PointThatPlayerWillAim();
+	}
+
+	private void OnHit(HitDescriptor hitDescriptor)
+	{
+		if (!IsAlive || !CanApplyHit(hitDescriptor))
+		{
+			return;
+		}
+		_health = Mathf.Max(0f, _health - hitDescriptor.damage);
+		WeaponFlameData flame = hitDescriptor.additionalData as WeaponFlameData;
+		if (IsAlive && hitDescriptor.hitType == WeaponHitType.FLAMETHROWER && flame != null)
+		{
+			AddAffector(flame, hitDescriptor);
+		}
+		if (!IsAlive)
+		{
+			CheckForDead();
+		}
+	}
+}

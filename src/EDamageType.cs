@@ -1,0 +1,7 @@
+/// <summary>
+/// The kind of damage a weapon deals.
+/// </summary>
+public enum EDamageType
+{
+	NORMAL
+}

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using System.Xml.Serialization;
+
+/// <summary>
+/// The sitters of the AI, read from EnemyVehicleSitters.xml.
+/// </summary>
+public class EnemyVehicleSitters
+{
+	[XmlElement("sitter")]
+	public List<EnemyVehicleSitter> items = new List<EnemyVehicleSitter>();
+
+	public static EnemyVehicleSitters LoadInstance()
+	{
+		return Utils.DeserializeObjectFromConfigs<EnemyVehicleSitters>("EnemyVehicleSitters.xml");
+	}
+}

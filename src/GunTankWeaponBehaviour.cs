@@ -1,0 +1,6 @@
+/// <summary>
+/// A tank's cannon.
+/// </summary>
+public class GunTankWeaponBehaviour : TankWeaponBehaviour
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// What spawns AI units into a blocking.
+/// </summary>
+public interface ISpawner
+{
+}

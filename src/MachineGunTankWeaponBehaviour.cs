@@ -1,0 +1,6 @@
+/// <summary>
+/// A tank's machine gun.
+/// </summary>
+public class MachineGunTankWeaponBehaviour : TankWeaponBehaviour
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The player's body when the player drives a tank.
+/// </summary>
+public class PlayerTankModel : PlayerModel
+{
+}
