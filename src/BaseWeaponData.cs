@@ -30,6 +30,14 @@ public class BaseWeaponData
 		get { return WeaponData.Type; }
 	}
 
+	/// <summary>
+	/// Machine guns and rocket launchers have their own grips; every other weapon is held as a rifle.
+	/// </summary>
+	public GripWeaponType GripType
+	{
+		get { return Type == WeaponType.MACHINE_GUN ? GripWeaponType.MACHINE_GUN : Type == WeaponType.ROCKET_LAUNCHER ? GripWeaponType.ROCKET_LAUNCHER : GripWeaponType.RIFLE; }
+	}
+
 	public float Damage1
 	{
 		get { return WeaponData.Damage1; }

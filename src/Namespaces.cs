@@ -34,3 +34,7 @@ namespace ZenmetorSocial
 namespace ZenmetorOn.Requester
 {
 }
+
+namespace Normandy.MiniWeapon.Logic.Projectile.Logic.Bullet
+{
+}

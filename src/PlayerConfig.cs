@@ -77,6 +77,10 @@ public class PlayerConfig
 	/// <summary>Seconds for one energy point to come back.</summary>
 	[XmlAttribute]
 	public int EnergyRegenSeconds;
+	/// <summary>The player's speed, in metres a second, when the tank moves between vantage points.</summary>
+	[XmlAttribute]
+	public float TankChangeVPSpeed;
+	public PlayerGrenadeData Grenade;
 
 	public WeaponType[] WeaponTypes;
 	public string[] WeaponSaveIds;

@@ -10,6 +10,10 @@ public class PlayerRoot : SingletonMonoBehaviour<PlayerRoot>
 	/// The height of the player's chest above the root, where enemies aim.
 	/// </summary>
 	public float AimHeight = 1.2f;
+	/// <summary>
+	/// The animated camera of the level's end, started at the player.
+	/// </summary>
+	public GameObject WinCameraDummy;
 
 	private bool _inCover;
 
@@ -30,6 +34,24 @@ public class PlayerRoot : SingletonMonoBehaviour<PlayerRoot>
 	{
 		get { return Exists && Instance._inCover; }
 		set { Instance._inCover = value; }
+	}
+
+	/// <summary>
+	/// The hit that took the player's last health.
+	/// </summary>
+	public static HitDescriptor DeathReason
+	{
+		get; set;
+	}
+
+	public static bool IsAlive
+	{
+		get { return GameStatistic.GetValueInt(GameStatistic.PLAYER_HEALTH) > 0; }
+	}
+
+	public GameObject StartWinCameraDummy()
+	{
+		return (GameObject)Instantiate(WinCameraDummy, transform.position, transform.rotation);
 	}
 
 	public static TargetInfo PointThatEnemyWillAim()

@@ -12,6 +12,10 @@ public class SoundManager : MonoBehaviour
 	/// <summary>An enemy's shot that flies past the player (a rocket's).</summary>
 	public const string SOUND_MISS_PLAYER = "MissPlayer";
 	public const string SOUND_MISS_PLAYER_HEAVY = "MissPlayerHeavy";
+	public const string SOUND_CHANGE_VANTAGE_POINT = "ChangeVantagePoint";
+	public const string SOUND_ANNOUNCER_MISSION_COMPLETE = "AnnouncerMissionComplete";
+	public const string SOUND_ANNOUNCER_MISSION_FAIL = "AnnouncerMissionFail";
+	public const string SOUND_PLAYER_THROW_GRENADE_VOICE = "PlayerThrowGrenadeVoice";
 	public const string SOUND_STORE_MYSTERY_BOX_REWARD_BEGIN = "StoreMysteryBoxRewardBegin";
 	public const string SOUND_STORE_MYSTERY_BOX_REWARD_END = "StoreMysteryBoxRewardEnd";
 
@@ -29,6 +33,14 @@ public class SoundManager : MonoBehaviour
 	public void PlaySound(string sound, Vector3 position)
 	{
 		PlaySound(sound);
+	}
+
+	/// <summary>
+	/// The music fades out over the seconds and stays paused.
+	/// </summary>
+	public void PauseMusic(float fadeSeconds)
+	{
+		Debug.Log("Music: paused");
 	}
 
 	public void PauseSounds()

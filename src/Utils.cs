@@ -235,6 +235,14 @@ public static class Utils
 	}
 
 	/// <summary>
+	/// The player's grenade blast, from the player config.
+	/// </summary>
+	public static PlayerGrenadeData FindPlayerGrenadeData()
+	{
+		return PlayerHelper.Config.Grenade;
+	}
+
+	/// <summary>
 	/// Sends OnHit once to each unit (or object) the colliders belong to.
 	/// </summary>
 	public static void DeliverOnHitMessage(Collider[] colliders, HitDescriptor hitDescriptor)

@@ -12,4 +12,9 @@ public static class AchievementsManager
 	{
 		Debug.Log("Achievement: PurchaseEnergy");
 	}
+
+	public static void UseGrenade()
+	{
+		Debug.Log("Achievement: UseGrenade");
+	}
 }

@@ -117,4 +117,9 @@ public static class GameAnalytics
 	{
 		Report("MissionFailed", rewardSC, rewardHC, reason);
 	}
+
+	public static void ConsumableUsed(string consumable)
+	{
+		Report("ConsumableUsed", consumable);
+	}
 }

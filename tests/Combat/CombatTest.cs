@@ -37,6 +37,27 @@ public abstract class CombatTest : MissionTest
 			count++;
 			last = unit;
 		}
+
+		void OnPlayerFallen()
+		{
+			count++;
+		}
+
+		void OnPlayerFinishedRevive()
+		{
+			count++;
+		}
+
+		void OnPlayerStartDistortWeapon()
+		{
+			count++;
+		}
+
+		void OnPlayerCompleteDistortWeapon(bool completed)
+		{
+			count++;
+			last = completed;
+		}
 	}
 
 	protected TestBlocking blocking = new TestBlocking();

@@ -108,14 +108,15 @@ namespace Normandy.Player
 				frames = 1;
 			}
 
+			var baseSpeed = _baseSpeed;
 			if (PlayerWeaponRoot.CurrentWeaponBehaviour.WeaponType == WeaponType.TANK)
 			{
-				_baseSpeed = PlayerHelper.Config.TankChangeVPSpeed;
+				baseSpeed = PlayerHelper.Config.TankChangeVPSpeed;
 			}
 
 			// A zero-length move gives speed 0, and Tick then finishes only because the position
 			// already equals the finish.
-			_speed = _baseSpeed * _length / (frames * _baseLength);
+			_speed = baseSpeed * _length / (frames * _baseLength);
 
 			_enterType = Beh.CheckEnterType(_targetVP);
 			_startFinishing = false;
@@ -386,9 +387,9 @@ namespace Normandy.Player
 					}
 				}
 
-				_rotationTarget = _targetVP.transform.rotation;
 				if (_targetVP != null)
 				{
+					_rotationTarget = _targetVP.transform.rotation;
 					var animLength = Beh._theModel.TransitionEndAnimationLength(PlayerWeaponRoot.CurrentWeaponBehaviour.GripWeaponType, _targetVP.CoverType);
 					// Turn rate scales with the arrival animation length so the model faces the
 					// cover as it settles.

@@ -88,11 +88,12 @@ namespace Normandy.Player
 			CameraRoot.BindCameraFOV(fov, true);
 
 			_lastFiredMuzzleFlashIdx = -1;
+			_winAnimationTimeline = 0f;
 		}
 
 		public override void Tick()
 		{
-			if (PlayerWeaponRoot.CurrentWeaponBehaviour.WeaponType == WeaponType.MACHINE_GUN)
+			if (WinLoseConditionChecker.IsLevelWin && PlayerWeaponRoot.CurrentWeaponBehaviour.WeaponType == WeaponType.MACHINE_GUN)
 			{
 				_winAnimationTimeline += Time.deltaTime;
 

@@ -21,6 +21,7 @@ namespace Normandy.Player
 			_finished = false;
 			_hasThrown = false;
 			_endStartThrowGrenade = false;
+			PushScope();
 			Beh.FriendlyFire = false;
 
 			_grenade = MainSingleton.ProjectileFactory.CreateGrenade();
@@ -73,15 +74,10 @@ namespace Normandy.Player
 				UpdateModelLookByAiming();
 			}
 
-			if (CommonCheck_Cover())
-			{
-				return;
-			}
-
-			// No return here, so the checks below can still run in the frame idle is requested.
 			if (_finished)
 			{
 				ChangeStateToIdle(Pose);
+				return;
 			}
 
 			if (levelFinished)
