@@ -494,7 +494,7 @@ public class AIAnimatedModel_Human : AIModel
     {
         int[] switchArray = new int[] { 1, 2, 3 };
 
-        int randomIndex = Random.Range(0, switchArray.Length - 1);
+        int randomIndex = Random.Range(0, switchArray.Length);
         string hitAnimationName = baseName + switchArray[randomIndex];
 
         int callNumber = switchArray[randomIndex];
@@ -968,7 +968,7 @@ public class AIAnimatedModel_Human : AIModel
                     {
                         if (c != null)
                         {
-                            c.enabled = false;
+                            c.enabled = value;
                         }
                     }
                 }

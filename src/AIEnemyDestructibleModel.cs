@@ -23,9 +23,8 @@ public class AIEnemyDestructibleModel : MonoBehaviour
                 _geometryCenter += rigidbody.transform.position;
             }
 
-            // Divides by count plus one, so the centre is pulled toward the world origin; with no
-            // bodies it stays at zero.
-            _geometryCenter *= 1.0f / (_rigidBodies.Length + 1);
+            // The bodies' mean position; with no bodies it stays at zero.
+            _geometryCenter *= 1.0f / Mathf.Max(1, _rigidBodies.Length);
         }
     }
 

@@ -33,6 +33,11 @@ public static class AIFactory
 		}
 	}
 
+	public static AIBehaviour Spawn(string enemyId)
+	{
+		return Spawn(new EnemySetting { EnemyID = enemyId });
+	}
+
 	/// <summary>
 	/// A unit of the setting's enemy: a freed one, else a new one from its prefab view
 	/// (Resources/Enemies/ID), active.

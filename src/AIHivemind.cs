@@ -247,12 +247,12 @@ public class AIHivemind : MonoBehaviour
     private void LoadPeriods()
     {
         // When no period matches the preset name, the first configured period is used, so
-        // CurrentPeriod is never null after Init.
-        _periods = Config.periods.FindAll(p => p.name == _presetName);
+        // CurrentPeriod is never null after Init. The periods are this blocking's copies.
+        _periods = Config.periods.FindAll(p => p.name == _presetName).ConvertAll(p => p.Clone());
         if (_periods.Count == 0)
         {
             _periods.Clear();
-            _periods.Add(Config.periods[0]);
+            _periods.Add(Config.periods[0].Clone());
         }
     }
 
@@ -382,8 +382,11 @@ public class AIHivemind : MonoBehaviour
         {
             availablePoints = _pointsController.FirePoints.FindAll(fp => fp.Ally == aiBeh.Ally && fp.IsReadyToUse());
         }
-        // Nothing is filtered for emptiness, so with no free matching point Random.Range returns 0
-        // and the indexing throws.
+        // With no free matching point there is none to give.
+        if (availablePoints.Count == 0)
+        {
+            return null;
+        }
         int index = UnityEngine.Random.Range(0, availablePoints.Count);
         availablePoints[index].Occupier = aiBeh;
         return availablePoints[index];
@@ -989,7 +992,7 @@ public class AIHivemind : MonoBehaviour
         }
         // Once officer spawns are used up and this soldier is the last living enemy, the current
         // period gets one more charge ticket and the charge cooldown is treated as already over.
-        // The change to the period persists each time this runs.
+        // The change stays with this blocking's copy of the period.
         if (_officersSpawnsCount >= aiBeh.Params.officerSpawningParameters.SpawnRepeats)
         {
             if (FindElements(AllLivingHumans, h => !h.Ally).Count > 1)
@@ -1113,16 +1116,13 @@ public class AIHivemind : MonoBehaviour
         {
             return null;
         }
-        // The ticket is taken before the slot state is checked, so a null return for a busy slot
-        // still leaves the ticket held until it is released.
-        if (withTicket)
-        {
-            _sitIntoVehicleTicketHolders.Add(aiBeh);
-        }
-
         if (sgFP.Slot.VehicleState != Vehicle.State.Free)
         {
             return null;
+        }
+        if (withTicket)
+        {
+            _sitIntoVehicleTicketHolders.Add(aiBeh);
         }
         return sgFP.Slot;
     }
@@ -1244,9 +1244,7 @@ public class AIHivemind : MonoBehaviour
 
     public void ReleaseTankShotMachinegunTicket(AITankBehaviour aiBeh)
     {
-        // This checks the main gun list but removes from the machine gun list. Both lists are
-        // created together in Start.
-        if (_tankShotGunTicketHolders != null)
+        if (_tankShotMachinegunTicketHolders != null)
         {
             _tankShotMachinegunTicketHolders.Remove(aiBeh);
         }

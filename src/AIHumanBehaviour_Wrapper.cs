@@ -4,15 +4,8 @@ using UnityEngine;
 /// A soldier: its kind's parameters and animated body; spawned with full health, it takes hits
 /// (OnHit) until it dies, and flame sets it on fire.
 /// </summary>
-public class AIHumanBehaviour_Wrapper : AIBehaviour
+public class AIHumanBehaviour_Wrapper : Normandy.AIHuman.AIHumanBehaviour
 {
-	public AIHumanParameters Params;
-
-	public AIAnimatedModel_Human Model
-	{
-		get { return GetComponent<AIAnimatedModel_Human>(); }
-	}
-
 	/// <summary>
 	/// The gun in the soldier's hands.
 	/// </summary>

@@ -115,6 +115,20 @@ public class CameraRoot : SingletonMonoBehaviour<CameraRoot>
 		return duration > 0f ? Mathf.Clamp01(time / duration) : 1f;
 	}
 
+	/// <summary>
+	/// The rig stands where the data says, unbound, the camera with the data's field of view.
+	/// </summary>
+	public void SetCameraData(CameraData data)
+	{
+		_binding = null;
+		transform.position = data.Position;
+		transform.rotation = data.Rotation;
+		if (data.FOV > 0f)
+		{
+			UnityCamera.fieldOfView = data.FOV;
+		}
+	}
+
 	public static void AddCameraEffect(ICameraBaseEffect effect)
 	{
 		if (Exists && !Instance._effects.Contains(effect))

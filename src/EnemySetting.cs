@@ -41,6 +41,7 @@ public class EnemySetting
 	{
 		EnemyID = sitter.EnemyID;
 		RegionID = sitter.RegionID;
+		VehicleSlotIDs.Add(sitter.Dummy);
 	}
 
 	public EnemySetting Clone()

@@ -14,6 +14,11 @@ public interface IBlocking
 	BlockingPointsController GetPointsController();
 
 	/// <summary>
+	/// The blocking's AI director.
+	/// </summary>
+	AIHivemind Hivemind { get; }
+
+	/// <summary>
 	/// Whether the unit's death would win the blocking.
 	/// </summary>
 	bool WillWinBlocking(AIBehaviour unit);

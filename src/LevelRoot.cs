@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The root of a mission scene: the mission it plays (the one Loading loaded) and the blocking (a
-/// stage of the level, scene content that sets these as it starts) being played. Gameplay starts
-/// once the level has started: the scene's mission script runs while it does, and the scene
+/// stage of the level, scene content; the first by name is activated at the start) being played.
+/// Gameplay starts once the level has started: the scene's mission script runs while it does, and the scene
 /// reports ready to the loading screen.
 /// </summary>
 public class LevelRoot : SingletonMonoBehaviour<LevelRoot>
@@ -46,6 +46,11 @@ public class LevelRoot : SingletonMonoBehaviour<LevelRoot>
 	private void Start()
 	{
 		_isGameplayStarted = true;
+		Blocking first = FindObjectsOfType<Blocking>().OrderBy(b => b.name).FirstOrDefault();
+		if (first != null)
+		{
+			first.Activate();
+		}
 		ITreeCreator creator = FindObjectsOfType<MonoBehaviour>().OfType<ITreeCreator>().OrderByDescending(c => c.Priority).FirstOrDefault();
 		_tree = creator != null ? creator.ActionTree : null;
 		if (_tree != null)

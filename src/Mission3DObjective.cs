@@ -119,7 +119,7 @@ public class Mission3DObjective : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Parks every spawned behaviour. The list is not cleared, so each later Show adds to it.
+	/// Parks every spawned behaviour and forgets them.
 	/// </summary>
 	public void Hide()
 	{
@@ -127,5 +127,6 @@ public class Mission3DObjective : MonoBehaviour
 		{
 			aibehaviour.OnPark();
 		}
+		this._spawnedBehs.Clear();
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
+using UnityEngine;
 
 /// <summary>
 /// The game config read from PlayerConfig.xml: defaults for a new player and gameplay constants.
@@ -81,6 +82,8 @@ public class PlayerConfig
 	[XmlAttribute]
 	public float TankChangeVPSpeed;
 	public PlayerGrenadeData Grenade;
+	/// <summary>How far along its path a previewing camera is (0 to 1) over its time (0 to 1).</summary>
+	public AnimationCurve FactorMove;
 
 	public WeaponType[] WeaponTypes;
 	public string[] WeaponSaveIds;

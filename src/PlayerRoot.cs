@@ -16,6 +16,7 @@ public class PlayerRoot : SingletonMonoBehaviour<PlayerRoot>
 	public GameObject WinCameraDummy;
 
 	private bool _inCover;
+	private float _lastShotTime;
 
 	public static Vector3 Position
 	{
@@ -34,6 +35,32 @@ public class PlayerRoot : SingletonMonoBehaviour<PlayerRoot>
 	{
 		get { return Exists && Instance._inCover; }
 		set { Instance._inCover = value; }
+	}
+
+	/// <summary>
+	/// Seconds since the player last started shooting (or since the level began).
+	/// </summary>
+	public static float InactivityTimer
+	{
+		get { return Time.time - Instance._lastShotTime; }
+	}
+
+	protected override void Awake()
+	{
+		base.Awake();
+		_lastShotTime = Time.time;
+		GameMessenger.Subscribe(GameMessenger.Messages.PlayerStartShooting, this);
+	}
+
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+		GameMessenger.Unsubscribe(GameMessenger.Messages.PlayerStartShooting, this);
+	}
+
+	private void OnPlayerStartShooting()
+	{
+		_lastShotTime = Time.time;
 	}
 
 	/// <summary>

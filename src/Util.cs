@@ -7,6 +7,14 @@ using UnityEngine;
 public static class Util
 {
 	/// <summary>
+	/// The vector flat on the ground (its height dropped).
+	/// </summary>
+	public static Vector3 ZeroY(Vector3 v)
+	{
+		return new Vector3(v.x, 0f, v.z);
+	}
+
+	/// <summary>
 	/// The T on the object at path under parent ("a/b"); null when the object or the component is missing.
 	/// A GameObject or the Transform itself may be asked for too.
 	/// </summary>

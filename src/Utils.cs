@@ -235,6 +235,42 @@ public static class Utils
 	}
 
 	/// <summary>
+	/// The length of the line through the points.
+	/// </summary>
+	public static float CurveLength(Vector3[] points)
+	{
+		float length = 0f;
+		for (int i = 1; i < points.Length; i++)
+		{
+			length += Vector3.Distance(points[i - 1], points[i]);
+		}
+		return length;
+	}
+
+	/// <summary>
+	/// Whether a box of the width and height, swept from one point to the other, strikes a collider
+	/// of the layers (a trigger only when asked): its centre and corners are cast.
+	/// </summary>
+	public static bool CubeCast(Vector3 from, Vector3 to, float width, float height, int layerMask, bool includeTriggers)
+	{
+		Vector3 line = to - from;
+		Vector3 side = Vector3.Cross(line, Vector3.up).normalized * width * 0.5f;
+		Vector3 up = Vector3.Cross(side, line).normalized * height * 0.5f;
+		Vector3[] offsets = { Vector3.zero, side + up, side - up, -side + up, -side - up };
+		foreach (Vector3 offset in offsets)
+		{
+			foreach (RaycastHit hit in Physics.RaycastAll(new Ray(from + offset, line), line.magnitude, layerMask))
+			{
+				if (includeTriggers || !hit.collider.isTrigger)
+				{
+					return true;
+				}
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
 	/// The player's grenade blast, from the player config.
 	/// </summary>
 	public static PlayerGrenadeData FindPlayerGrenadeData()

@@ -3,7 +3,7 @@ using System.Xml.Serialization;
 
 /// <summary>
 /// A vehicle or destructible (from Vehicles.xml; VehicleType true for a tank): its health and
-/// models, its blast when destroyed, its guns and its seats' dummies.
+/// models, its blast when destroyed, its guns and its soldiers' seats.
 /// </summary>
 public class VehicleParameters
 {
@@ -40,6 +40,19 @@ public class VehicleParameters
 		public string ExhaustEffectModelPath;
 	}
 
+	/// <summary>
+	/// A seat for a soldier: its dummy, its kind and the first part of its animations' names.
+	/// </summary>
+	public class VehicleSlotParameters
+	{
+		[XmlAttribute]
+		public string Dummy;
+		[XmlAttribute]
+		public EVehicleSlotType SlotType;
+		[XmlAttribute]
+		public string AnimationBase;
+	}
+
 	[XmlAttribute]
 	public string VehicleID;
 	[XmlAttribute]
@@ -60,6 +73,8 @@ public class VehicleParameters
 	public float ExplosionRadius;
 	[XmlElement("Dummy")]
 	public List<string> DummyNames = new List<string>();
+	[XmlElement("HumanSlot")]
+	public List<VehicleSlotParameters> HumanSlots = new List<VehicleSlotParameters>();
 	public VehicleBehaviourParameters BehaviourParameters = new VehicleBehaviourParameters();
 	public VehicleModelParameters ModelParameters = new VehicleModelParameters();
 	public VehicleWeaponParameters GunWeaponParameters = new VehicleWeaponParameters();

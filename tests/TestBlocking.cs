@@ -10,6 +10,11 @@ public class TestBlocking : IBlocking
 	public BlockingPointsController Points;
 	public Func<AIBehaviour, bool> WinsWith = unit => false;
 
+	public AIHivemind Hivemind
+	{
+		get { return null; }
+	}
+
 	public string GetDebugName()
 	{
 		return Name;

@@ -1,0 +1,6 @@
+/// <summary>
+/// Spawns tanks.
+/// </summary>
+public class AITankSpawner : AISpawnObject
+{
+}
