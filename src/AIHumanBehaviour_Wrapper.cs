@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A soldier: its kind's parameters and animated body; spawned with full health, it takes hits
-/// (OnHit) until it dies, and flame sets it on fire.
+/// A soldier: spawned with full health, he takes hits (OnHit) until he dies, torn apart by a
+/// rocket or grenade; flame sets him on fire.
 /// </summary>
 public class AIHumanBehaviour_Wrapper : Normandy.AIHuman.AIHumanBehaviour
 {
@@ -48,6 +48,11 @@ public class AIHumanBehaviour_Wrapper : Normandy.AIHuman.AIHumanBehaviour
 		}
 		if (!IsAlive)
 		{
+			// A rocket or grenade tears limbs off the body it kills.
+			if ((hitDescriptor.weaponType == WeaponType.ROCKET_LAUNCHER || hitDescriptor.weaponType == WeaponType.GRENADE) && Model != null)
+			{
+				Model.DetachSomePieces(hitDescriptor);
+			}
 			CheckForDead();
 		}
 	}

@@ -6,7 +6,17 @@ namespace UnityEngine
 	{
 		[SerializeField]
 		bool m_Enabled = true;
-		public Material material;
+		[SerializeField]
+		Material m_Material;
+
+		/// <summary>
+		/// The renderer's material, a blank one until one is set.
+		/// </summary>
+		public Material material
+		{
+			get { return m_Material ?? (m_Material = new Material((Shader)null)); }
+			set { m_Material = value; }
+		}
 
 		public bool enabled
 		{

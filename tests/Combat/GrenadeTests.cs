@@ -60,8 +60,7 @@ public class GrenadeTests : CombatTest
 	{
 		StartLevel();
 		blocking.WinsWith = unit => true;
-		AIHumanBehaviour_Wrapper soldier = Soldier(new Vector3(0f, 0f, 3f));
-		soldier.transform.Find("Body").gameObject.AddComponent<RootResponder>().RootObject = soldier.gameObject;
+		Soldier(new Vector3(0f, 0f, 3f));
 		Assert.Null(Explosion.CanShowRocketCamera(Vector3.zero, Throw(Vector3.zero, Vector3.zero)));
 		AITankBehaviour_Wrapper tank = new GameObject("Tank").AddComponent<AITankBehaviour_Wrapper>();
 		tank.MaxHealth = 200f;

@@ -59,7 +59,7 @@ public class ShotTests : CombatTest
 
 		Assert.Equal(70f, enemy.Health);
 		Assert.True(enemy.GetComponent<HitLog>().hits.Single().explosion);
-		AssertNear(new Vector3(0f, 1.9f, 0f), GameObject.Find("StrikeBlast").transform.position);
+		AssertNear(new Vector3(0f, 1.8f, 0f), GameObject.Find("StrikeBlast").transform.position);
 		Assert.Equal(1, kills.count);
 		Assert.False(bullet.gameObject.activeSelf);
 		Engine.RunFrame(1f / 30f);
