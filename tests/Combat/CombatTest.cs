@@ -38,6 +38,11 @@ public abstract class CombatTest : MissionTest
 			last = unit;
 		}
 
+		void OnAIParked()
+		{
+			count++;
+		}
+
 		void OnPlayerFallen()
 		{
 			count++;
