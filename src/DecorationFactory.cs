@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Construction = ConstructionGroupsManager.ConstructionInfo;
 
 /// <summary>
 /// Builds decoration instances from a construction's mesh asset, with LOD handling removed.
@@ -49,7 +50,7 @@ public class DecorationFactory
 			LevelBuilderUtility.DestroySafe(sourceObject);
 			return;
 		}
-		for (int i = 0; i < sourceObject.transform.childCount; i++)
+		for (int i = sourceObject.transform.childCount - 1; i >= 0; i--)
 		{
 			RemoveLODGroup(sourceObject.transform.GetChild(i).gameObject);
 		}

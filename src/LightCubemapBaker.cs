@@ -63,8 +63,6 @@ public class LightCubemapBaker : MonoBehaviour
 			this._cubemapTextureSizeF = 256f;
 			break;
 		}
-		this._cubemapTextureSize = 64;
-		this._cubemapTextureSizeF = 64f;
 		Camera camera = null;
 		// A hidden, disabled camera is used, so it renders only through RenderToCubemap and is
 		// never saved with the scene.
@@ -227,9 +225,9 @@ public class LightCubemapBaker : MonoBehaviour
 		// Projects onto the face with the axis as its major coordinate. For example, at size 64 a
 		// direction of (1, 0, 0.5) gives u = (0.5*0.5 + 0.5)*64 = 48.
 		float num10 = 0.5f / Mathf.Abs(num9);
-		int num11 = Mathf.CeilToInt((num7 * num10 + 0.5f) * this._cubemapTextureSizeF);
-		int num12 = Mathf.CeilToInt((num8 * num10 + 0.5f) * this._cubemapTextureSizeF);
-		// CeilToInt can reach the size exactly at the face edge, so the index is clamped to
+		int num11 = Mathf.FloorToInt((num7 * num10 + 0.5f) * this._cubemapTextureSizeF);
+		int num12 = Mathf.FloorToInt((num8 * num10 + 0.5f) * this._cubemapTextureSizeF);
+		// The coordinate reaches the size exactly at the face edge, so the index is clamped to
 		// size-1.
 		num11 = ((num11 >= this._cubemapTextureSize) ? (this._cubemapTextureSize - 1) : num11);
 		num12 = ((num12 >= this._cubemapTextureSize) ? (this._cubemapTextureSize - 1) : num12);

@@ -7,6 +7,18 @@ using UnityEngine;
 public static class Util
 {
 	/// <summary>
+	/// Puts the object and everything under it on the layer.
+	/// </summary>
+	public static void SetLayer(GameObject go, int layer)
+	{
+		go.layer = layer;
+		foreach (Transform child in go.transform)
+		{
+			SetLayer(child.gameObject, layer);
+		}
+	}
+
+	/// <summary>
 	/// The vector flat on the ground (its height dropped).
 	/// </summary>
 	public static Vector3 ZeroY(Vector3 v)

@@ -54,10 +54,10 @@ namespace UnityEngine
 		/// </summary>
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
-		public static bool isPlaying
-		{
-			get { return true; }
-		}
+		/// <summary>
+		/// True as the game runs; a test of an editor tool may set edit mode (false).
+		/// </summary>
+		public static bool isPlaying { get; set; } = true;
 
 		public static bool isEditor
 		{

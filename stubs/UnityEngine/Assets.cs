@@ -27,6 +27,49 @@ namespace UnityEngine
 		}
 	}
 
+	public enum TextureFormat
+	{
+		ARGB32,
+		RGB24
+	}
+
+	public enum CubemapFace
+	{
+		PositiveX,
+		NegativeX,
+		PositiveY,
+		NegativeY,
+		PositiveZ,
+		NegativeZ
+	}
+
+	/// <summary>
+	/// Six square faces of colours.
+	/// </summary>
+	public class Cubemap : Texture
+	{
+		readonly Color[][] m_Faces = new Color[6][];
+
+		public Cubemap(int size, TextureFormat format, bool mipmap)
+		{
+			width = height = size;
+			for (int face = 0; face < 6; face++)
+			{
+				m_Faces[face] = new Color[size * size];
+			}
+		}
+
+		public Color[] GetPixels(CubemapFace face)
+		{
+			return (Color[])m_Faces[(int)face].Clone();
+		}
+
+		public void SetPixels(Color[] colors, CubemapFace face)
+		{
+			colors.CopyTo(m_Faces[(int)face], 0);
+		}
+	}
+
 	public class Material : Object
 	{
 		readonly Dictionary<string, object> m_Values = new Dictionary<string, object>();

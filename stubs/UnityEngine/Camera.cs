@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine.Camera): projection math between world, screen and
-// viewport points. Nothing is rendered.
+// viewport points. Nothing is drawn: a render to a cubemap clears its faces to the background colour.
 using System.Linq;
 
 namespace UnityEngine
@@ -14,8 +14,29 @@ namespace UnityEngine
 		public int cullingMask = -1;
 		public float depth;
 		public Color backgroundColor = Color.black;
+		public Shader replacementShader;
 		[SerializeField]
 		Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
+
+		public void SetReplacementShader(Shader shader, string replacementTag)
+		{
+			replacementShader = shader;
+		}
+
+		/// <summary>
+		/// The faces in the mask (bit i for face i) are cleared to the background colour.
+		/// </summary>
+		public bool RenderToCubemap(Cubemap cubemap, int faceMask)
+		{
+			for (int face = 0; face < 6; face++)
+			{
+				if ((faceMask & (1 << face)) != 0)
+				{
+					cubemap.SetPixels(Enumerable.Repeat(backgroundColor, cubemap.width * cubemap.width).ToArray(), (CubemapFace)face);
+				}
+			}
+			return true;
+		}
 
 		public static Camera main
 		{

@@ -91,6 +91,7 @@ namespace UnityEngine
 			Input.BeginFrame();
 			AudioListener.pause = false;
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			Application.isPlaying = true;
 			Resources.ClearCache();
 		}
 

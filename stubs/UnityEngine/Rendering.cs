@@ -25,6 +25,10 @@ namespace UnityEngine
 		}
 	}
 
+	public class LODGroup : Component
+	{
+	}
+
 	public class Mesh : Object
 	{
 	}
@@ -44,9 +48,13 @@ namespace UnityEngine
 		public bool playOnAwake = true;
 		float m_Time = -1f;
 
+		/// <summary>
+		/// Playing for its duration from its start; a system that plays on awake counts from the frame it
+		/// is made.
+		/// </summary>
 		public bool isPlaying
 		{
-			get { return m_Time >= 0f && m_Time < duration; }
+			get { return (m_Time < 0f && playOnAwake) || (m_Time >= 0f && m_Time < duration); }
 		}
 
 		public void Play()

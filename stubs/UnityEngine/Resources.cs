@@ -58,6 +58,14 @@ namespace UnityEngine
 			return systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
 		}
 
+		/// <summary>
+		/// The editor's load by project path ("Assets/Regions/x.prefab"), from the data folder.
+		/// </summary>
+		public static Object LoadAssetAtPath(string assetPath, Type type)
+		{
+			return Load(Path.Combine("..", Path.ChangeExtension(assetPath.Substring("Assets/".Length), null)), type);
+		}
+
 		internal static void ClearCache()
 		{
 			s_Loaded.Clear();
