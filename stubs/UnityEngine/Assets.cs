@@ -29,8 +29,7 @@ namespace UnityEngine
 
 	public enum TextureFormat
 	{
-		ARGB32,
-		RGB24
+		ARGB32
 	}
 
 	public enum CubemapFace

@@ -14,13 +14,11 @@ namespace UnityEngine
 		public int cullingMask = -1;
 		public float depth;
 		public Color backgroundColor = Color.black;
-		public Shader replacementShader;
 		[SerializeField]
 		Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
 
 		public void SetReplacementShader(Shader shader, string replacementTag)
 		{
-			replacementShader = shader;
 		}
 
 		/// <summary>

@@ -6,7 +6,6 @@ namespace UnityEngine
 	public enum NavMeshPathStatus
 	{
 		PathComplete,
-		PathPartial,
 		PathInvalid
 	}
 
