@@ -34,6 +34,11 @@ public class BaseHomeScreen : NUIWindow
 
 	protected override void OnActivate()
 	{
+		// Opening a screen closes the one it replaces.
+		if (MainSingleton.NUI.screen != null && MainSingleton.NUI.screen != this && MainSingleton.NUI.screen.IsOpen)
+		{
+			MainSingleton.NUI.screen.Close();
+		}
 		MainSingleton.NUI.screen = this;
 	}
 }

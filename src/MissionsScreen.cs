@@ -88,9 +88,10 @@ public sealed class MissionsScreen : BaseHomeScreen, IEnergyHolder
         set
         {
             // Keeps at most one icon highlighted: the old one is cleared before the new one is
-            // marked.
+            // marked. The panel shows the icon, so another icon rebuilds it.
             if (_selectedMapIcon != value)
             {
+                _invalidSelection = true;
                 if (_selectedMapIcon != null)
                     _selectedMapIcon.selected = false;
                 _selectedMapIcon = value;
@@ -334,8 +335,9 @@ public sealed class MissionsScreen : BaseHomeScreen, IEnergyHolder
 
     public void SetDefaultMission()
     {
-        // When grind is locked the default is LADDER with weapon NONE.
-        SelectMission(MainSingleton.LevelProgression.IsGrindLocked() ? MissionClass.LADDER : MissionClass.GRIND, WeaponType.NONE);
+        // When grind is locked the default is LADDER with weapon NONE, or STORY once every ladder
+        // is passed, so that a passed ladder does not select the default again.
+        SelectMission(MainSingleton.LevelProgression.IsGrindLocked() ? (MainSingleton.LevelProgression.IsClassCompleted(MissionClass.LADDER, WeaponType.NONE) ? MissionClass.STORY : MissionClass.LADDER) : MissionClass.GRIND, WeaponType.NONE);
     }
 
     private void RefreshIcons()
@@ -429,6 +431,8 @@ public sealed class MissionsScreen : BaseHomeScreen, IEnergyHolder
         // The cost is shown only while energy is switched on.
         if (MainSingleton.EnergyManager.TurnOnEnergy)
             _startButton.SetEnergyCost(mission.energyCost);
+        else
+            TurnOffEnergy();
     }
     
     public void TurnOffEnergy()
@@ -451,7 +455,7 @@ public sealed class MissionsScreen : BaseHomeScreen, IEnergyHolder
 
     public void SelectMission(MissionData mission)
     {
-        // Reselecting the same mission is a no-op, unless Close has set _invalidSelection. Then
+        // Reselecting the same mission is a no-op, unless Close or another icon has set _invalidSelection. Then
         // the panel is rebuilt once even for the same mission.
         if (_selectedMission == mission && !_invalidSelection)
             return;

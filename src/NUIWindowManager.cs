@@ -25,6 +25,13 @@ public class NUIWindowManager
 		activeWindows.RemoveAll(w => w == null);
 		_closedWindows.RemoveAll(w => w == null);
 
+		// One screen of a kind at a time: an open one is kept.
+		T open = activeWindows.OfType<T>().FirstOrDefault(w => w.GetType() == typeof(T) && w is BaseHomeScreen);
+		if (open != null)
+		{
+			return open;
+		}
+
 		T window = _closedWindows.OfType<T>().FirstOrDefault(w => w.GetType() == typeof(T));
 		if (window != null)
 		{

@@ -29,6 +29,11 @@ public class StoreView : BaseView
 			default:
 				ShopScreen shop = ShopScreen.Open(ShopScreen.GroupForView(type));
 				shop.Select(param as ShopConfigItem);
+				// A shop opened from the map goes back to it.
+				if (type >= MapFlowScript.TypeView.RiflesFromBrief && (type - MapFlowScript.TypeView.RiflesFromBrief) % 2 == 1)
+				{
+					shop.SetBackButtonAction(() => MapFlowScript.GoToView(MapFlowScript.TypeView.Map));
+				}
 				_screen = shop;
 				break;
 		}

@@ -31,6 +31,10 @@ public abstract class GameTest : IDisposable
 		((System.Collections.IDictionary)typeof(GameMessenger).GetField("_subscribers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		ZenmetorOnHandler.PlayerId = null;
 		typeof(Storyline).GetProperty("active").SetValue(null, false);
+		foreach (string choice in new[] { "_lastSelectedClass", "_lastSelectedWeapon" })
+		{
+			((System.Collections.IDictionary)typeof(MissionsScreen).GetField(choice, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+		}
 		foreach (Type type in typeof(MainSingleton).Assembly.GetTypes())
 		{
 			Type singleton = type.BaseType;

@@ -53,7 +53,10 @@ public class HeroicPopupTests : MapTest
 			{
 				Tap(buffs, "ButtonStore");
 				Assert.Equal("RANGER SUIT", Text(MainSingleton.NUI.screen, "SelectedLabel"));
-				screen = OpenMissions();
+				Tap(MainSingleton.NUI.screen, "BackButton");
+				screen = (MissionsScreen)MainSingleton.NUI.windowManager.activeWindows.Single();
+				Engine.RunFrame(1f / 30f);
+				Assert.Equal(3, GameObject.Find("Map").GetComponentsInChildren<MapIcon>().Length);
 				popup = OpenHeroic();
 			}
 			else

@@ -49,6 +49,8 @@ public class MapFlowTests : MapTest
 		Engine.RunFrame(1f / 30f);
 		Assert.Equal(3, shop.GetComponentsInChildren<CommonShopItemPlate>().Length);
 		Assert.False(map.GetComponentInChildren<BriefView>().Shown);
+		Tap(shop, "BackButton");
+		Assert.IsType<MissionsScreen>(MainSingleton.NUI.windowManager.activeWindows.Single());
 
 		MapFlowScript.SetViewToGoOnStart(MapFlowScript.TypeView.Map);
 		Object.Destroy(map);

@@ -23,6 +23,8 @@ public class MissionsScreenTests : MapTest
 		Assert.Null(Icon("LadderFlamer"));
 		Assert.Null(Icon("Grind"));
 
+		UICamera.Tap(Icon("LadderRifle"));
+		Assert.Equal("SHARPSHOOTER I", Text(screen, Unlocked + "MissionInfo/MissionTitleLabel"));
 		UICamera.Tap(Icon("Story"));
 		Assert.Equal("BEACHHEAD", Text(screen, Unlocked + "MissionInfo/MissionTitleLabel"));
 		Assert.Equal("Objective: TAKE THE BEACH", Text(screen, Unlocked + "MissionInfoLabel"));
@@ -43,6 +45,33 @@ public class MissionsScreenTests : MapTest
 		Assert.True(screen.transform.Find("Right/InfoPanel/Locked").gameObject.activeSelf);
 		Assert.Equal("COMPLETE ALL 5 STARS IN R1 NORMANDY", Text(screen, "Right/InfoPanel/Locked/RegionLockedInfoLabel"));
 		Assert.Equal(1, Player.CurrentRegion);
+	}
+
+	[Fact]
+	public void WithEveryLadderPassedAndGrindLockedTheScreenFallsBackToTheStory()
+	{
+		BootMap();
+		MissionsScreen screen = OpenMissions();
+		UICamera.Tap(Icon("LadderRifle"));
+		foreach (string mission in new[] { "r1_ladder_rifle_1", "r1_ladder_rifle_2", "r1_ladder_flamer_1" })
+		{
+			MainSingleton.LevelProgression.AddLevelToList(mission);
+		}
+
+		screen.Refresh();
+
+		Assert.Equal("BEACHHEAD", Text(screen, Unlocked + "MissionInfo/MissionTitleLabel"));
+	}
+
+	[Fact]
+	public void WithEnergyOffTheStartButtonHidesItsEnergyBlock()
+	{
+		BootMap();
+		PlayerHelper.Config.TurnOnEnergy = false;
+		MissionsScreen screen = OpenMissions();
+		UICamera.Tap(Icon("Story"));
+
+		Assert.False(screen.transform.Find(Unlocked + "StartButton/EnergyBlock").gameObject.activeSelf);
 	}
 
 	[Fact]
