@@ -342,10 +342,10 @@ public abstract class AIBehaviour : MonoBehaviour
 			int suitBonus		        
 				= MainSingleton.PlayerData.GetSuitBonus(SuitAttributeType.FLAMETHROWER_IMMOLATION_CHANCE);
 			
-			// The chance bonus is a whole percent, e.g. chance 0.2 with bonus 15 gives 0.35.
+			// Chance bonus is added as a flat value, e.g. chance 20 with bonus 15 gives 35.
 			if (suitBonus > 0)
 			{
-				bPLP.plagueChance += suitBonus / 100f;
+				bPLP.plagueChance += suitBonus;
 			}
 			
 			suitBonus					   

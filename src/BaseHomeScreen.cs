@@ -28,6 +28,7 @@ public class BaseHomeScreen : NUIWindow
 		UIBaseButton backButton = Util.FindComponentInChilds<UIBaseButton>(transform, "BackButton");
 		if (backButton != null)
 		{
+			(backButton as UISimpleButton)?.SetText(Zenmetor.Localization.Strings.GetString("BACK"));
 			backButton.onClick = () => _backAction();
 		}
 	}

@@ -37,6 +37,8 @@ public class RegionSelector
 		_nextButton = _up.Find("NextButton").gameObject;
 		Util.FindComponentInChilds<UIBaseButton>(_up, "PrevButton").onClick = () => OnChangeRegion(selectedRegion - 1);
 		Util.FindComponentInChilds<UIBaseButton>(_up, "NextButton").onClick = () => OnChangeRegion(selectedRegion + 1);
+		Util.FindComponentInChilds<UISimpleButton>(_up, "PrevButton").SetText(Zenmetor.Localization.Strings.GetString("PREV"));
+		Util.FindComponentInChilds<UISimpleButton>(_up, "NextButton").SetText(Zenmetor.Localization.Strings.GetString("NEXT"));
 	}
 
 	/// <summary>

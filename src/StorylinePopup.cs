@@ -23,6 +23,7 @@ public class StorylinePopup : NUIPopup
 		GetComponent(ref _speaker, "Speaker");
 		GetComponent(ref _text, "Text");
 		Util.FindComponentInChilds<UIBaseButton>(transform, "ContinueButton").onClick = OnContinue;
+		Util.FindComponentInChilds<UISimpleButton>(transform, "ContinueButton").SetText(Strings.GetString("CONTINUE"));
 		_speakers = SpeakerConfig.LoadInstance();
 	}
 

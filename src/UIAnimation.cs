@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Base of the UI animations: after Play it waits delayBeforeStart, then runs for duration seconds,
+/// Base of the UI animations: after Play it shows its start for delayBeforeStart, then runs for duration seconds,
 /// eased, and removes itself at the end unless told to stay.
 /// </summary>
 public abstract class UIAnimation : MonoBehaviour
@@ -42,6 +42,11 @@ public abstract class UIAnimation : MonoBehaviour
 		_elapsed = 0f;
 		_isPlaying = true;
 		OnPlay();
+		// A delayed animation shows its start while it waits.
+		if (delayBeforeStart > 0f)
+		{
+			Apply(Progress());
+		}
 	}
 
 	public void Stop()

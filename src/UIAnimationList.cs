@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// Animations played together.
@@ -11,7 +12,8 @@ public class UIAnimationList : List<UIAnimation>
 
 	public void Play()
 	{
-		ForEach(a => a.Play());
+		// The one that starts first is played last, so its start is what shows while they wait.
+		this.OrderByDescending(a => a.delayBeforeStart).ToList().ForEach(a => a.Play());
 	}
 
 	public bool IsPlaying()

@@ -15,17 +15,27 @@ public class UISimpleButton : UIBaseButton
 
 	protected virtual void Awake()
 	{
+		FindParts();
+	}
+
+	/// <summary>
+	/// The label and background are found on first use too, as another part may use the button before its Awake.
+	/// </summary>
+	private void FindParts()
+	{
 		TryGetComponent(ref _label, "Label");
 		TryGetComponent(ref _background, "Background");
 	}
 
 	public void SetText(string text)
 	{
+		if (_label == null) FindParts();
 		_label.text = text;
 	}
 
 	public void SetColor(Color color)
 	{
+		if (_background == null) FindParts();
 		_background.color = color;
 	}
 

@@ -80,7 +80,8 @@ public static class Utils
 	/// </summary>
 	public static T DeserializeObject<T>(string assetPath)
 	{
-		string path = Path.Combine(Path.GetDirectoryName(Application.dataPath), assetPath);
+		// The project's "Assets/" is the data folder, whatever its name.
+		string path = Path.Combine(Application.dataPath, assetPath.Substring("Assets/".Length));
 		XmlAttributeOverrides overrides = new XmlAttributeOverrides();
 		List<MemberInfo> nullableAttributes = new List<MemberInfo>();
 		PrepareOverrides(typeof(T), overrides, nullableAttributes, new HashSet<Type>());

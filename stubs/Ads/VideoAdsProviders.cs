@@ -1,6 +1,6 @@
 // Stand-in for the rewarded-video ad networks (AdColony's zones, and those behind the VideoAds
 // package): the VideoAds provider interface (Zenmetor.VideoAds.Providers), and a network that has a
-// video only after LoadVideo (a test's or the host's call). Show plays it through at once: started,
+// video only after LoadVideo (a test's call). Show plays it through at once: started,
 // the reward, finished.
 using System;
 

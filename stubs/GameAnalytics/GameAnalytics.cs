@@ -60,19 +60,28 @@ public static class GameAnalytics
 		Report("TutorialStepCompleted", step);
 	}
 
+	/// <summary>
+	/// A mission's type is its class, its tier its region and its counter its name.
+	/// </summary>
 	public static string KontagentMissionType(object mission)
 	{
-		return mission == null ? string.Empty : mission.ToString();
+		return MissionField(mission, "Class");
 	}
 
 	public static string KontagentMissionTier(object mission)
 	{
-		return mission == null ? string.Empty : mission.ToString();
+		return MissionField(mission, "RegionID");
 	}
 
 	public static string KontagentMissionCounter(object mission)
 	{
-		return mission == null ? string.Empty : mission.ToString();
+		return MissionField(mission, "MissionName");
+	}
+
+	static string MissionField(object mission, string name)
+	{
+		object value = mission == null ? null : mission.GetType().GetField(name)?.GetValue(mission);
+		return value == null ? string.Empty : value.ToString();
 	}
 
 	public static void ReceiveItem(string itemId, string itemType, string itemName, string currency, int price, int amount, string region, string source, string sourceType)

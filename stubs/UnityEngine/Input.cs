@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine.Input): keys pressed through PressKey (the host and the
-// tests play the device) are down for the next frame.
+// Stand-in for the Unity engine (UnityEngine.Input): keys pressed through PressKey (the tests play
+// the device) are down for the next frame.
 using System.Collections.Generic;
 
 namespace UnityEngine

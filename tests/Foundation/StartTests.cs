@@ -7,6 +7,9 @@ public class StartTests : GameTest
 	[Fact]
 	public void HostBootsOpensTheSaveAndQuits()
 	{
+		string data = Path.Combine(SaveFolder, "GameData");
+		Directory.CreateSymbolicLink(data, UnityEngine.Application.dataPath);
+		Environment.SetEnvironmentVariable(UnityEngine.Application.DataPathVariable, data);
 		TextWriter console = Console.Out;
 		StringWriter output = new StringWriter();
 		Console.SetOut(output);
@@ -22,6 +25,7 @@ public class StartTests : GameTest
 		}
 
 		Assert.Equal(0, code);
+		Assert.Contains("Data folder: " + data, output.ToString());
 		Assert.Contains("SaveLoadFail save (FileNotFoundException)", output.ToString());
 		Assert.Contains("MainSingleton [MainSingleton", output.ToString());
 		Assert.EndsWith("Bye" + Environment.NewLine, output.ToString());

@@ -17,6 +17,7 @@ public class MissionsScreenTests : MapTest
 		BootMap();
 		MissionsScreen screen = OpenMissions();
 		Assert.Equal("R1 NORMANDY", Text(screen, "Up/RegionLabel"));
+		Assert.Equal(new[] { "BACK", "PREV", "NEXT" }, new[] { Text(screen, "BackButton/Label"), Text(screen, "Up/PrevButton/Label"), Text(screen, "Up/NextButton/Label") });
 		Assert.NotNull(Icon("Story"));
 		Assert.NotNull(Icon("LadderRifle"));
 		Assert.NotNull(Icon("Heroic"));
@@ -103,6 +104,7 @@ public class MissionsScreenTests : MapTest
 		Assert.Equal(8, Player.EnergySum);
 		StorylinePopup story = (StorylinePopup)MainSingleton.NUI.windowManager.activeWindows.Single();
 		Assert.Equal("SERGEANT", Text(story, "Speaker"));
+		Assert.Equal("CONTINUE", Text(story, "ContinueButton/Label"));
 		Assert.True(Storyline.active);
 		Tap(story, "ContinueButton");
 		Engine.RunFrame(1f / 30f);

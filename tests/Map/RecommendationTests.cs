@@ -22,7 +22,7 @@ public class RecommendationTests : MapTest
 		Assert.False(Find<MissionWeapon>(screen, Weapons + "WeaponType/WeaponButton1").gameObject.activeSelf);
 		Assert.Equal(MissionData.HARD_COLOR, Find<UISprite>(rifle, "Background").color);
 		Assert.Equal("100", Text(rifle, "Label"));
-		Assert.Equal("IDS_UPGRADE_BTN", Text(screen, Weapons + "Tip/Button/Label"));
+		Assert.Equal("UPGRADE", Text(screen, Weapons + "Tip/Button/Label"));
 
 		Tap(screen, Weapons + "Tip/Button");
 		Assert.IsType<UpgradeScreen>(MainSingleton.NUI.screen);

@@ -35,6 +35,7 @@ public class MissionResultTests : MissionTest
 		Assert.True(MainSingleton.LevelProgression.IsMissionPassed("r1_story_rifle_1"));
 		Assert.Equal(830, Player.SoftCurrency);
 		Assert.Equal(7, Player.NumKilledEnemies);
+		Assert.Equal(1, GameStatisticAnalytics.GetMissionCompletedCount(GameAnalytics.KontagentMissionID("R1", "STORY", "r1_story_rifle_1", GameStatisticAnalytics.LastPlayedHeroicMission)));
 	}
 
 	[Fact]

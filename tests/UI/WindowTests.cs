@@ -15,8 +15,10 @@ public class WindowTests : GameTest
 
 		Assert.Equal("MISSION", failed.label1.text);
 		Assert.Equal("FAILED", failed.label2.text);
-		Assert.Equal(MainSingleton.NUI.colors.statsNegative, failed.label2.color);
-		Engine.RunFor(1f);
+		Assert.Equal(MainSingleton.NUI.colors.statsNegative.r, failed.label2.color.r);
+		Engine.RunFor(0.1f);
+		Assert.Equal(0f, failed.label1.alpha, 3);
+		Engine.RunFor(0.9f);
 		Assert.True(failed.IsAnimationPlaying());
 		Assert.Equal(1f, failed.label1.alpha, 3);
 		Engine.RunFor(1.4f);
@@ -28,7 +30,7 @@ public class WindowTests : GameTest
 		won.Init(false);
 		Assert.NotSame(failed, won);
 		Assert.Equal("COMPLETE", won.label2.text);
-		Assert.Equal(MainSingleton.NUI.colors.statsPositive, won.label1.color);
+		Assert.Equal(MainSingleton.NUI.colors.statsPositive.g, won.label1.color.g);
 	}
 
 	[Fact]

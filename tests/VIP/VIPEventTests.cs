@@ -33,6 +33,7 @@ public class VIPEventTests : VIPEventTest
 		VIPEventLaunchPopup launch = Window<VIPEventLaunchPopup>();
 		Assert.Equal("KAR 98", Text(launch, "All/Weapon/Front/WeaponPanel/Name"));
 		Assert.Equal("R1-2", Text(launch, "All/Weapon/Front/WeaponPanel/Region"));
+		Assert.Equal("VIEW EVENT", Text(launch, "All/ViewEventButton/Label"));
 		Assert.Matches("^47:59:[0-5][0-9]$", Text(launch, "All/Title/Time"));
 		Assert.Matches("^47:59:[0-5][0-9]$", Text(Home, Button + "EventTimer/Label"));
 		Assert.Equal("10", Text(Home, Button + "AmountToNextLevel/Reward"));
