@@ -8,8 +8,6 @@ public class UIDrawCall : MonoBehaviour
 	public enum Clipping
 	{
 		None,
-		HardClip,
-		AlphaClip,
 		SoftClip
 	}
 }

@@ -6,10 +6,6 @@ public static class DD2NativeAPI
 {
 	public class BakedLight
 	{
-		public float[] Position;
-		public float Range;
-		public float Intensity;
-		public float[] Color;
 		public int Size;
 		public float[][] Faces;
 	}
@@ -18,6 +14,6 @@ public static class DD2NativeAPI
 
 	public static void DD2Native_AddBakedLight(int id, float[] position, float range, float intensity, float[] color, int size, float[] posX, float[] posY, float[] posZ, float[] negX, float[] negY, float[] negZ)
 	{
-		BakedLights[id] = new BakedLight { Position = position, Range = range, Intensity = intensity, Color = color, Size = size, Faces = new[] { posX, posY, posZ, negX, negY, negZ } };
+		BakedLights[id] = new BakedLight { Size = size, Faces = new[] { posX, posY, posZ, negX, negY, negZ } };
 	}
 }

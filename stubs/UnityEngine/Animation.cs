@@ -25,16 +25,13 @@ namespace UnityEngine
 
 	public enum AnimationBlendMode
 	{
-		Blend,
-		Additive
+		Blend
 	}
 
 	public enum AnimationCullingType
 	{
 		AlwaysAnimate,
-		BasedOnRenderers,
-		BasedOnClipBounds,
-		BasedOnUserBounds
+		BasedOnRenderers
 	}
 
 	public class AnimationClip : Object
@@ -109,24 +106,9 @@ namespace UnityEngine
 			get { return States.FirstOrDefault(s => s.name == name); }
 		}
 
-		public AnimationClip clip
-		{
-			get { return States.Count > 0 ? States[0].clip : null; }
-		}
-
 		public IEnumerator GetEnumerator()
 		{
 			return States.ToArray().GetEnumerator();
-		}
-
-		public int GetClipCount()
-		{
-			return States.Count;
-		}
-
-		public AnimationClip GetClip(string name)
-		{
-			return this[name]?.clip;
 		}
 
 		public void AddClip(AnimationClip clip, string newName)
@@ -144,11 +126,6 @@ namespace UnityEngine
 		{
 			AnimationState state = this[name];
 			return state != null && state.enabled;
-		}
-
-		public bool Play()
-		{
-			return clip != null && Play(States[0].name);
 		}
 
 		public bool Play(string animation, PlayMode mode = PlayMode.StopSameLayer)
@@ -177,16 +154,6 @@ namespace UnityEngine
 		public void Stop()
 		{
 			foreach (AnimationState state in States)
-			{
-				state.enabled = false;
-				state.time = 0f;
-			}
-		}
-
-		public void Stop(string name)
-		{
-			AnimationState state = this[name];
-			if (state != null)
 			{
 				state.enabled = false;
 				state.time = 0f;

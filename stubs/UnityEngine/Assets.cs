@@ -87,26 +87,11 @@ namespace UnityEngine
 			m_Values = new Dictionary<string, object>(source.m_Values);
 		}
 
-		public Color color
-		{
-			get { return GetColor("_Color"); }
-			set { SetColor("_Color", value); }
-		}
-
-		public Texture mainTexture
-		{
-			get { return GetTexture("_MainTex"); }
-			set { SetTexture("_MainTex", value); }
-		}
-
 		public void SetColor(string propertyName, Color value) { m_Values[propertyName] = value; }
 		public void SetFloat(string propertyName, float value) { m_Values[propertyName] = value; }
 		public void SetVector(string propertyName, Vector4 value) { m_Values[propertyName] = value; }
-		public void SetTexture(string propertyName, Texture value) { m_Values[propertyName] = value; }
 		public Color GetColor(string propertyName) { return m_Values.TryGetValue(propertyName, out object v) ? (Color)v : Color.white; }
 		public float GetFloat(string propertyName) { return m_Values.TryGetValue(propertyName, out object v) ? (float)v : 0f; }
 		public Vector4 GetVector(string propertyName) { return m_Values.TryGetValue(propertyName, out object v) ? (Vector4)v : Vector4.zero; }
-		public Texture GetTexture(string propertyName) { return m_Values.TryGetValue(propertyName, out object v) ? (Texture)v : null; }
-		public bool HasProperty(string propertyName) { return m_Values.ContainsKey(propertyName); }
 	}
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
 		public float nearClipPlane = 0.3f;
 		public float farClipPlane = 1000f;
 		public int cullingMask = -1;
-		public float depth;
 		public Color backgroundColor = Color.black;
 		[SerializeField]
 		Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
@@ -36,21 +35,9 @@ namespace UnityEngine
 			return true;
 		}
 
-		public static Camera main
-		{
-			get { return allCameras.FirstOrDefault(c => c.CompareTag("MainCamera")); }
-		}
-
 		public static Camera[] allCameras
 		{
 			get { return FindObjectsOfType<Camera>(); }
-		}
-
-		/// <summary>The viewport rectangle, as fractions of the screen.</summary>
-		public Rect rect
-		{
-			get { return m_Rect; }
-			set { m_Rect = value; }
 		}
 
 		public Rect pixelRect

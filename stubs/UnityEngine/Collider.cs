@@ -14,11 +14,6 @@ namespace UnityEngine
 			set { m_Enabled = value; }
 		}
 
-		public Rigidbody attachedRigidbody
-		{
-			get { return GetComponentInParent<Rigidbody>(); }
-		}
-
 		/// <summary>
 		/// The first point where the ray enters the shape within maxDistance.
 		/// </summary>

@@ -25,7 +25,6 @@ namespace UnityEngine
 			public MonoBehaviour owner;
 			public string methodName;
 			public float time;
-			public float repeatRate;
 		}
 
 		static readonly List<GameObject> s_SceneObjects = new List<GameObject>();
@@ -40,11 +39,6 @@ namespace UnityEngine
 		static float s_FixedTimeLeft;
 
 		/// <summary>
-		/// Called with the fixed time step after each round of FixedUpdate (physics bodies move here).
-		/// </summary>
-		public static event Action<float> FixedStep;
-
-		/// <summary>
 		/// Builds a scene's root objects by name; set by the host. Application.LoadLevel calls it.
 		/// </summary>
 		public static Action<string> SceneBuilder;
@@ -57,11 +51,6 @@ namespace UnityEngine
 		public static IEnumerable<GameObject> RootObjects
 		{
 			get { return s_SceneObjects.Where(go => go.transform.parent == null).ToArray(); }
-		}
-
-		public static int FrameCount
-		{
-			get { return s_Frame; }
 		}
 
 		/// <summary>
@@ -85,7 +74,6 @@ namespace UnityEngine
 			s_Frame = 0;
 			s_FixedTimeLeft = 0f;
 			PendingScene = null;
-			FixedStep = null;
 			Time.Reset();
 			Input.BeginFrame();
 			Input.BeginFrame();
@@ -112,7 +100,6 @@ namespace UnityEngine
 				s_FixedTimeLeft -= Time.fixedDeltaTime;
 				Time.deltaTime = Time.fixedDeltaTime;
 				CallAll("FixedUpdate");
-				FixedStep?.Invoke(Time.fixedDeltaTime);
 				ResumeCoroutines(c => c.m_Waiting is WaitForFixedUpdate);
 			}
 			Time.deltaTime = frameDelta;
@@ -438,15 +425,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void StopCoroutine(MonoBehaviour owner, object routine)
-		{
-			foreach (Coroutine coroutine in s_Coroutines.Where(c => c.m_Owner == owner && (c == routine || c.m_Routine == routine)).ToArray())
-			{
-				coroutine.m_Done = true;
-				s_Coroutines.Remove(coroutine);
-			}
-		}
-
 		internal static void StopAllCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine coroutine in s_Coroutines.Where(c => ReferenceEquals(c.m_Owner, owner)).ToArray())
@@ -458,9 +436,9 @@ namespace UnityEngine
 
 		// ---- Invoke ----
 
-		internal static void AddInvoke(MonoBehaviour owner, string methodName, float time, float repeatRate)
+		internal static void AddInvoke(MonoBehaviour owner, string methodName, float time)
 		{
-			s_Invokes.Add(new PendingInvoke { owner = owner, methodName = methodName, time = Time.time + time, repeatRate = repeatRate });
+			s_Invokes.Add(new PendingInvoke { owner = owner, methodName = methodName, time = Time.time + time });
 		}
 
 		internal static void CancelInvoke(MonoBehaviour owner, string methodName)
@@ -468,29 +446,13 @@ namespace UnityEngine
 			s_Invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && (methodName == null || i.methodName == methodName));
 		}
 
-		internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-		{
-			return s_Invokes.Any(i => ReferenceEquals(i.owner, owner) && i.methodName == methodName);
-		}
-
 		static void RunInvokes()
 		{
 			foreach (PendingInvoke pending in s_Invokes.Where(i => i.time <= Time.time).OrderBy(i => i.time).ToArray())
 			{
 				if (!s_Invokes.Contains(pending)) continue;
-				if (pending.repeatRate > 0f)
-				{
-					pending.time += pending.repeatRate;
-				}
-				else
-				{
-					s_Invokes.Remove(pending);
-				}
-				if (pending.owner.m_Destroyed)
-				{
-					s_Invokes.Remove(pending);
-				}
-				else if (pending.owner.gameObject.activeInHierarchy)
+				s_Invokes.Remove(pending);
+				if (!pending.owner.m_Destroyed && pending.owner.gameObject.activeInHierarchy)
 				{
 					InvokeMessage(pending.owner, pending.methodName, null, false);
 				}

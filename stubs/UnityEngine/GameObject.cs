@@ -141,11 +141,6 @@ namespace UnityEngine
 			return m_Components.FirstOrDefault(type.IsInstanceOfType);
 		}
 
-		public Component GetComponent(string type)
-		{
-			return m_Components.FirstOrDefault(c => c.GetType().Name == type);
-		}
-
 		public T[] GetComponents<T>()
 		{
 			return m_Components.OfType<T>().ToArray();
@@ -206,19 +201,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			List<T> found = new List<T>();
-			for (Transform t = m_Transform; t != null; t = t.parent)
-			{
-				if (includeInactive || t.gameObject.activeInHierarchy)
-				{
-					found.AddRange(t.gameObject.GetComponents<T>());
-				}
-			}
-			return found.ToArray();
-		}
-
 		public void SendMessage(string methodName)
 		{
 			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
@@ -250,26 +232,6 @@ namespace UnityEngine
 			Engine.CheckReceiver(received, methodName, options);
 		}
 
-		public void SendMessageUpwards(string methodName, SendMessageOptions options)
-		{
-			SendMessageUpwards(methodName, null, options);
-		}
-
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool received = false;
-			foreach (Transform t in m_Transform.GetComponentsInChildren<Transform>(false))
-			{
-				received |= Engine.SendMessageTo(t.gameObject, methodName, value);
-			}
-			Engine.CheckReceiver(received, methodName, options);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			BroadcastMessage(methodName, null, options);
-		}
-
 		/// <summary>
 		/// An active object by name, or by a path such as "Root/Child" ("/Root" only matches a root).
 		/// </summary>
@@ -289,21 +251,6 @@ namespace UnityEngine
 				return null;
 			}
 			return Engine.SceneObjects.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			return FindGameObjectWithTag(tag);
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			return FindGameObjectsWithTag(tag).FirstOrDefault();
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return Engine.SceneObjects.Where(go => go.tag == tag && go.activeInHierarchy).ToArray();
 		}
 	}
 }

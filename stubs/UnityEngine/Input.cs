@@ -8,9 +8,7 @@ namespace UnityEngine
 	{
 		None,
 		Escape,
-		Space,
-		Return,
-		Menu
+		Space
 	}
 
 	public static class Input

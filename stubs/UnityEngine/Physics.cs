@@ -47,18 +47,12 @@ namespace UnityEngine
 		{
 			get { return collider != null ? collider.transform : null; }
 		}
-
-		public Rigidbody rigidbody
-		{
-			get { return collider != null ? collider.attachedRigidbody : null; }
-		}
 	}
 
 	public enum CollisionDetectionMode
 	{
 		Discrete,
-		Continuous,
-		ContinuousDynamic
+		Continuous
 	}
 
 	/// <summary>
@@ -98,11 +92,6 @@ namespace UnityEngine
 		public static int NameToLayer(string layerName)
 		{
 			return System.Array.IndexOf(Names, layerName);
-		}
-
-		public static string LayerToName(int layer)
-		{
-			return Names[layer] ?? string.Empty;
 		}
 	}
 

@@ -5,11 +5,6 @@ namespace UnityEngine
 	{
 		static System.Random s_Random = new System.Random(0);
 
-		public static int seed
-		{
-			set { s_Random = new System.Random(value); }
-		}
-
 		public static void InitState(int seed)
 		{
 			s_Random = new System.Random(seed);
@@ -31,39 +26,6 @@ namespace UnityEngine
 		public static int Range(int min, int max)
 		{
 			return max <= min ? min : s_Random.Next(min, max);
-		}
-
-		public static Vector3 insideUnitSphere
-		{
-			get
-			{
-				Vector3 point;
-				do
-				{
-					point = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-				}
-				while (point.sqrMagnitude > 1f);
-				return point;
-			}
-		}
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				Vector2 point;
-				do
-				{
-					point = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-				}
-				while (point.sqrMagnitude > 1f);
-				return point;
-			}
-		}
-
-		public static Vector3 onUnitSphere
-		{
-			get { return insideUnitSphere.normalized; }
 		}
 	}
 }

@@ -57,16 +57,6 @@ namespace UnityEngine
 			get { return (m_Time < 0f && playOnAwake) || (m_Time >= 0f && m_Time < duration); }
 		}
 
-		public void Play()
-		{
-			m_Time = 0f;
-		}
-
-		public void Stop()
-		{
-			m_Time = -1f;
-		}
-
 		public bool IsAlive()
 		{
 			return isPlaying;
@@ -89,14 +79,11 @@ namespace UnityEngine
 	public enum SkinQuality
 	{
 		Auto = 0,
-		Bone1 = 1,
-		Bone2 = 2,
-		Bone4 = 4
+		Bone2 = 2
 	}
 
 	public class SkinnedMeshRenderer : Renderer
 	{
-		public Mesh sharedMesh;
 		public Transform[] bones = new Transform[0];
 		public Transform rootBone;
 		public Bounds localBounds;
@@ -108,7 +95,6 @@ namespace UnityEngine
 	public enum LightType
 	{
 		Spot = 0,
-		Directional = 1,
 		Point = 2
 	}
 

@@ -47,11 +47,6 @@ namespace UnityEngine
 			return asset;
 		}
 
-		public static T Load<T>(string path) where T : Object
-		{
-			return Load(path) as T;
-		}
-
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			Object asset = Load(path);
