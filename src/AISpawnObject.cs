@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Spawns AI units of its blocking where it stands and keeps those alive until they die.
+/// Where AI units of its blocking spawn; it keeps those alive until they die.
 /// </summary>
 public class AISpawnObject : MonoBehaviour, ISpawner
 {
@@ -26,16 +26,5 @@ public class AISpawnObject : MonoBehaviour, ISpawner
 	private void OnAIDied(AIBehaviour unit)
 	{
 		AliveEnemies.Remove(unit);
-	}
-
-	public AIBehaviour Spawn(IBlocking blocking, EnemySetting setting)
-	{
-		AIBehaviour unit = AIFactory.Spawn(setting);
-		unit.transform.position = transform.position;
-		unit.transform.rotation = transform.rotation;
-		unit.OnSpawn(blocking, this, setting, false);
-		AliveEnemies.Add(unit);
-		AlreadySpawnedCount++;
-		return unit;
 	}
 }

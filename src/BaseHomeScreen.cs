@@ -9,11 +9,6 @@ public class BaseHomeScreen : NUIWindow
 	protected ENUIElementType _type;
 	private Action _backAction;
 
-	public ENUIElementType ElementType
-	{
-		get { return _type; }
-	}
-
 	/// <summary>
 	/// Whether the screen takes all input while open.
 	/// </summary>

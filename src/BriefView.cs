@@ -8,14 +8,8 @@ public class BriefView : BaseView
 		get; private set;
 	}
 
-	public bool Shown
-	{
-		get; private set;
-	}
-
 	public override void EnableView(bool enable, MapFlowScript.TypeView type, object param)
 	{
-		Shown = enable;
 	}
 
 	public void Init(MissionData mission)

@@ -14,6 +14,4 @@ public class BuffData
 	public int DAMAGE_BONUS;
 	[XmlAttribute]
 	public int HEALTH_MAX;
-	[XmlAttribute]
-	public int TIMER_BONUS;
 }

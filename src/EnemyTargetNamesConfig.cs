@@ -8,9 +8,4 @@ public class EnemyTargetNamesConfig
 {
 	[XmlElement("name")]
 	public List<EnemyTargetName> items = new List<EnemyTargetName>();
-
-	public static EnemyTargetNamesConfig LoadInstance()
-	{
-		return Utils.DeserializeObjectFromConfigs<EnemyTargetNamesConfig>("EnemyTargetNames.xml");
-	}
 }

@@ -8,9 +8,4 @@ public class EnemyVehicleSitters
 {
 	[XmlElement("sitter")]
 	public List<EnemyVehicleSitter> items = new List<EnemyVehicleSitter>();
-
-	public static EnemyVehicleSitters LoadInstance()
-	{
-		return Utils.DeserializeObjectFromConfigs<EnemyVehicleSitters>("EnemyVehicleSitters.xml");
-	}
 }

@@ -23,7 +23,6 @@ public class HomeScreen : BaseHomeScreen, IVIPEventsUIView
 
 	private void Awake()
 	{
-		_type = ENUIElementType.HOME_SCREEN;
 		_vipEventsService = new VIPEventsService(this);
 		MainSingleton.PlayerData.HardCurrencySpended += _vipEventsService.AddSpended;
 	}

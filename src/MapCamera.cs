@@ -13,10 +13,4 @@ public class MapCamera : MonoBehaviour
 	{
 		get; private set;
 	}
-
-	public void MoveToRegion(int regionIndex)
-	{
-		region = regionIndex;
-		onChangeRegion(regionIndex);
-	}
 }

@@ -60,7 +60,6 @@ public class ShopScreen : BaseHomeScreen
 
 	private void Awake()
 	{
-		_type = ENUIElementType.SHOP_SCREEN;
 		GetComponent(ref _title, "Title");
 		GetComponent(ref _selectedLabel, "SelectedLabel");
 		GetComponent(ref _grid, "Items/Grid");

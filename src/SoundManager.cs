@@ -19,14 +19,8 @@ public class SoundManager : MonoBehaviour
 	public const string SOUND_STORE_MYSTERY_BOX_REWARD_BEGIN = "StoreMysteryBoxRewardBegin";
 	public const string SOUND_STORE_MYSTERY_BOX_REWARD_END = "StoreMysteryBoxRewardEnd";
 
-	public string LastSound
-	{
-		get; private set;
-	}
-
 	public void PlaySound(string sound)
 	{
-		LastSound = sound;
 		Debug.Log("Sound: " + sound);
 	}
 

@@ -10,11 +10,6 @@ public class UIPopupTitle : NUIElement
 		GetComponent(ref label, "Label");
 	}
 
-	public void SetText(string text)
-	{
-		label.text = text;
-	}
-
 	/// <summary>
 	/// The text at a font size.
 	/// </summary>

@@ -12,7 +12,6 @@ public class UpgradeScreen : BaseHomeScreen
 
 	private void Awake()
 	{
-		_type = ENUIElementType.UPGRADE_SCREEN;
 		GetComponent(ref _title, "Title");
 	}
 

@@ -177,8 +177,6 @@ public static class Utils
 		return found != null ? found.GetComponent<T>() : null;
 	}
 
-	private static readonly Dictionary<string, string> _sinkGuids = new Dictionary<string, string>();
-
 	/// <summary>
 	/// A new id that ties an analytics sink to the items it paid for.
 	/// </summary>
@@ -187,9 +185,11 @@ public static class Utils
 		return Guid.NewGuid().ToString("N");
 	}
 
+	/// <summary>
+	/// Ties the item to the sink; the analytics stand-in keeps no sinks.
+	/// </summary>
 	public static void SetSinkGUID(string itemId, string sinkGuid)
 	{
-		_sinkGuids[itemId] = sinkGuid;
 	}
 
 	/// <summary>

@@ -26,19 +26,6 @@ public class WeaponClip
 		get { return BulletsInClip <= 0; }
 	}
 
-	/// <summary>
-	/// Takes a bullet for a shot; false when the clip is empty.
-	/// </summary>
-	public bool UseBullet()
-	{
-		if (IsClipEmpty)
-		{
-			return false;
-		}
-		BulletsInClip--;
-		return true;
-	}
-
 	public void Reload()
 	{
 		BulletsInClip = ClipSize;

@@ -48,7 +48,11 @@ public class DirectorTests : CombatTest
 
 	AIHumanBehaviour_Wrapper Enemy(AISpawnObject from)
 	{
-		AIHumanBehaviour_Wrapper unit = (AIHumanBehaviour_Wrapper)from.Spawn(bunker, new EnemySetting { EnemyID = "soldier" });
+		EnemySetting setting = new EnemySetting { EnemyID = "soldier" };
+		AIHumanBehaviour_Wrapper unit = (AIHumanBehaviour_Wrapper)AIFactory.Spawn(setting);
+		unit.transform.position = from.transform.position;
+		unit.OnSpawn(bunker, from, setting, false);
+		from.AliveEnemies.Add(unit);
 		unit.Params = new AIHumanParameters();
 		unit.Params.selectingFPParameters.NearProbability = 0f;
 		unit.Params.selectingFPParameters.CrossProbability = 0f;

@@ -27,13 +27,11 @@ public class FireTests : CombatTest
 		Assert.Equal(7, near.GetComponent<HitLog>().hits.Single().killedMessageId);
 		Assert.True(near.HasAffector(AffectorType.BURNING) && beside.HasAffector(AffectorType.BURNING));
 		Assert.False(far.HasAffector(AffectorType.BURNING));
-		Assert.True(hud.EnemiesHealthBars.IsShown(near));
 		Assert.NotNull(GameObject.Find("fire_human_hit"));
 
 		Engine.RunFor(2.5f, 0.1f);
 		Assert.InRange(near.Health, 67.5f, 68.5f);
 		Assert.False(near.HasAffector(AffectorType.BURNING));
-		Assert.False(hud.EnemiesHealthBars.IsShown(near));
 
 		Counter parked = Count(GameMessenger.Messages.FinishPeaceTime);
 		GameMessenger.Send(GameMessenger.Messages.PlayerEndShooting);

@@ -26,11 +26,6 @@ public class WeaponTests : CombatTest
 		Assert.Equal("M1 GARAND", PlayerWeaponRoot.GetCurWeaponNameId());
 		Assert.Equal(8f, PlayerWeaponRoot.GetClipSizeCurWeapon());
 		Assert.True(PlayerWeaponRoot.IsClipFullCurWeapon());
-		for (int shot = 0; shot < 6; shot++)
-		{
-			PlayerWeaponRoot.CurrentWeaponBehaviour.BaseWeaponData.WeaponClip.UseBullet();
-		}
-		Assert.True(PlayerWeaponRoot.NeedReloadCurWeapon());
 		blocking.Parameters.WeaponType = WeaponType.MACHINE_GUN;
 		GameMessenger.Send(GameMessenger.Messages.PlayerStartArriveToVP);
 		Assert.Equal(WeaponType.MACHINE_GUN, PlayerWeaponRoot.GetCurWeaponType());

@@ -62,7 +62,7 @@ public class HeroicPopupTests : MapTest
 			else
 			{
 				Tap(buffs, "ButtonBattle");
-				Assert.True(GameObject.Find("Map/BriefView").GetComponent<BriefView>().Shown);
+				Assert.True(MapFlowScript.IsView(MapFlowScript.TypeView.Brief));
 			}
 		}
 	}

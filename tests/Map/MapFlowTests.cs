@@ -41,14 +41,14 @@ public class MapFlowTests : MapTest
 		Assert.IsType<MissionsScreen>(MainSingleton.NUI.windowManager.activeWindows.Single());
 		MapFlowScript.GoToView(MapFlowScript.TypeView.Brief);
 		Assert.Empty(MainSingleton.NUI.windowManager.activeWindows);
-		Assert.True(map.GetComponentInChildren<BriefView>().Shown);
+		Assert.True(MapFlowScript.IsView(MapFlowScript.TypeView.Brief));
 		MapFlowScript.GoToView(MapFlowScript.TypeView.RiflesFromMap, Item<WeaponShopItem>("rifle_kar98"));
 		ShopScreen shop = (ShopScreen)MainSingleton.NUI.windowManager.activeWindows.Single();
 		Assert.Equal("rifles", ShopScreen.lastGroupName);
 		Assert.Equal("KAR 98", Text(shop, "SelectedLabel"));
 		Engine.RunFrame(1f / 30f);
 		Assert.Equal(3, shop.GetComponentsInChildren<CommonShopItemPlate>().Length);
-		Assert.False(map.GetComponentInChildren<BriefView>().Shown);
+		Assert.False(MapFlowScript.IsView(MapFlowScript.TypeView.Brief));
 		Tap(shop, "BackButton");
 		Assert.IsType<MissionsScreen>(MainSingleton.NUI.windowManager.activeWindows.Single());
 

@@ -100,7 +100,7 @@ public class MissionsScreenTests : MapTest
 		Tap(screen, Unlocked + "StartButton");
 
 		Assert.Equal("rifle_m1", Player.CurrentWeapon.Id);
-		Assert.True(GameObject.Find("Map/BriefView").GetComponent<BriefView>().Shown);
+		Assert.True(MapFlowScript.IsView(MapFlowScript.TypeView.Brief));
 		Assert.Equal(8, Player.EnergySum);
 		StorylinePopup story = (StorylinePopup)MainSingleton.NUI.windowManager.activeWindows.Single();
 		Assert.Equal("SERGEANT", Text(story, "Speaker"));
@@ -129,9 +129,8 @@ public class MissionsScreenTests : MapTest
 		Assert.Equal(1, screen.SelectedRegion);
 		Player.CurrentRegion = 0;
 
-		Find<UIMainButton>(screen, "Right/InfoPanel/Locked/PreloadButton").onClick();
+		Assert.Contains("Sound: " + SoundManager.SOUND_PROCEED_BUTTON_CLICK, Console(() => Find<UIMainButton>(screen, "Right/InfoPanel/Locked/PreloadButton").onClick()));
 
-		Assert.Equal(SoundManager.SOUND_PROCEED_BUTTON_CLICK, MainSingleton.SoundManager.LastSound);
 		Assert.Equal("R1 NORMANDY", Text(screen, "Up/RegionLabel"));
 		Assert.Equal("Objective: HIT EVERY TARGET", Text(screen, Unlocked + "MissionInfoLabel"));
 	}
