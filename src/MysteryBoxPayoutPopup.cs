@@ -23,6 +23,14 @@ public class MysteryBoxPayoutPopup : NUIPopup {
         return Open<MysteryBoxPayoutPopup>();
     }
 
+    /// <summary>
+    /// Each payout gets a fresh popup: Init keeps the view's texts and image for a box and turns a weapon's image.
+    /// </summary>
+    public override bool IsCached()
+    {
+        return false;
+    }
+
     private void Awake()
     {
         closeOnTapOutsideOfWindow = false;

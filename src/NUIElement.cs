@@ -45,11 +45,12 @@ public class NUIElement : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A widget or other part from its prefab view, placed under parent.
+	/// A widget or other part from its prefab view, placed under parent once: a part already attached there is kept.
 	/// </summary>
 	public T AttachPrefab<T>(string prefabName, Transform parent) where T : Component
 	{
-		return AttachElement<T>(prefabName, parent);
+		Transform attached = parent.Find(prefabName);
+		return attached != null ? attached.GetComponent<T>() : AttachElement<T>(prefabName, parent);
 	}
 
 	/// <summary>

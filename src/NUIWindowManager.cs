@@ -57,9 +57,9 @@ public class NUIWindowManager
 			return;
 		}
 		window.Deactivate();
+		window.gameObject.SetActive(false);
 		if (window.IsCached())
 		{
-			window.gameObject.SetActive(false);
 			_closedWindows.Add(window);
 		}
 		else

@@ -35,5 +35,7 @@ public class ChanceUpgradeTests : MapTest
 		int released = popup.optionalPrice;
 		Engine.RunFor(1f);
 		Assert.Equal(released, popup.optionalPrice);
+		Tap(popup, "CloseButton");
+		Assert.False(popup.IsOpen);
 	}
 }

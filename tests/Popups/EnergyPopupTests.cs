@@ -31,6 +31,7 @@ public class EnergyPopupTests : MapTest
 			Assert.False(popup.IsOpen);
 			popup = OpenLacking(5);
 		}
+		Assert.Equal(new[] { "CloseButton", "PopupBack", "PopupBackGrunge" }, popup.transform.Cast<UnityEngine.Transform>().Select(c => c.name).Where(n => n.StartsWith("Popup") || n == "CloseButton").OrderBy(n => n));
 		Tap(popup, "Forward/RestoreNowBlock/Button");
 		Assert.Equal(2, Player.EnergySum);
 		Assert.IsType<BankPopup>(MainSingleton.NUI.windowManager.activeWindows.Last());

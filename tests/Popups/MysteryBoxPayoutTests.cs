@@ -7,20 +7,23 @@ public class MysteryBoxPayoutTests : MapTest
 	public void ThePayoutShowsTheItemWonAndViewOpensTheShopAtIt()
 	{
 		Boot();
-		string[] ids = { "grenades_3", "rifle_kar98", "suit_ranger_helmet", "box_common" };
-		string[] titles = { "YOU'VE EARNED A CONSUMABLE ITEM!", "YOU'VE EARNED A WEAPON!", "YOU'VE EARNED AN ARMOR PART!", "YOU'VE EARNED AN ARMOR PART!" };
-		string[] images = { "Icons/grenade", "Weapons/rifle_kar98", "Suits/suit_ranger_helmet", "Suits/suit_ranger_helmet" };
+		string[] ids = { "rifle_kar98", "grenades_3", "suit_ranger_helmet", "box_common" };
+		string[] titles = { "YOU'VE EARNED A WEAPON!", "YOU'VE EARNED A CONSUMABLE ITEM!", "YOU'VE EARNED AN ARMOR PART!", "YOU'VE EARNED A MYSTERY BOX!" };
+		string[] images = { "Weapons/rifle_kar98", "Icons/grenade", "Suits/suit_ranger_helmet" };
 		for (int i = 0; i < ids.Length; i++)
 		{
 			CommonShopItem item = Item<CommonShopItem>(ids[i]);
 			MysteryBoxPayoutPopup payout = MysteryBoxPayoutPopup.Open();
 			payout.Init(item);
+			Engine.RunFrame(1f / 30f);
 			Assert.Equal(titles[i], Text(payout, "All/Title"));
-			Assert.Equal(images[i], Find<ShopItemImage>(payout, "All/ShopItemImage").itemImage.mainTexture.name);
-			if (i == 1)
+			UITexture image = Find<UITexture>(payout, "All/ShopItemImage/Image");
+			Assert.Equal(i < 3 ? images[i] : null, image.mainTexture?.name);
+			Assert.Equal(i == 0 ? 300f : 0f, image.transform.localEulerAngles.z, 1);
+			if (i == 0)
 			{
 				Assert.Equal("KAR 98", Text(payout, "All/Message"));
-				Assert.Equal(new Vector3(693f, 976.5f, 1f), Find<UITexture>(payout, "All/ShopItemImage/Image").transform.localScale);
+				Assert.Equal(new Vector3(693f, 976.5f, 1f), image.transform.localScale);
 			}
 
 			Tap(payout, "All/Button2");
