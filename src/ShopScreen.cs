@@ -2,8 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The shop screen: the plates of a group's items (child Items/Grid) and the selected item.
-/// Children: Title, Items/Grid, SelectedLabel, BackButton.
+/// The shop screen: the plates of a group's items (child Items/Grid) and the selected item with its
+/// buy buttons, for its price and its second price.
+/// Children: Title, Items/Grid, SelectedLabel, BuyButton, BuyButton2, BackButton.
 /// </summary>
 public class ShopScreen : BaseHomeScreen
 {
@@ -17,6 +18,8 @@ public class ShopScreen : BaseHomeScreen
 	private UILabel _title;
 	private UILabel _selectedLabel;
 	private UIGrid _grid;
+	private UIBuyButton _buyButton;
+	private UIBuyButton _buyButton2;
 	private readonly List<BaseShopItemPlate> _plates = new List<BaseShopItemPlate>();
 
 	public ShopConfigItem SelectedItem
@@ -63,6 +66,10 @@ public class ShopScreen : BaseHomeScreen
 		GetComponent(ref _title, "Title");
 		GetComponent(ref _selectedLabel, "SelectedLabel");
 		GetComponent(ref _grid, "Items/Grid");
+		GetComponent(ref _buyButton, "BuyButton");
+		GetComponent(ref _buyButton2, "BuyButton2");
+		_buyButton.onClick = () => Bought(() => ((CommonShopItem)SelectedItem).Purchase());
+		_buyButton2.onClick = () => Bought(PurchaseForSecondPrice);
 	}
 
 	protected override void OnActivate()
@@ -72,17 +79,63 @@ public class ShopScreen : BaseHomeScreen
 	}
 
 	/// <summary>
-	/// Shows or hides the screen while another window is over it.
+	/// Shows or hides the screen while another window is over it. Its own object stays active, so
+	/// that the lookups by component still find it; its parts are hidden.
 	/// </summary>
 	public void Show(bool show)
 	{
-		gameObject.SetActive(show);
+		foreach (Transform child in transform)
+		{
+			child.gameObject.SetActive(show);
+		}
+		if (show)
+		{
+			Select(SelectedItem);
+		}
 	}
 
+	/// <summary>
+	/// Selects the item; its buy buttons show its prices while it can be bought and the screen is shown.
+	/// </summary>
 	public void Select(ShopConfigItem item)
 	{
 		SelectedItem = item;
 		_selectedLabel.text = item != null ? item.name : string.Empty;
+		CommonShopItem common = item as CommonShopItem;
+		bool canBuy = common != null && common.CanBeBought() && _selectedLabel.gameObject.activeSelf;
+		_buyButton.gameObject.SetActive(canBuy);
+		_buyButton2.gameObject.SetActive(canBuy && common.price2 > 0 && (item is WeaponShopItem || item is SuitShopItem || item is PackShopItem));
+		if (canBuy)
+		{
+			_buyButton.SetText(UIUtil.FormatCurrencyString(common.IsOnSale() ? common.salePrice : common.price, common.currency, true));
+			_buyButton2.SetText(UIUtil.FormatCurrencyString(common.price2, common.currency2, true));
+		}
+	}
+
+	private void PurchaseForSecondPrice()
+	{
+		if (SelectedItem is WeaponShopItem)
+		{
+			((WeaponShopItem)SelectedItem).PurchaseForSecondPrice();
+		}
+		else if (SelectedItem is SuitShopItem)
+		{
+			((SuitShopItem)SelectedItem).PurchaseForSecondPrice();
+		}
+		else
+		{
+			((PackShopItem)SelectedItem).PurchaseForSecondPrice();
+		}
+	}
+
+	/// <summary>
+	/// Runs the purchase, then shows the plates and the selected item as they are now.
+	/// </summary>
+	private void Bought(System.Action purchase)
+	{
+		purchase();
+		Reload();
+		Select(SelectedItem);
 	}
 
 	/// <summary>
@@ -106,6 +159,7 @@ public class ShopScreen : BaseHomeScreen
 				continue;
 			}
 			BaseShopItemPlate plate = AttachElement<BaseShopItemPlate>("Plates/" + item.GetShopPrefabPath(), _grid.transform);
+			plate.name = item.id;
 			plate.Init(item);
 			plate.onClick = Select;
 			_plates.Add(plate);

@@ -77,6 +77,18 @@ public class VIPEventTests : VIPEventTest
 	}
 
 	[Fact]
+	public void HardCurrencySpentInTheStoreCountsIntoTheEvent()
+	{
+		BootVeteran();
+		Player.AddHardCurrency(5, PlayerData.HCSource.Cheats);
+		MapFlowScript.GoToView(MapFlowScript.TypeView.Weapons);
+		Tap(MainSingleton.NUI.screen, "Items/Grid/rifle_kar98");
+		Tap(MainSingleton.NUI.screen, "BuyButton2");
+		Engine.RunFrame(1f / 30f);
+		Assert.Equal(15, StorageHelper.ReadInt("VIPEvent.vip_veteran.Spended"));
+	}
+
+	[Fact]
 	public void TheEventScreenShowsTheSpendTheGoalsAndTheTiers()
 	{
 		BootVeteran();
