@@ -15,6 +15,8 @@ public class HomeScreen : BaseHomeScreen, IVIPEventsUIView
 	private static readonly string[] Additions = { "BattleButton", "ShopButton", "UpgradeButton" };
 
 	private VIPEventsService _vipEventsService;
+	private DateTime? _eventEnd;
+	private Action _launchPopup;
 
 	public static HomeScreen Open()
 	{
@@ -43,6 +45,24 @@ public class HomeScreen : BaseHomeScreen, IVIPEventsUIView
 		SetButton("BattleButton", "BATTLE", () => MapFlowScript.GoToView(MapFlowScript.TypeView.Map));
 		SetButton("ShopButton", "STORE", () => MapFlowScript.GoToView(MapFlowScript.TypeView.Weapons));
 		SetButton("UpgradeButton", "UPGRADE", () => MapFlowScript.GoToView(MapFlowScript.TypeView.UpgradeCurrentWeaponFromMap));
+	}
+
+	/// <summary>
+	/// The event's announcement shows once the screen is up, in front of it; an event whose time
+	/// runs out while the screen is up is checked at once.
+	/// </summary>
+	private void Update()
+	{
+		if (_launchPopup != null)
+		{
+			_launchPopup();
+			_launchPopup = null;
+		}
+		if (_eventEnd.HasValue && DateTime.UtcNow > _eventEnd.Value)
+		{
+			_eventEnd = null;
+			_vipEventsService.CheckEvent();
+		}
 	}
 
 	/// <summary>
@@ -78,13 +98,17 @@ public class HomeScreen : BaseHomeScreen, IVIPEventsUIView
 	/// </summary>
 	public void ShowEventPopup(IReward bestReward, DateTime endDate)
 	{
+		_eventEnd = endDate;
 		WeaponShopItem weapon = bestReward.CommonShopItem as WeaponShopItem;
 		if (weapon != null)
 		{
-			VIPEventLaunchPopup popup = VIPEventLaunchPopup.Open();
-			popup.Init(weapon, endDate);
-			popup.FullInfoRequested -= RequestFullInfo;
-			popup.FullInfoRequested += RequestFullInfo;
+			_launchPopup = () =>
+			{
+				VIPEventLaunchPopup popup = VIPEventLaunchPopup.Open();
+				popup.Init(weapon, endDate);
+				popup.FullInfoRequested -= RequestFullInfo;
+				popup.FullInfoRequested += RequestFullInfo;
+			};
 		}
 	}
 

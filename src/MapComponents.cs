@@ -25,6 +25,10 @@ public class MapComponents : MonoBehaviour
             {
                 base.StartCoroutine(PlayHavenMissionFinishDelayed());
             }
+            if (lastProgressionStatistics != null)
+            {
+                base.StartCoroutine(OfferMissionVideoRewardDelayed());
+            }
         }
         if (MainSingleton.IsTutorialCompleted)
         {
@@ -70,6 +74,21 @@ public class MapComponents : MonoBehaviour
             AdvertisingHelper.GameLaunch();
         }
         yield break;
+    }
+
+    /// <summary>
+    /// Back from a mission, the free video reward it left waiting is offered once loading is over.
+    /// </summary>
+    private IEnumerator OfferMissionVideoRewardDelayed()
+    {
+        while (Loading.Exists)
+        {
+            yield return null;
+        }
+        if (AnnoyingPopupsHelper.CVAPopupCanBeShown())
+        {
+            CVAPopup.Open().Init(CVAPopup.CVAPopupMode.OfferReward);
+        }
     }
 
     private IEnumerator PlayHavenMissionFinishDelayed()

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -31,6 +32,11 @@ public class MissionResultTests : MissionTest
 		TapTwice(popup, Base + "ContinueButtonWin");
 		Assert.Equal(Loading.MAP_SCENE, Application.loadedLevelName);
 		Assert.Equal("grenades_3", Player.GetCVAMissionRewardId());
+		int grenades = Player.GrenadesAmount;
+		CVAPopup offer = MainSingleton.NUI.windowManager.activeWindows.OfType<CVAPopup>().Single();
+		Assert.Equal("WATCH NOW", Text(offer, "All/Button1/Label1"));
+		Assert.Contains("Ads: no video to show", Console(() => Tap(offer, "All/Button1")));
+		Assert.Equal(grenades, Player.GrenadesAmount);
 		Restart();
 		Assert.True(MainSingleton.LevelProgression.IsMissionPassed("r1_story_rifle_1"));
 		Assert.Equal(830, Player.SoftCurrency);

@@ -34,6 +34,7 @@ public class RewardOfferTests : GameTest
 	public void MissionVideoRewardsLockAfterTheDailyLimit()
 	{
 		Boot();
+		PlayerHelper.Config.CVADelay = 60;
 		Assert.False(Player.IsCVAMissionLocked());
 		Player.SetCVAMissionReward("soft", 100, "zone_mission");
 		Assert.True(Player.IsCVAMissionLocked());

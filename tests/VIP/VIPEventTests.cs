@@ -34,6 +34,7 @@ public class VIPEventTests : VIPEventTest
 		Assert.Equal("KAR 98", Text(launch, "All/Weapon/Front/WeaponPanel/Name"));
 		Assert.Equal("R1-2", Text(launch, "All/Weapon/Front/WeaponPanel/Region"));
 		Assert.Equal("VIEW EVENT", Text(launch, "All/ViewEventButton/Label"));
+		Assert.True(launch.transform.localPosition.z < Home.transform.localPosition.z);
 		Assert.Matches("^47:59:[0-5][0-9]$", Text(launch, "All/Title/Time"));
 		Assert.Matches("^47:59:[0-5][0-9]$", Text(Home, Button + "EventTimer/Label"));
 		Assert.Equal("10", Text(Home, Button + "AmountToNextLevel/Reward"));
@@ -74,6 +75,23 @@ public class VIPEventTests : VIPEventTest
 		Assert.Equal(10, Player.GemsCurrency);
 		Spend(30);
 		Assert.Equal(15, Player.HardCurrency);
+	}
+
+	[Fact]
+	public void AnEventThatRunsOutWhileTheHomeScreenIsUpEndsThen()
+	{
+		Boot();
+		MainSingleton.LevelProgression.AddLevelToList("r1_story_rifle_1");
+		DateTime end = DateTime.UtcNow.AddSeconds(3);
+		StorageManagerCached.WriteCached("VIPEvent.vip_veteran.StartedDate", end.AddHours(-48).Ticks);
+		StorageManagerCached.Flush();
+		BuildMap();
+		VIPEventsService service = (VIPEventsService)typeof(HomeScreen).GetField("_vipEventsService", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Home);
+		Assert.Equal("vip_veteran", service.currentEventID);
+
+		System.Threading.Thread.Sleep(end - DateTime.UtcNow + TimeSpan.FromMilliseconds(100));
+		Engine.RunFrame(1f / 30f);
+		Assert.Equal("vip_season", service.currentEventID);
 	}
 
 	[Fact]
