@@ -40,7 +40,8 @@ public static class AIFactory
 
 	/// <summary>
 	/// A unit of the setting's enemy: a freed one, else a new one from its prefab view
-	/// (Resources/Enemies/ID), active.
+	/// (Resources/Enemies/ID), active, tuned from its entry in the configs: a soldier from
+	/// Humans.xml, a tank or a destructible from Vehicles.xml.
 	/// </summary>
 	public static AIBehaviour Spawn(EnemySetting setting)
 	{
@@ -59,6 +60,19 @@ public static class AIFactory
 		GameObject prefab = ResourcesManager.Load<GameObject>("Resources/Enemies/" + setting.EnemyID);
 		AIBehaviour spawned = ((GameObject)Object.Instantiate(prefab)).GetComponent<AIBehaviour>();
 		_ids[spawned] = setting.EnemyID;
+		AIConfiguration config = Singleton<AIConfiguration>.Instance;
+		if (spawned is AIHumanBehaviour_Wrapper)
+		{
+			config.TuneAIHumanByParameters(spawned.gameObject, setting.EnemyID);
+		}
+		else if (spawned is AITankBehaviour_Wrapper)
+		{
+			config.TuneVehicleByParameters(spawned.gameObject, setting.EnemyID);
+		}
+		else
+		{
+			config.TuneDestructionByParameters(spawned.gameObject, setting.EnemyID);
+		}
 		return spawned;
 	}
 }

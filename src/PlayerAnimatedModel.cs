@@ -45,6 +45,14 @@ public class PlayerAnimatedModel : PlayerModel
 		}
 	}
 
+	/// <summary>
+	/// What acts on the body's pose (the flame's damage) follows once the body has moved.
+	/// </summary>
+	private void LateUpdate()
+	{
+		GameMessenger.Send(GameMessenger.Messages.PlayerModelLateUpdated);
+	}
+
 	private static string Clip(string action, GripWeaponType grip, VantagePoint.CoverTypeEnum cover)
 	{
 		string prefix = grip == GripWeaponType.MACHINE_GUN ? "smg_" : grip == GripWeaponType.ROCKET_LAUNCHER ? "bazooka_" : "rifle_";

@@ -18,25 +18,24 @@ public class FireTests : CombatTest
 		GameObject arm = Box("Arm", Const.EnemyLayer, new Vector3(1.5f, 1f, 10f));
 		arm.transform.parent = beside.transform;
 		AIHumanBehaviour_Wrapper far = Soldier(new Vector3(0f, 0f, 20f));
+		GameObject model = new GameObject("Model");
+		model.AddComponent<Animation>();
+		model.AddComponent<PlayerAnimatedModel>();
 		FlamethrowerBullet flame = new GameObject("Flame").AddComponent<FlamethrowerBullet>();
 		flame.Fire(new FlameProjectileLaunchParameters { Owner = WeaponOwner.Player, WeaponType = WeaponType.FLAMETHROWER, DamageMultiplier = 2f, weaponData = new FlamePlayerWeaponData(Singleton<WeaponManager>.Instance.GetWeaponById("flamer_m2").WeaponData) });
 
 		Engine.RunFrame(0.1f);
-		GameMessenger.Send(GameMessenger.Messages.PlayerModelLateUpdated);
 		Assert.Equal(new[] { 88f, 88f, 100f }, new[] { near.Health, beside.Health, far.Health });
 		Assert.Equal(7, near.GetComponent<HitLog>().hits.Single().killedMessageId);
 		Assert.True(near.HasAffector(AffectorType.BURNING) && beside.HasAffector(AffectorType.BURNING));
 		Assert.False(far.HasAffector(AffectorType.BURNING));
 		Assert.NotNull(GameObject.Find("fire_human_hit"));
 
-		Engine.RunFor(2.5f, 0.1f);
-		Assert.InRange(near.Health, 67.5f, 68.5f);
-		Assert.False(near.HasAffector(AffectorType.BURNING));
-
 		Counter parked = Count(GameMessenger.Messages.FinishPeaceTime);
 		GameMessenger.Send(GameMessenger.Messages.PlayerEndShooting);
 		Assert.Equal(1, parked.count);
-		GameMessenger.Send(GameMessenger.Messages.PlayerModelLateUpdated);
+		Engine.RunFor(2.5f, 0.1f);
 		Assert.InRange(near.Health, 67.5f, 68.5f);
+		Assert.False(near.HasAffector(AffectorType.BURNING));
 	}
 }

@@ -95,16 +95,17 @@ public class PlayerTests : CombatTest
 	[Fact]
 	public void TheTanksOwnSpeedHoldsForItsMovesOnly()
 	{
-		Arrive(WeaponType.RIFLE);
-		PlayerWeaponRoot.Instance.InstallWeapon(new PlayerWeaponData(new WeaponData { id = "tank", Type = WeaponType.TANK }));
+		Arrive(WeaponType.TANK);
+		Assert.Equal("SHERMAN", PlayerWeaponRoot.GetCurWeaponNameId());
 		player.MoveRequest = new ChangeVPParam { strictVP = points[1] };
 		Assert.Equal(2f * 5f / 4f, RunSpeed(), 2);
 		Engine.RunFor(2.5f);
 		Assert.Same(points[1], player.CurrentVP);
 
-		GameMessenger.Send(GameMessenger.Messages.PlayerStartArriveToVP);
+		blocking.Parameters.WeaponType = WeaponType.MACHINE_GUN;
 		player.MoveRequest = new ChangeVPParam { left = true };
 		Assert.Equal(3.75f * 5f / 4f, RunSpeed(), 2);
+		Assert.Equal(WeaponType.MACHINE_GUN, PlayerWeaponRoot.GetCurWeaponType());
 	}
 
 	[Fact]

@@ -57,6 +57,8 @@ namespace Normandy.Player
 		public override void Enter()
 		{
 			_finished = false;
+			// The weapon of the point's blocking is installed as the player sets off to it.
+			GameMessenger.Send(GameMessenger.Messages.PlayerStartArriveToVP);
 			GameMessenger.Send(GameMessenger.Messages.PlayerStartMoveBetweenVantagePoints);
 			PushScope();
 			Beh.BindCamera(PlayerWeaponRoot.CurrentWeaponBehaviour.WeaponType == WeaponType.TANK ? Beh.Params.TankChangeVPCameraBinding : Beh.Params.ChangeVPCameraBinding);
