@@ -913,11 +913,11 @@ public class AIAnimatedModel_Human : AIModel
             piecesToDetach.Add(localGibHead, head);
         }
 
-        // Each gib is placed at the bone's pose and given the hit so it can react to it. The bone
-        // object is then deactivated.
+        // Each gib is made at the bone's pose, so that it takes its centre there, and given the hit
+        // so it can react to it. The bone object is then deactivated.
         foreach (KeyValuePair<GameObject, Transform> kvp in piecesToDetach)
         {
-            GameObject localPiece = (GameObject.Instantiate(kvp.Key) as GameObject);
+            GameObject localPiece = (GameObject.Instantiate(kvp.Key, kvp.Value.position, kvp.Value.rotation) as GameObject);
             localPiece.transform.rotation = kvp.Value.rotation;
             localPiece.transform.position = kvp.Value.position;
             AIEnemyDestructibleModel localDestroyableModel = localPiece.GetComponent<AIEnemyDestructibleModel>();

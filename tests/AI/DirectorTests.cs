@@ -53,7 +53,6 @@ public class DirectorTests : CombatTest
 		unit.transform.position = from.transform.position;
 		unit.OnSpawn(bunker, from, setting, false);
 		from.AliveEnemies.Add(unit);
-		unit.Params = new AIHumanParameters();
 		unit.Params.selectingFPParameters.NearProbability = 0f;
 		unit.Params.selectingFPParameters.CrossProbability = 0f;
 		return unit;

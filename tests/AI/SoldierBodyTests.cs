@@ -69,7 +69,7 @@ public class SoldierBodyTests : CombatTest
 	{
 		StartLevel();
 		Random.InitState(3);
-		AIHumanBehaviour_Wrapper soldier = Soldier(Vector3.zero);
+		AIHumanBehaviour_Wrapper soldier = Soldier(new Vector3(0f, 0f, 25f));
 		soldier.SendMessage("OnHit", new HitDescriptor { damage = 500f, weaponType = WeaponType.ROCKET_LAUNCHER, explosion = true, powerExplosion = 20f });
 		AIEnemyDestructibleModel[] gibs = Object.FindObjectsOfType<AIEnemyDestructibleModel>();
 		string[] limbs = { "Bip01 L Thigh", "Bip01 L Calf", "Bip01 R Thigh", "Bip01 R Calf", "Bip01 L UpperArm", "Bip01 L Forearm", "Bip01 R UpperArm", "Bip01 R Forearm" };
@@ -79,7 +79,7 @@ public class SoldierBodyTests : CombatTest
 		Engine.RunFrame(1f / 30f);
 		Rigidbody[] bodies = gibs[0].GetComponentsInChildren<Rigidbody>();
 		Assert.All(bodies, b => Assert.False(b.isKinematic));
-		Assert.True(bodies[0].velocity != bodies[1].velocity);
+		Assert.All(bodies, b => Assert.True(b.velocity.y > 0f));
 
 		soldier.Model.Assembly();
 		Engine.RunFrame(1f / 30f);

@@ -6,6 +6,25 @@ using Xunit;
 public class UnitTests : CombatTest
 {
 	[Fact]
+	public void EveryEnemyOfTheConfigsSpawnsAndEveryViewTheyNameIsThere()
+	{
+		Boot();
+		AIConfiguration config = Singleton<AIConfiguration>.Instance;
+		foreach (string id in config.EnemiesConfig.items.Select(e => e.EnemyID).Concat(config.VehiclesConfig.items.Select(v => v.VehicleID)))
+		{
+			Assert.NotNull(AIFactory.Spawn(id));
+		}
+		IEnumerable<string> paths = config.HumansConfig.items.SelectMany(h => new[] { h.modelName, h.destroyedModelName })
+			.Concat(config.VehiclesConfig.items.SelectMany(v => new[] { v.ExplosionModelPath, v.DestroyedModelPath, v.BehaviourParameters.ExplosionModelPath,
+				v.ModelParameters.ModelPath, v.ModelParameters.DestroyedModelPath, v.GunWeaponParameters.MuzzleFlashModelPath }));
+		foreach (string path in paths.Where(p => !string.IsNullOrEmpty(p)))
+		{
+			Assert.True(ResourcesManager.Load<GameObject>(path) != null, path);
+		}
+		Assert.True(EffectsRoot.HasEffectForMaterial("HumanRailGunHit"));
+	}
+
+	[Fact]
 	public void UnitsComeFromTheSquadPoolsAreTunedTakeDamageDieOnceAndParkForReuse()
 	{
 		Boot();
