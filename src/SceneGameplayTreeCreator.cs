@@ -432,9 +432,9 @@ public class SceneGameplayTreeCreator : MonoBehaviour, ITreeCreator
 		foreach (IActionNode actionNode in childComponents)
 		{
 			GameplayNode gameplayNode = TreeUtils.ConvertToComponent<GameplayNode>(actionNode);
-			List<IActionCondition> list = childComponents2.FindAll((IActionCondition c) => TreeUtils.ConvertToComponent<GameplayEdge>(c).GetTargetNode() == gameplayNode);
-			// Pending notifications are capped by the real count of incoming edges, so deleted
-			// edges cannot leave a node waiting forever.
+			List<GameplayEdge> list = TreeUtils.GetChildComponents<GameplayEdge>(base.gameObject).FindAll((GameplayEdge e) => e.GetTargetNode() == gameplayNode);
+			// Pending notifications are capped by the real count of incoming edges, also those that
+			// lost their condition, so deleted edges cannot leave a node waiting forever.
 			gameplayNode.ClampLeftNotifies(list.Count);
 			List<IActionCondition> list2 = childComponents2.FindAll((IActionCondition c) => TreeUtils.ConvertToComponent<IActionNode>(TreeUtils.ConvertToComponent<GameplayEdge>(c).GetOwnerNode()) == actionNode);
 			foreach (IActionCondition item in list2)

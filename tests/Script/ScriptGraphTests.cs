@@ -25,6 +25,7 @@ public class ScriptGraphTests : ScriptTest
 		((TStorageCreator)creator).RepairTreeAndRefs();
 		Assert.Same(root, creator.ActionTree.GetRootNode());
 		Assert.Equal(1, midNode._leftNotifies);
+		Assert.Equal(2, LeftNotifies(end));
 		Assert.Equal(2, root._childEdges.Count);
 		Assert.True(lostCondition == null);
 		GameplayEdge rebuilt = midNode._childEdges.Single();
