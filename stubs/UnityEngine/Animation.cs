@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's legacy Animation: named clips with lengths (a prefab view lists them
-// as "name:seconds,name:seconds" in the clips field), played against game time. No bones move.
+// as "name:seconds,name:seconds:Loop" in the clips field, with a wrap mode if not the default), played
+// against game time. No bones move.
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
@@ -94,7 +95,8 @@ namespace UnityEngine
 					foreach (string entry in clips.Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries))
 					{
 						string[] parts = entry.Split(':');
-						AddClip(new AnimationClip { name = parts[0].Trim(), length = float.Parse(parts[1], CultureInfo.InvariantCulture) }, parts[0].Trim());
+						AddClip(new AnimationClip { name = parts[0].Trim(), length = float.Parse(parts[1], CultureInfo.InvariantCulture),
+							wrapMode = parts.Length > 2 ? (WrapMode)System.Enum.Parse(typeof(WrapMode), parts[2]) : WrapMode.Default }, parts[0].Trim());
 					}
 				}
 				return m_States;

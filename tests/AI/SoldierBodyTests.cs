@@ -31,6 +31,9 @@ public class SoldierBodyTests : CombatTest
 		Engine.RunFor(0.4f);
 		Assert.Empty(ended);
 		Engine.RunFor(0.2f);
+		body.Run();
+		Engine.RunFor(1f);
+		Assert.True(clips.IsPlaying("run"));
 		body.DoReload(() => ended.Add("reload"));
 		Assert.Equal(1, clips["reload"].layer);
 		Engine.RunFor(1.6f);
@@ -39,6 +42,9 @@ public class SoldierBodyTests : CombatTest
 		Assert.True(impact && clips.IsPlaying("standImpact"));
 		Engine.RunFor(0.9f);
 		Assert.Equal(new[] { "run", "reload", "hit" }, ended);
+		body.DoShootingPoseToCoverSit(AIHuman_ShootPoseType.PoseStanding, null, out float toCover);
+		body.DoCoverSitToShootingPose(AIHuman_ShootPoseType.PoseSit, null, out float toDip);
+		Assert.Equal(new[] { 0.6f, 0.5f }, new[] { toCover, toDip });
 		body.DoDeath(AIHuman_DeathPoseType.PoseCoverSit, null);
 		Assert.True(clips.IsPlaying("coverSitDeath"));
 		body.StartSittingInVehicleSlot(EVehicleSlotType.Avto_Drive_Type, "truck");

@@ -140,7 +140,7 @@ public class PlayerTests : CombatTest
 	[Fact]
 	public void RecoveryPutsTheScopeAwayPlaysAndGoesBackToIdleReportingItsEnd()
 	{
-		Arrive(WeaponType.RIFLE);
+		Arrive(WeaponType.MACHINE_GUN);
 		player.PoseRequest = EPose.SCOPE;
 		Engine.RunFrame(Frame);
 		Assert.True(player.InScope);
@@ -150,7 +150,7 @@ public class PlayerTests : CombatTest
 		player.ChangeState<State_DISTORT>(EPose.SCOPE, null);
 		Assert.Equal(1, started.count);
 		Assert.False(player.InScope);
-		Assert.True(Playing("rifle_distort_scope"));
+		Assert.True(Playing("smg_distort_scope"));
 		Engine.RunFor(0.5f);
 		AssertNear(player.transform.Find("Looking/CameraNormal").position, CameraRoot.Instance.transform.position);
 		Engine.RunFor(0.6f);
