@@ -114,7 +114,7 @@ public static class Program
 	/// <summary>
 	/// A scene's root objects, as the scene file holds them. The map scene: the map view (with its
 	/// camera) and the store view under the map flow. A mission scene: the level root with the
-	/// mission's result and play time; the level's content is not written.
+	/// mission's result and play time, and the HUD; the level's content is not written.
 	/// </summary>
 	public static void BuildScene(string sceneName)
 	{
@@ -143,6 +143,7 @@ public static class Program
 			level.AddComponent<WinLoseConditionChecker>();
 			level.AddComponent<WinLoseProcessor>();
 			level.AddComponent<GameplayTimeManager>();
+			UnityEngine.Object.Instantiate(Resources.Load("HUD")).name = "HUD";
 		}
 	}
 

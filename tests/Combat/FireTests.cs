@@ -8,7 +8,6 @@ public class FireTests : CombatTest
 	public void TheFlameHitsEachUnitInItsConeOncePerFrameAndSetsThemBurningUntilItEnds()
 	{
 		StartLevel();
-		HUD_Controller hud = new GameObject("HUD").AddComponent<HUD_Controller>();
 		GameObject rig = new GameObject("CameraRoot");
 		rig.AddComponent<CameraRoot>();
 		rig.transform.position = Vector3.up;
