@@ -455,8 +455,8 @@ public sealed class MissionsScreen : BaseHomeScreen, IEnergyHolder
 
     public void SelectMission(MissionData mission)
     {
-        // Reselecting the same mission is a no-op, unless Close or another icon has set _invalidSelection. Then
-        // the panel is rebuilt once even for the same mission.
+        // Reselecting the same mission is a no-op, unless Close or another icon has set
+        // _invalidSelection. Then the panel is rebuilt once even for the same mission.
         if (_selectedMission == mission && !_invalidSelection)
             return;
 
