@@ -29,12 +29,21 @@ public class FireTests : CombatTest
 		Assert.True(near.HasAffector(AffectorType.BURNING) && beside.HasAffector(AffectorType.BURNING));
 		Assert.False(far.HasAffector(AffectorType.BURNING));
 		Assert.NotNull(GameObject.Find("fire_human_hit"));
+		Assert.Equal(new[] { 0.88f, 0.88f }, Bars().Select(bar => bar.fillAmount));
 
 		Counter parked = Count(GameMessenger.Messages.FinishPeaceTime);
 		GameMessenger.Send(GameMessenger.Messages.PlayerEndShooting);
 		Assert.Equal(1, parked.count);
-		Engine.RunFor(2.5f, 0.1f);
+		Engine.RunFor(0.5f, 0.1f);
+		Assert.Equal(new[] { 0.84f, 0.84f }, Bars().Select(bar => bar.fillAmount));
+		Engine.RunFor(2f, 0.1f);
 		Assert.InRange(near.Health, 67.5f, 68.5f);
 		Assert.False(near.HasAffector(AffectorType.BURNING));
+		Assert.Empty(Bars());
+	}
+
+	private static UISprite[] Bars()
+	{
+		return HUD_Controller.Instance.GetComponentsInChildren<UISprite>().Where(bar => bar.name == "EnemyHealthBar").ToArray();
 	}
 }
