@@ -17,6 +17,7 @@ public class MysteryBoxPayoutTests : MapTest
 			payout.Init(item);
 			Engine.RunFrame(1f / 30f);
 			Assert.Equal(titles[i], Text(payout, "All/Title"));
+			Assert.Equal(new[] { "OKAY", "VIEW" }, new[] { Text(payout, "All/Button1/Label1"), Text(payout, "All/Button2/Label1") });
 			UITexture image = Find<UITexture>(payout, "All/ShopItemImage/Image");
 			Assert.Equal(i < 3 ? images[i] : null, image.mainTexture?.name);
 			Assert.Equal(i == 0 ? 300f : 0f, image.transform.localEulerAngles.z, 1);
@@ -30,5 +31,9 @@ public class MysteryBoxPayoutTests : MapTest
 			Assert.False(payout.IsOpen);
 			Assert.Equal(item.name, Text(MainSingleton.NUI.screen, "SelectedLabel"));
 		}
+		MysteryBoxPayoutPopup okay = MysteryBoxPayoutPopup.Open();
+		okay.Init(Item<CommonShopItem>("box_common"));
+		Tap(okay, "All/Button1");
+		Assert.False(okay.IsOpen);
 	}
 }
