@@ -42,6 +42,16 @@ public class Element_Base : MonoBehaviour, IRefTarget
 	public List<External> externals = new List<External>();
 	protected bool _visible = true;
 
+	public static string GetName()
+	{
+		return "Element";
+	}
+
+	public static string GetIcon()
+	{
+		return null;
+	}
+
 	/// <summary>
 	/// Called once the element is created under its creator: the standard externals get their
 	/// variables.
