@@ -756,13 +756,14 @@ public class AIAnimatedModel_Human : AIModel
     }
 
     /// <summary>
-    /// Reactivates every detached bone and destroys all spawned gibs, leaving both lists empty.
+    /// Reactivates every detached bone at full size and destroys all spawned gibs, leaving both lists empty.
     /// </summary>
     public void Assembly()
     {
         foreach(var piece in _detachedParts)
         {
             piece.gameObject.SetActive(true);
+            piece.localScale = Vector3.one;
         }
 
         for (int i = 0; i < _detachedPartsInstances.Count;i++)

@@ -374,7 +374,7 @@ public class AIHivemind : MonoBehaviour
     {
         List<AIHumanFirePoint_Base> availablePoints = null;
         // ≈сли у AIBeh есть спавнер, то берем все точки стрельбы из спавнера.
-        if (aiBeh.ParentSpawner.FPs != null && aiBeh.ParentSpawner.FPs.Count > 0)
+        if (aiBeh.ParentSpawner != null && aiBeh.ParentSpawner.FPs != null && aiBeh.ParentSpawner.FPs.Count > 0)
         {
             availablePoints = aiBeh.ParentSpawner.FPs.FindAll(fp => fp.Ally == aiBeh.Ally && fp.IsReadyToUse());
         }

@@ -94,10 +94,12 @@ public class CameraPreviewDummy : MonoBehaviour
 		_isPlaying = false;
 		_currentTime = 0;
 
-		if (_finishMoveDelegate != null)
-			_finishMoveDelegate();
-
+		// Cleared before the call, so a run that the callback starts keeps its own callback.
+		FinishMovingDelegate finishMoveDelegate = _finishMoveDelegate;
 		_finishMoveDelegate = null;
+
+		if (finishMoveDelegate != null)
+			finishMoveDelegate();
 	}
 
 	private void MoveCamera(Vector3 position, Quaternion rotation)

@@ -158,8 +158,8 @@ public class GameplayEdge : GameplayElement, ITreeEdge
 
 	void OnDrawGizmos()
 	{
-		// Nothing is drawn unless the condition is a Cond_Base that reports itself visible.
-		if ((_targetNodeCondition as Cond_Base) == null || !(_targetNodeCondition as Cond_Base).IsVisible())
+		// An edge with a condition is drawn only if it is a Cond_Base that reports itself visible.
+		if (_targetNodeCondition != null && ((_targetNodeCondition as Cond_Base) == null || !(_targetNodeCondition as Cond_Base).IsVisible()))
 		{
 			return;
 		}

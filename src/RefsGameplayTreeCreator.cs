@@ -204,7 +204,7 @@ public class RefsGameplayTreeCreator : SceneGameplayTreeCreator, IRefsTreeCreato
 			var e = _refBinds.Find(b=>b&&(b!=bind)&&(b.GetOwnerPoint() == bind.GetOwnerPoint()) && (b.GetTargetNode() == bind.GetTargetNode()));
 			if ((e != null) || (bind.GetOwnerPoint() == null) || (bind.GetTargetNode() == null))
 				DestroyImmediate(bind.gameObject);
-			else if (bind.GetOwnerPoint().Dummy && !target.GetAllDummies().Contains(bind.GetOwnerPoint().Dummy))
+			else if (bind.GetOwnerPoint().Dummy && (target.GetAllDummies() == null || !target.GetAllDummies().Contains(bind.GetOwnerPoint().Dummy)))
 				target.TryAddDummyRef(bind.GetOwnerPoint().Dummy);
 		}
 		

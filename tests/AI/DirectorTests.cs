@@ -85,6 +85,9 @@ public class DirectorTests : CombatTest
 		director.EnemyGetDamage(new HitDescriptor { projectileOwner = WeaponOwner.Ally }, 300f);
 		director.EnemyGetDamage(new HitDescriptor { projectileOwner = WeaponOwner.Player }, 100f);
 		Assert.Contains(director.RetrieveShootingPoints(ally, false), t => t.dispersion == Vector3.down);
+		// An ally has no soldiers' spawner: its sniper point comes from the blocking's points.
+		firePoints[2].Ally = true;
+		Assert.Same(firePoints[2], director.RetrieveSniperFirepoint(ally));
 	}
 
 	[Fact]

@@ -71,6 +71,12 @@ public class PreviewTests : CombatTest
 		AssertNear(new Vector3(10f, 0f, 0f), mover.position);
 		AssertNear(Vector3.right, mover.forward);
 		Assert.Equal(1, finished);
-		Assert.False(mover.GetComponent<CameraPreviewDummy>().IsPlaying);
+		CameraPreviewDummy dummy = mover.GetComponent<CameraPreviewDummy>();
+		Assert.False(dummy.IsPlaying);
+
+		// A run that the callback starts calls its own callback back.
+		dummy.Run(0.5f, () => dummy.Run(0.5f, () => finished += 10));
+		Engine.RunFor(1.2f);
+		Assert.Equal(11, finished);
 	}
 }

@@ -89,7 +89,7 @@ public class SoldierBodyTests : CombatTest
 
 		soldier.Model.Assembly();
 		Engine.RunFrame(1f / 30f);
-		Assert.All(bones, b => Assert.True(b.gameObject.activeSelf));
+		Assert.All(bones, b => Assert.True(b.gameObject.activeSelf && b.localScale == Vector3.one));
 		Assert.Empty(Object.FindObjectsOfType<AIEnemyDestructibleModel>());
 	}
 

@@ -36,6 +36,11 @@ public class ScriptGraphTests : ScriptTest
 		GameplayRefBind bind = TreeUtils.GetChildComponents<GameplayRefBind>(creator.gameObject).Single();
 		Assert.Same(refs[0], bind.GetOwnerPoint());
 		Assert.Same(midNode, bind.GetTargetNode());
+
+		// A target that holds no dummy list keeps its bind.
+		mid.dummies = null;
+		((TStorageCreator)creator).RepairTreeAndRefs();
+		Assert.Same(midNode, TreeUtils.GetChildComponents<GameplayRefBind>(creator.gameObject).Single().GetTargetNode());
 	}
 
 	[Fact]
