@@ -37,8 +37,8 @@ public class InMissionStorePopup : BasePopup
         // at -400 and 400 from the middle.
         float itemWidth = width/_context.GetItemCount();
 
-        Vector3 startPosition = transform.position;
-        float start = startPosition.x - width/2f + itemWidth/2f;
+        // Columns are placed in the popup's own space, so they start from its left edge.
+        float start = - width/2f + itemWidth/2f;
 
         for (int i = 0; i < _context.GetItemCount(); i++)
         {

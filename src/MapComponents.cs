@@ -9,6 +9,8 @@ public class MapComponents : MonoBehaviour
     /// </summary>
     private static bool _firstLaunch = true;
 
+    private bool _paused;
+
     private void Start()
     {
         SocialHelper.TryLogin();
@@ -38,11 +40,13 @@ public class MapComponents : MonoBehaviour
 
     private void OnApplicationPause(bool pause)
     {
-        // Returning from the background counts as a new launch for ads.
-        if (!pause)
+        // Returning from the background counts as a new launch for ads; the unpause that the
+        // engine sends as the component starts does not.
+        if (!pause && _paused)
         {
             base.StartCoroutine(PlayHavenGameLaunchDelayed());
         }
+        _paused = pause;
     }
 
     /// <summary>

@@ -66,8 +66,9 @@ public class MapFlowScript : InitializationMonoBehaviour
     {
         base.Awake();
         MapFlowScript._instance = this;
-        // Must equal the number of loading steps counted through the initialization coroutine.
-        this._initializationStepsCount = 5;
+        // Must equal the number of loading steps counted through the initialization coroutine:
+        // two, and one for each of the five screens made.
+        this._initializationStepsCount = 7;
         base.StartCoroutine(this.InitializationCoroutine());
     }
 

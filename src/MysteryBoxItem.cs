@@ -191,9 +191,9 @@ public class MysteryBoxItem : NUIElement
 					}
 					if(weaponById != null)
 					{
-						// The loader calls SetRegionFlag when the flag arrives. It is released in
-						// OnDestroy, but a later Init replaces the field without releasing the
-						// earlier loader.
+						// The loader calls SetRegionFlag when the flag arrives. An earlier Init's
+						// loader is released first; the last is released in OnDestroy.
+						RegionFlagLoader.UnHandleLoader(ref _flagLoader);
 						_flagLoader = new RegionFlagLoader(SetRegionFlag, weaponById.Flag);
 					}
 					itemPower.text = weaponShopItem.formattedPower;
@@ -210,6 +210,7 @@ public class MysteryBoxItem : NUIElement
 				if(suitShopItem != null)
 				{
 					shopItemImage.InitWithPlayerRoot(suitShopItem, false);
+					RegionFlagLoader.UnHandleLoader(ref _flagLoader);
 					_flagLoader = new RegionFlagLoader(SetRegionFlag, suitShopItem.SuitFlag);
 					itemRegionBG.shader = Shader.Find("Unlit/Transparent Colored");
 					itemRegionBG.transform.localPosition = new Vector3(87f, -175f, -4.999926f);
@@ -327,6 +328,7 @@ public class MysteryBoxItem : NUIElement
 						}
 						if(weaponById != null)
 						{
+							RegionFlagLoader.UnHandleLoader(ref _flagLoader);
 							_flagLoader = new RegionFlagLoader(SetRegionFlag, weaponById.Flag);
 						}
 						itemPower.text = weaponShopItem.formattedPower;
@@ -346,6 +348,7 @@ public class MysteryBoxItem : NUIElement
 					if(suitShopItem != null)
 					{
 						shopItemImage.InitWithPlayerRoot(suitShopItem, false);
+						RegionFlagLoader.UnHandleLoader(ref _flagLoader);
 						_flagLoader = new RegionFlagLoader(SetRegionFlag, suitShopItem.SuitFlag);
 						itemRegionBG.shader = Shader.Find("Unlit/Transparent Colored");
 						itemRegionBG.transform.localPosition = new Vector3(87f, -175f, -4.999926f);
@@ -469,7 +472,7 @@ public class MysteryBoxItem : NUIElement
 			controller.enabled = true;
 			controller.AnimationTimeScale = 1f;
 			controller.AnimationTime = 0f;
-			controller.BulletsAreVisible = (itemData.RewardType == RewardType.WEAPON || itemData.RewardType == RewardType.SUIT);
+			controller.BulletsAreVisible = itemData != null && (itemData.RewardType == RewardType.WEAPON || itemData.RewardType == RewardType.SUIT);
 			MainSingleton.SoundManager.PlaySound(SoundManager.SOUND_STORE_MYSTERY_BOX_REWARD_BEGIN);
 			bool needToPlayEndSound = true;
 			while(controller.AnimationTime <= controller.AnimationDuration)

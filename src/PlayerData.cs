@@ -2923,6 +2923,9 @@ public class PlayerData : IPlayerStatistic
         // Refresh energydrink
         _energyDrinks      = StorageHelper.ReadXml<XmlDictionary<PowerupEnergyDrink, int>>("Player.EnergyDrink", new XmlDictionary<PowerupEnergyDrink, int>(new PowerupEnergyDrink.EnergyDrinkEquialityCompared()));
 
+        // Refresh damage boosts
+        _damageBoost       = StorageHelper.ReadXml<XmlDictionary<PowerupExtraDamage, int>>("Player.DamageBoost", _damageBoost);
+
         // Refresh grenades
         _grenadesCount = StorageHelper.ReadInt("Player.GrenadesAmount", _grenadesCount);
 

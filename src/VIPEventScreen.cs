@@ -215,8 +215,8 @@ public class VIPEventScreen : MonoBehaviour, IVIPEventInfoUIView
     private float GetPlatePosition(float previousPlateRight, VIPEventProgressPlate plate)
     {
         // Maps a goal onto the bar linearly: with startGoal 0, a max of 1000 and a width 600, goal
-        // 250 lands at 150. When the max equals startGoal this divides by zero.
-        float x = progressBarWidth * (plate.goal - startGoal) / (_maxGoal - startGoal);
+        // 250 lands at 150. When the max equals startGoal its plate stands at the end.
+        float x = _maxGoal != startGoal ? progressBarWidth * (plate.goal - startGoal) / (_maxGoal - startGoal) : progressBarWidth;
         float edge = previousPlateRight + plate.width * 1.5f;
         if (x < edge)
         {

@@ -32,6 +32,7 @@ public class VIPEventShortInfoPresenter
 		_vipEvent.TotalSpendedChanged -= HandleTotalSpendedChanged;
 		_vipEvent.Completed -= HandleCompleted;
 		_vipEvent = null;
+		_view.ActiveChanged -= HandleActiveChanged;
 	}
 
 	/// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
@@ -9,6 +10,7 @@ using System.Runtime.Serialization;
 public class XMLConfigurator : MonoBehaviour
 {
 	static bool DebugLogging = false;
+	static Dictionary<string, XmlSerializer> _serializers = new Dictionary<string, XmlSerializer>();
 
 	static void Log(string s)
 	{
@@ -161,7 +163,14 @@ public class XMLConfigurator : MonoBehaviour
 	/// </summary>
 	public static object DeserializeFromNode(XmlNode node, Type t)
 	{
-		XmlSerializer xmlSerializer = new XmlSerializer(t, new XmlRootAttribute(node.Name));
+		// A serializer made with a root attribute is not cached by the runtime, so each type and
+		// root name gets one here.
+		string key = t.FullName + "/" + node.Name;
+		XmlSerializer xmlSerializer;
+		if (!_serializers.TryGetValue(key, out xmlSerializer))
+		{
+			xmlSerializer = _serializers[key] = new XmlSerializer(t, new XmlRootAttribute(node.Name));
+		}
 		MemoryStream memoryStream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(node.OuterXml));
 		object result = xmlSerializer.Deserialize(memoryStream);
 		Log("result: " + result.ToString());

@@ -75,6 +75,7 @@ public class MapFlowTests : MapTest
 		Assert.Contains("Social: sign-in is not available", start);
 		Assert.Contains("Ads: placement GameLaunch", Console(() =>
 		{
+			Engine.SendApplicationPause(true);
 			Engine.SendApplicationPause(false);
 			Engine.RunFrame(1f / 30f);
 		}));

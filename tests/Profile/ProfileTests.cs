@@ -91,6 +91,7 @@ public class ProfileTests : GameTest
 		Assert.Equal(0, Player.MedkitsAmount);
 		Assert.Equal(2, Player.RevivesAmount);
 		Assert.Equal(1, Player.CampaignsUnlockAmount);
+		Assert.Equal(2, Player.DamageBoostAmount);
 		Assert.Equal(1, Player.AirStrikeAmount);
 	}
 
