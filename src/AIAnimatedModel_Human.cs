@@ -756,7 +756,8 @@ public class AIAnimatedModel_Human : AIModel
     }
 
     /// <summary>
-    /// Reactivates every detached bone at full size and destroys all spawned gibs, leaving both lists empty.
+    /// Reactivates every detached bone at full size and destroys all spawned gibs, leaving both
+    /// lists empty.
     /// </summary>
     public void Assembly()
     {
