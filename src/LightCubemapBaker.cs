@@ -161,82 +161,82 @@ public class LightCubemapBaker : MonoBehaviour
 		{
 			return 0f;
 		}
-		Vector3 vector = vertexPos - base.transform.position;
+		Vector3 direction = vertexPos - base.transform.position;
 		// A vertex exactly at the light's position gives zero length, and dividing by it produces
 		// NaN.
-		float num = vector.magnitude;
-		vector /= num;
-		float num2 = Mathf.Clamp01(Vector3.Dot(-vector, normal));
-		float num3 = Mathf.Abs(vector.x);
-		float num4 = Mathf.Abs(vector.y);
-		float num5 = Mathf.Abs(vector.z);
-		float num7;
-		float num8;
-		float num9;
-		float[] array;
-		if (num3 > num4 && num3 > num5)
+		float distance = direction.magnitude;
+		direction /= distance;
+		float ndotl = Mathf.Clamp01(Vector3.Dot(-direction, normal));
+		float absX = Mathf.Abs(direction.x);
+		float absY = Mathf.Abs(direction.y);
+		float absZ = Mathf.Abs(direction.z);
+		float faceU;
+		float faceV;
+		float faceAxis;
+		float[] faceDistances;
+		if (absX > absY && absX > absZ)
 		{
-			if (vector.x > 0f)
+			if (direction.x > 0f)
 			{
-				num7 = -vector.z;
-				num8 = -vector.y;
-				num9 = vector.x;
-				array = this._distance_pos_x;
+				faceU = -direction.z;
+				faceV = -direction.y;
+				faceAxis = direction.x;
+				faceDistances = this._distance_pos_x;
 			}
 			else
 			{
-				num7 = vector.z;
-				num8 = -vector.y;
-				num9 = vector.x;
-				array = this._distance_neg_x;
+				faceU = direction.z;
+				faceV = -direction.y;
+				faceAxis = direction.x;
+				faceDistances = this._distance_neg_x;
 			}
 		}
-		else if (num4 > num3 && num4 > num5)
+		else if (absY > absX && absY > absZ)
 		{
-			if (vector.y > 0f)
+			if (direction.y > 0f)
 			{
-				num7 = vector.x;
-				num8 = vector.z;
-				num9 = vector.y;
-				array = this._distance_pos_y;
+				faceU = direction.x;
+				faceV = direction.z;
+				faceAxis = direction.y;
+				faceDistances = this._distance_pos_y;
 			}
 			else
 			{
-				num7 = vector.x;
-				num8 = -vector.z;
-				num9 = vector.y;
-				array = this._distance_neg_y;
+				faceU = direction.x;
+				faceV = -direction.z;
+				faceAxis = direction.y;
+				faceDistances = this._distance_neg_y;
 			}
 		}
-		else if (vector.z > 0f)
+		else if (direction.z > 0f)
 		{
-			num7 = vector.x;
-			num8 = -vector.y;
-			num9 = vector.z;
-			array = this._distance_pos_z;
+			faceU = direction.x;
+			faceV = -direction.y;
+			faceAxis = direction.z;
+			faceDistances = this._distance_pos_z;
 		}
 		else
 		{
-			num7 = -vector.x;
-			num8 = -vector.y;
-			num9 = vector.z;
-			array = this._distance_neg_z;
+			faceU = -direction.x;
+			faceV = -direction.y;
+			faceAxis = direction.z;
+			faceDistances = this._distance_neg_z;
 		}
 		// Projects onto the face with the axis as its major coordinate. For example, at size 64 a
 		// direction of (1, 0, 0.5) gives u = (0.5*0.5 + 0.5)*64 = 48.
-		float num10 = 0.5f / Mathf.Abs(num9);
-		int num11 = Mathf.FloorToInt((num7 * num10 + 0.5f) * this._cubemapTextureSizeF);
-		int num12 = Mathf.FloorToInt((num8 * num10 + 0.5f) * this._cubemapTextureSizeF);
+		float projectionScale = 0.5f / Mathf.Abs(faceAxis);
+		int pixelX = Mathf.FloorToInt((faceU * projectionScale + 0.5f) * this._cubemapTextureSizeF);
+		int pixelY = Mathf.FloorToInt((faceV * projectionScale + 0.5f) * this._cubemapTextureSizeF);
 		// The coordinate reaches the size exactly at the face edge, so the index is clamped to
 		// size-1.
-		num11 = ((num11 >= this._cubemapTextureSize) ? (this._cubemapTextureSize - 1) : num11);
-		num12 = ((num12 >= this._cubemapTextureSize) ? (this._cubemapTextureSize - 1) : num12);
-		float num13 = array[num12 * this._cubemapTextureSize + num11];
+		pixelX = ((pixelX >= this._cubemapTextureSize) ? (this._cubemapTextureSize - 1) : pixelX);
+		pixelY = ((pixelY >= this._cubemapTextureSize) ? (this._cubemapTextureSize - 1) : pixelY);
+		float storedDepth = faceDistances[pixelY * this._cubemapTextureSize + pixelX];
 		// The depth is compared on a distance/20 scale, with a 0.1 tolerance to avoid
 		// self-shadowing.
-		float num14 = num / 20f;
+		float scaledDistance = distance / 20f;
 		// The small offset keeps the distance away from zero before attenuation is computed.
-		return (num13 > num14 - 0.1f) ? this.CalcAttenuation(num + 0.0001f, num2) : 0f;
+		return (storedDepth > scaledDistance - 0.1f) ? this.CalcAttenuation(distance + 0.0001f, ndotl) : 0f;
 	}
 
 	/// <summary>
@@ -247,7 +247,7 @@ public class LightCubemapBaker : MonoBehaviour
 	{
 		float range = base.light.range;
 		float intensity = base.light.intensity;
-		float num = range / (range + dist);
-		return num * num * ndotl * intensity;
+		float falloff = range / (range + dist);
+		return falloff * falloff * ndotl * intensity;
 	}
 }

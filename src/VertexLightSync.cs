@@ -42,16 +42,16 @@ public class VertexLightSync : MonoBehaviour
 					{
 						if (light)
 						{
-							Vector3 vector = base.transform.position - light.transform.position;
-							float num = vector.magnitude;
-							vector /= num;
+							Vector3 direction = base.transform.position - light.transform.position;
+							float distance = direction.magnitude;
+							direction /= distance;
 							float range = light.range;
-							float num2 = range / (range + num);
+							float attenuation = range / (range + distance);
 							// Same falloff as the baker without N·L. For example, with range 10,
 							// dist 10 and intensity 2, the result is 0.25*2 = 0.5.
-							num2 *= num2 * light.intensity;
-							Vector4 vector2 = new Vector4(vector.x, vector.y, vector.z, num2);
-							this._renderers[i].material.SetVector("_PointLightDirection", vector2);
+							attenuation *= attenuation * light.intensity;
+							Vector4 directionAndAttenuation = new Vector4(direction.x, direction.y, direction.z, attenuation);
+							this._renderers[i].material.SetVector("_PointLightDirection", directionAndAttenuation);
 							this._renderers[i].material.SetVector("_NearestPointLight", light.transform.position);
 							this._renderers[i].material.SetVector("_NearestPointLightColor", light.color / 2f);
 						}
