@@ -201,8 +201,8 @@ public class RefsGameplayTreeCreator : SceneGameplayTreeCreator, IRefsTreeCreato
 			if (!bind)
 				continue;
 			var target = bind.GetTargetNode() ? TreeUtils.ConvertToComponent<IRefTarget>(bind.GetTargetNode()) : null;
-			var e = _refBinds.Find(b=>b&&(b!=bind)&&(b.GetOwnerPoint() == bind.GetOwnerPoint()) && (b.GetTargetNode() == bind.GetTargetNode()));
-			if ((e != null) || (bind.GetOwnerPoint() == null) || (bind.GetTargetNode() == null))
+			var duplicate = _refBinds.Find(b=>b&&(b!=bind)&&(b.GetOwnerPoint() == bind.GetOwnerPoint()) && (b.GetTargetNode() == bind.GetTargetNode()));
+			if ((duplicate != null) || (bind.GetOwnerPoint() == null) || (bind.GetTargetNode() == null))
 				DestroyImmediate(bind.gameObject);
 			else if (bind.GetOwnerPoint().Dummy && (target.GetAllDummies() == null || !target.GetAllDummies().Contains(bind.GetOwnerPoint().Dummy)))
 				target.TryAddDummyRef(bind.GetOwnerPoint().Dummy);
@@ -282,14 +282,14 @@ public class RefsGameplayTreeCreator : SceneGameplayTreeCreator, IRefsTreeCreato
 		}
 	}
 	
-	protected override void SwitchDependency(object addictor, MonoBehaviour component, object newComponent, bool switchAll)
+	protected override void SwitchDependency(object dependent, MonoBehaviour component, object newComponent, bool switchAll)
 	{
-		if (switchAll && component as ExternalVariable && addictor as Element_Base)
+		if (switchAll && component as ExternalVariable && dependent as Element_Base)
 		{
 			// Every external pointing at the old variable is retargeted.
-			(addictor as Element_Base).externals.FindAll(e => e.externalVar == component as ExternalVariable).ForEach(e => e.externalVar = newComponent as ExternalVariable);
+			(dependent as Element_Base).externals.FindAll(e => e.externalVar == component as ExternalVariable).ForEach(e => e.externalVar = newComponent as ExternalVariable);
 		}
-		base.SwitchDependency(addictor, component, newComponent, switchAll);
+		base.SwitchDependency(dependent, component, newComponent, switchAll);
 	}
 	
 	static ExternalsConfig _externalsConfig;

@@ -53,7 +53,7 @@ public class SceneGameplayTreeCreator : MonoBehaviour, ITreeCreator
 	{
 		// A destroyed MonoBehaviour tree still compares non-null as an interface, so the Unity
 		// bool check catches it; a ScreenplayTree is plain data and is kept.
-		if (_tree == null || (!(bool)(_tree as MonoBehaviour) && !(_tree is ScreenplayTree)))
+		if (_tree == null || (!(_tree as MonoBehaviour) && !(_tree is ScreenplayTree)))
 		{
 			// After Collapse the flattened tree takes precedence over any component tree.
 			if (_screenplayTrees.Count > 0)
@@ -87,13 +87,13 @@ public class SceneGameplayTreeCreator : MonoBehaviour, ITreeCreator
 		_tree = TreeUtils.AddGameObjectWithComponent<GameplayTree>("Tree", base.gameObject);
 		IActionNode root = CreateNode(rootType);
 		_tree.SetRootNode(TreeUtils.ConvertToComponent<GameplayNode>(root));
-		IActionNode actionNode = CreateNode(middleType);
-		IActionNode actionNode2 = CreateNode(endType);
-		DummyVisuals.OrderNodes(new List<IActionNode> { root, actionNode, actionNode2 });
-		IActionCondition actionCondition = CreateConditionForNode(startCondType, root);
-		ConnectConditionWithTarget(actionCondition, actionNode);
-		IActionCondition condition = CreateConditionForNode(endCondType, actionNode);
-		ConnectConditionWithTarget(condition, actionNode2);
+		IActionNode middle = CreateNode(middleType);
+		IActionNode end = CreateNode(endType);
+		DummyVisuals.OrderNodes(new List<IActionNode> { root, middle, end });
+		IActionCondition startCondition = CreateConditionForNode(startCondType, root);
+		ConnectConditionWithTarget(startCondition, middle);
+		IActionCondition endCondition = CreateConditionForNode(endCondType, middle);
+		ConnectConditionWithTarget(endCondition, end);
 	}
 
 	public IActionNode CreateNode(Type type)
@@ -113,41 +113,41 @@ public class SceneGameplayTreeCreator : MonoBehaviour, ITreeCreator
 	{
 		GameplayEdge gameplayEdge = TreeUtils.AddGameObjectWithComponent<GameplayEdge>(type.ToString(), base.gameObject);
 		IActionCondition actionCondition = gameplayEdge.gameObject.AddComponent(type) as IActionCondition;
-		GameplayNode component = TreeUtils.ConvertToComponent<GameplayNode>(node);
-		component.AddChild(gameplayEdge);
-		gameplayEdge.SetOwnerNodeAndCondition(component, actionCondition);
+		GameplayNode ownerNode = TreeUtils.ConvertToComponent<GameplayNode>(node);
+		ownerNode.AddChild(gameplayEdge);
+		gameplayEdge.SetOwnerNodeAndCondition(ownerNode, actionCondition);
 		InitConditionWithNode(actionCondition, node);
 		TreeUtils.ConvertToComponent<IRefTarget>(gameplayEdge).Init();
 		TreeUtils.ConvertToComponent<Element_Base>(gameplayEdge).OnCreate();
 		// Edges start two units behind their owner until a target is connected.
-		gameplayEdge.transform.position = component.transform.position + Vector3.back * 2f;
+		gameplayEdge.transform.position = ownerNode.transform.position + Vector3.back * 2f;
 		return actionCondition;
 	}
 
 	public void ConnectConditionWithTarget(IActionCondition condition, IActionNode node)
 	{
-		GameplayEdge component = TreeUtils.ConvertToComponent<GameplayEdge>(condition);
-		GameplayNode component2 = TreeUtils.ConvertToComponent<GameplayNode>(node);
-		component.SetTargetNode(component2);
-		if ((bool)component2)
+		GameplayEdge edge = TreeUtils.ConvertToComponent<GameplayEdge>(condition);
+		GameplayNode targetNode = TreeUtils.ConvertToComponent<GameplayNode>(node);
+		edge.SetTargetNode(targetNode);
+		if (targetNode)
 		{
 			// With a target, the edge sits midway between owner and target, e.g. owner at (0,0,0)
 			// and target at (4,0,0) put it at (2,0,0).
-			component.transform.position = (component.GetOwnerNode().transform.position + component2.transform.position) / 2f;
+			edge.transform.position = (edge.GetOwnerNode().transform.position + targetNode.transform.position) / 2f;
 		}
 	}
 
 	public void TryConnectEdge(Vector3 position, IActionCondition editingCondition, float connectEps)
 	{
-		List<IRefTarget> childComponents = TreeUtils.GetChildComponents<IRefTarget>(base.gameObject);
-		foreach (IRefTarget item in childComponents)
+		List<IRefTarget> targets = TreeUtils.GetChildComponents<IRefTarget>(base.gameObject);
+		foreach (IRefTarget target in targets)
 		{
-			GameplayNode component = TreeUtils.ConvertToComponent<GameplayNode>(item);
+			GameplayNode node = TreeUtils.ConvertToComponent<GameplayNode>(target);
 			// Only conditions under this creator are connected; connectEps is compared to a
 			// squared distance, so it is a squared radius.
-			if (editingCondition != null && (bool)component && TreeUtils.GetChildComponents<IActionCondition>(base.gameObject).Contains(editingCondition) && (component.transform.position - position).sqrMagnitude < connectEps)
+			if (editingCondition != null && node != null && TreeUtils.GetChildComponents<IActionCondition>(base.gameObject).Contains(editingCondition) && (node.transform.position - position).sqrMagnitude < connectEps)
 			{
-				ConnectConditionWithTarget(editingCondition, TreeUtils.ConvertToComponent<IActionNode>(component.gameObject));
+				ConnectConditionWithTarget(editingCondition, TreeUtils.ConvertToComponent<IActionNode>(node.gameObject));
 			}
 		}
 	}
@@ -156,8 +156,8 @@ public class SceneGameplayTreeCreator : MonoBehaviour, ITreeCreator
 	{
 		// Looked up by name, so any condition type without a GetNode member yields null instead of
 		// throwing.
-		MemberInfo[] member = condition.GetType().GetMember("GetNode");
-		if (member.Length == 0)
+		MemberInfo[] members = condition.GetType().GetMember("GetNode");
+		if (members.Length == 0)
 		{
 			return null;
 		}
@@ -166,8 +166,8 @@ public class SceneGameplayTreeCreator : MonoBehaviour, ITreeCreator
 
 	public void InitConditionWithNode(IActionCondition condition, IActionNode node)
 	{
-		MemberInfo[] member = condition.GetType().GetMember("Init");
-		foreach (MemberInfo memberInfo in member)
+		MemberInfo[] members = condition.GetType().GetMember("Init");
+		foreach (MemberInfo memberInfo in members)
 		{
 			// Only Init overloads with parameters are considered; one is invoked once per
 			// parameter that accepts the node type, so it may run more than once.
@@ -238,10 +238,10 @@ public class SceneGameplayTreeCreator : MonoBehaviour, ITreeCreator
 
 	protected void RestoreDependencies<T>() where T : MonoBehaviour
 	{
-		T[] componentsInChildren = GetComponentsInChildren<T>(true);
-		foreach (T t in componentsInChildren)
+		T[] components = GetComponentsInChildren<T>(true);
+		foreach (T component in components)
 		{
-			RestoreDependency(t);
+			RestoreDependency(component);
 		}
 	}
 
@@ -251,31 +251,31 @@ public class SceneGameplayTreeCreator : MonoBehaviour, ITreeCreator
 		// components are excluded so they are never moved onto itself.
 		while (GetComponentsInChildren<T>() != null && Array.Find(GetComponentsInChildren<T>(), (T x) => x.gameObject != base.gameObject && x.enabled) != null)
 		{
-			MonoBehaviour monoBehaviour = (MonoBehaviour)(object)Array.Find(GetComponentsInChildren<T>(), (T x) => x.gameObject != base.gameObject && x.enabled);
+			MonoBehaviour original = Array.Find(GetComponentsInChildren<T>(), (T x) => x.gameObject != base.gameObject && x.enabled);
 			// Base placeholder types are discarded without being copied to the creator.
-			if (monoBehaviour.GetType() != typeof(ANode_Base) && monoBehaviour.GetType() != typeof(Cond_Base) && monoBehaviour.GetType() != typeof(TCond_Empty))
+			if (original.GetType() != typeof(ANode_Base) && original.GetType() != typeof(Cond_Base) && original.GetType() != typeof(TCond_Empty))
 			{
 				// The behaviour is copied onto the creator's own GameObject, and every child
 				// reference is redirected to the copy before the original is destroyed.
-				MonoBehaviour monoBehaviour2 = base.gameObject.AddComponent(monoBehaviour.GetType()) as MonoBehaviour;
-				Utils.OverrideObject(monoBehaviour, monoBehaviour2);
-				if ((bool)(monoBehaviour2 as Element_Base))
+				MonoBehaviour copy = base.gameObject.AddComponent(original.GetType()) as MonoBehaviour;
+				Utils.OverrideObject(original, copy);
+				if (copy as Element_Base)
 				{
-					(monoBehaviour2 as Element_Base).creator = this;
+					(copy as Element_Base).creator = this;
 				}
-				MonoBehaviour[] componentsInChildren = GetComponentsInChildren<MonoBehaviour>(true);
-				foreach (MonoBehaviour addictor in componentsInChildren)
+				MonoBehaviour[] components = GetComponentsInChildren<MonoBehaviour>(true);
+				foreach (MonoBehaviour dependent in components)
 				{
-					SwitchDependency(addictor, monoBehaviour, monoBehaviour2, switchAll);
+					SwitchDependency(dependent, original, copy, switchAll);
 				}
 			}
 			if (destroyGameObject)
 			{
-				UnityEngine.Object.DestroyImmediate(monoBehaviour.gameObject);
+				UnityEngine.Object.DestroyImmediate(original.gameObject);
 			}
 			else
 			{
-				UnityEngine.Object.DestroyImmediate(monoBehaviour);
+				UnityEngine.Object.DestroyImmediate(original);
 			}
 		}
 	}
@@ -284,20 +284,20 @@ public class SceneGameplayTreeCreator : MonoBehaviour, ITreeCreator
 	{
 		while (GetComponentsInChildren<T1>() != null && Array.Find(GetComponentsInChildren<T1>(), (T1 x) => x.gameObject != base.gameObject && x.enabled) != null)
 		{
-			MonoBehaviour monoBehaviour = (MonoBehaviour)(object)Array.Find(GetComponentsInChildren<T1>(), (T1 x) => x.gameObject != base.gameObject && x.enabled);
-			T2 val = Activator.CreateInstance<T2>();
-			val.creator = this;
-			Utils.OverrideObject(monoBehaviour, val);
+			MonoBehaviour original = Array.Find(GetComponentsInChildren<T1>(), (T1 x) => x.gameObject != base.gameObject && x.enabled);
+			T2 converted = Activator.CreateInstance<T2>();
+			converted.creator = this;
+			Utils.OverrideObject(original, converted);
 			foreach (ScreenplayElement screenplayElement in _screenplayElements)
 			{
-				SwitchDependency(screenplayElement, monoBehaviour, val, false);
+				SwitchDependency(screenplayElement, original, converted, false);
 			}
-			list.Add(val);
-			_screenplayElements.Add(val);
-			_gameplayElements.Add(monoBehaviour as GameplayElement);
+			list.Add(converted);
+			_screenplayElements.Add(converted);
+			_gameplayElements.Add(original as GameplayElement);
 			// Disabling, not destroying, ends the loop while keeping the index pairing with
 			// _screenplayElements.
-			monoBehaviour.enabled = false;
+			original.enabled = false;
 		}
 	}
 
@@ -305,14 +305,14 @@ public class SceneGameplayTreeCreator : MonoBehaviour, ITreeCreator
 	{
 		// _gameplayElements and _screenplayElements are filled in lockstep, so equal indices pair
 		// a component with its converted data.
-		int num = _gameplayElements.IndexOf(gameplayElement);
-		if (num >= 0 && num < _screenplayElements.Count)
+		int index = _gameplayElements.IndexOf(gameplayElement);
+		if (index >= 0 && index < _screenplayElements.Count)
 		{
-			return _screenplayElements[num] as T;
+			return _screenplayElements[index] as T;
 		}
-		Debug.LogWarning(num + " out of range for " + gameplayElement);
+		Debug.LogWarning(index + " out of range for " + gameplayElement);
 		// Returns null and logs instead of throwing when the component was never converted.
-		return (T)null;
+		return null;
 	}
 
 	protected virtual void RestoreDependency(MonoBehaviour example)
@@ -322,65 +322,65 @@ public class SceneGameplayTreeCreator : MonoBehaviour, ITreeCreator
 			return;
 		}
 		ScreenplayElement screenplayElement = GetScreenplayElement<ScreenplayElement>(example as GameplayElement);
-		if ((bool)(example as GameplayNode) && screenplayElement is ScreenplayNode)
+		if (example as GameplayNode && screenplayElement is ScreenplayNode)
 		{
 			List<GameplayEdge> childEdges = (example as GameplayNode)._childEdges;
-			foreach (GameplayEdge item in childEdges)
+			foreach (GameplayEdge edge in childEdges)
 			{
-				if ((bool)item)
+				if (edge)
 				{
-					(screenplayElement as ScreenplayNode).AddChild(GetScreenplayElement<ScreenplayEdge>(item));
+					(screenplayElement as ScreenplayNode).AddChild(GetScreenplayElement<ScreenplayEdge>(edge));
 				}
 			}
 		}
-		if ((bool)(example as GameplayEdge) && screenplayElement is ScreenplayEdge)
+		if (example as GameplayEdge && screenplayElement is ScreenplayEdge)
 		{
 			// The target's notify count came over with the node, so it is not counted again.
 			(screenplayElement as ScreenplayEdge)._targetNode = _screenplayNodes.IndexOf(GetScreenplayElement<ScreenplayNode>((example as GameplayEdge)._targetNode));
 			(screenplayElement as ScreenplayEdge).SetOwnerNode(GetScreenplayElement<ScreenplayNode>((example as GameplayEdge)._ownerNode));
 		}
-		if ((bool)(example as GameplayTree) && screenplayElement is ScreenplayTree)
+		if (example as GameplayTree && screenplayElement is ScreenplayTree)
 		{
 			(screenplayElement as ScreenplayTree).SetRootNode(GetScreenplayElement<ScreenplayNode>((example as GameplayTree)._rootNode));
 		}
 	}
 
-	protected virtual void SwitchDependency(object addictor, MonoBehaviour component, object newComponent, bool switchAll)
+	protected virtual void SwitchDependency(object dependent, MonoBehaviour component, object newComponent, bool switchAll)
 	{
 		// Without switchAll only the condition's Init target, edge conditions and node actions are
 		// redirected; structural links are left for RestoreDependencies.
-		if (component is IActionNode && addictor is IActionCondition && GetConditionNode(addictor as IActionCondition) == component as IActionNode)
+		if (component is IActionNode && dependent is IActionCondition && GetConditionNode(dependent as IActionCondition) == component as IActionNode)
 		{
-			InitConditionWithNode(addictor as IActionCondition, newComponent as IActionNode);
+			InitConditionWithNode(dependent as IActionCondition, newComponent as IActionNode);
 		}
-		if (component is IActionCondition && (bool)(addictor as GameplayEdge) && (addictor as GameplayEdge).GetTargetNodeCondition() == component as IActionCondition)
+		if (component is IActionCondition && dependent as GameplayEdge && (dependent as GameplayEdge).GetTargetNodeCondition() == component as IActionCondition)
 		{
-			(addictor as GameplayEdge).SetCondition(newComponent as IActionCondition);
+			(dependent as GameplayEdge).SetCondition(newComponent as IActionCondition);
 		}
-		if (component is IActionNode && (bool)(addictor as GameplayNode) && (addictor as GameplayNode).GetActionNode() == component as IActionNode)
+		if (component is IActionNode && dependent as GameplayNode && (dependent as GameplayNode).GetActionNode() == component as IActionNode)
 		{
-			(addictor as GameplayNode).SetActionNode(newComponent as IActionNode);
+			(dependent as GameplayNode).SetActionNode(newComponent as IActionNode);
 		}
 		if (!switchAll)
 		{
 			return;
 		}
-		if ((bool)(addictor as GameplayEdge) && (bool)(component as GameplayNode) && (addictor as GameplayEdge).GetTargetNode() == component as ITreeNode)
+		if (dependent as GameplayEdge && component as GameplayNode && (dependent as GameplayEdge).GetTargetNode() == component as ITreeNode)
 		{
-			(addictor as GameplayEdge).SetTargetNode(newComponent as GameplayNode);
+			(dependent as GameplayEdge).SetTargetNode(newComponent as GameplayNode);
 		}
-		if ((bool)(addictor as GameplayEdge) && (bool)(component as GameplayNode) && (addictor as GameplayEdge).GetOwnerNode() == component as GameplayNode)
+		if (dependent as GameplayEdge && component as GameplayNode && (dependent as GameplayEdge).GetOwnerNode() == component as GameplayNode)
 		{
-			(addictor as GameplayEdge).SetOwnerNode(newComponent as GameplayNode);
+			(dependent as GameplayEdge).SetOwnerNode(newComponent as GameplayNode);
 		}
-		if ((bool)(addictor as GameplayNode) && (bool)(component as GameplayEdge) && (addictor as GameplayNode).IsInChildren(component as GameplayEdge))
+		if (dependent as GameplayNode && component as GameplayEdge && (dependent as GameplayNode).IsInChildren(component as GameplayEdge))
 		{
-			(addictor as GameplayNode).RemoveChild(component as GameplayEdge);
-			(addictor as GameplayNode).AddChild(newComponent as GameplayEdge);
+			(dependent as GameplayNode).RemoveChild(component as GameplayEdge);
+			(dependent as GameplayNode).AddChild(newComponent as GameplayEdge);
 		}
-		if ((bool)(addictor as GameplayTree) && (addictor as GameplayTree).GetRootNode() == component as ITreeNode)
+		if (dependent as GameplayTree && (dependent as GameplayTree).GetRootNode() == component as ITreeNode)
 		{
-			(addictor as GameplayTree).SetRootNode(newComponent as GameplayNode);
+			(dependent as GameplayTree).SetRootNode(newComponent as GameplayNode);
 		}
 	}
 
@@ -390,14 +390,14 @@ public class SceneGameplayTreeCreator : MonoBehaviour, ITreeCreator
 		// conversion get removed.
 		while (GetComponentsInChildren<T>() != null && Array.Find(GetComponentsInChildren<T>(), (T x) => x.gameObject != base.gameObject) != null)
 		{
-			MonoBehaviour monoBehaviour = (MonoBehaviour)(object)Array.Find(GetComponentsInChildren<T>(), (T x) => x.gameObject != base.gameObject);
+			MonoBehaviour found = Array.Find(GetComponentsInChildren<T>(), (T x) => x.gameObject != base.gameObject);
 			if (destroyGameObject)
 			{
-				UnityEngine.Object.DestroyImmediate(monoBehaviour.gameObject);
+				UnityEngine.Object.DestroyImmediate(found.gameObject);
 			}
 			else
 			{
-				UnityEngine.Object.DestroyImmediate(monoBehaviour);
+				UnityEngine.Object.DestroyImmediate(found);
 			}
 		}
 	}
@@ -405,7 +405,7 @@ public class SceneGameplayTreeCreator : MonoBehaviour, ITreeCreator
 	public void RepairTree()
 	{
 		// Already-collapsed creators carry no child graph to repair.
-		if ((bool)GetComponent<ANode_Base>())
+		if (GetComponent<ANode_Base>())
 		{
 			return;
 		}
@@ -418,62 +418,62 @@ public class SceneGameplayTreeCreator : MonoBehaviour, ITreeCreator
 			Debug.LogWarning(base.name + " has no tree");
 			return;
 		}
-		List<IActionNode> childComponents = TreeUtils.GetChildComponents<IActionNode>(base.gameObject);
-		List<IActionCondition> childComponents2 = TreeUtils.GetChildComponents<IActionCondition>(base.gameObject);
+		List<IActionNode> actionNodes = TreeUtils.GetChildComponents<IActionNode>(base.gameObject);
+		List<IActionCondition> conditions = TreeUtils.GetChildComponents<IActionCondition>(base.gameObject);
 		if (_tree.GetRootNode() == null)
 		{
 			// Falls back to the first plain ANode_Base child as the root.
-			ANode_Base aNode_Base = (ANode_Base)childComponents.Find((IActionNode n) => n.GetType() == typeof(ANode_Base));
-			if (aNode_Base != null)
+			ANode_Base rootNode = (ANode_Base)actionNodes.Find((IActionNode n) => n.GetType() == typeof(ANode_Base));
+			if (rootNode != null)
 			{
-				_tree.SetRootNode(TreeUtils.ConvertToComponent<GameplayNode>(aNode_Base));
+				_tree.SetRootNode(TreeUtils.ConvertToComponent<GameplayNode>(rootNode));
 			}
 		}
-		foreach (IActionNode actionNode in childComponents)
+		foreach (IActionNode actionNode in actionNodes)
 		{
 			GameplayNode gameplayNode = TreeUtils.ConvertToComponent<GameplayNode>(actionNode);
-			List<GameplayEdge> list = TreeUtils.GetChildComponents<GameplayEdge>(base.gameObject).FindAll((GameplayEdge e) => e.GetTargetNode() == gameplayNode);
+			List<GameplayEdge> incomingEdges = TreeUtils.GetChildComponents<GameplayEdge>(base.gameObject).FindAll((GameplayEdge e) => e.GetTargetNode() == gameplayNode);
 			// Pending notifications are capped by the real count of incoming edges, also those that
 			// lost their condition, so deleted edges cannot leave a node waiting forever.
-			gameplayNode.ClampLeftNotifies(list.Count);
-			List<IActionCondition> list2 = childComponents2.FindAll((IActionCondition c) => TreeUtils.ConvertToComponent<IActionNode>(TreeUtils.ConvertToComponent<GameplayEdge>(c).GetOwnerNode()) == actionNode);
-			foreach (IActionCondition item in list2)
+			gameplayNode.ClampLeftNotifies(incomingEdges.Count);
+			List<IActionCondition> ownedConditions = conditions.FindAll((IActionCondition c) => TreeUtils.ConvertToComponent<IActionNode>(TreeUtils.ConvertToComponent<GameplayEdge>(c).GetOwnerNode()) == actionNode);
+			foreach (IActionCondition condition in ownedConditions)
 			{
-				GameplayEdge gameplayEdge = TreeUtils.ConvertToComponent<GameplayEdge>(item);
-				gameplayEdge.gameObject.name = item.GetType().ToString();
+				GameplayEdge gameplayEdge = TreeUtils.ConvertToComponent<GameplayEdge>(condition);
+				gameplayEdge.gameObject.name = condition.GetType().ToString();
 				gameplayNode.AddChild(gameplayEdge);
 			}
 			gameplayNode.SetActionNode(actionNode);
 			// Drops -1 indices that refer to edges missing from the flattened list.
 			gameplayNode.ClearEmptyChildren();
 		}
-		List<GameplayEdge> childComponents3 = TreeUtils.GetChildComponents<GameplayEdge>(base.gameObject);
-		foreach (GameplayEdge item2 in childComponents3)
+		List<GameplayEdge> edges = TreeUtils.GetChildComponents<GameplayEdge>(base.gameObject);
+		foreach (GameplayEdge edge in edges)
 		{
 			// Edges that lost their condition component are rebuilt as a default Cond_Base between
 			// the same owner and target; otherwise they are dropped with a warning.
-			if (TreeUtils.ConvertToComponent<IActionCondition>(item2) != null)
+			if (TreeUtils.ConvertToComponent<IActionCondition>(edge) != null)
 			{
 				continue;
 			}
-			IActionNode actionNode2 = TreeUtils.ConvertToComponent<IActionNode>(item2.GetOwnerNode());
-			IActionNode actionNode3 = TreeUtils.ConvertToComponent<IActionNode>(item2.GetTargetNode());
-			UnityEngine.Object.DestroyImmediate(item2.gameObject);
-			if (actionNode2 != null && actionNode3 != null)
+			IActionNode ownerAction = TreeUtils.ConvertToComponent<IActionNode>(edge.GetOwnerNode());
+			IActionNode targetAction = TreeUtils.ConvertToComponent<IActionNode>(edge.GetTargetNode());
+			UnityEngine.Object.DestroyImmediate(edge.gameObject);
+			if (ownerAction != null && targetAction != null)
 			{
-				IActionCondition condition = CreateConditionForNode(typeof(Cond_Base), actionNode2);
-				ConnectConditionWithTarget(condition, actionNode3);
+				IActionCondition condition = CreateConditionForNode(typeof(Cond_Base), ownerAction);
+				ConnectConditionWithTarget(condition, targetAction);
 			}
 			else
 			{
-				Debug.LogWarning("Cond_Base of " + base.name + " has ownerNode=" + actionNode2 + " and targetNode=" + actionNode3);
+				Debug.LogWarning("Cond_Base of " + base.name + " has ownerNode=" + ownerAction + " and targetNode=" + targetAction);
 			}
 		}
 		// Conditions are re-initialised with their owner's action so reflection-bound links match
 		// the repaired owners.
-		foreach (IActionCondition item3 in childComponents2)
+		foreach (IActionCondition condition in conditions)
 		{
-			InitConditionWithNode(item3, TreeUtils.ConvertToComponent<IActionNode>(TreeUtils.ConvertToComponent<GameplayEdge>(item3).GetOwnerNode()));
+			InitConditionWithNode(condition, TreeUtils.ConvertToComponent<IActionNode>(TreeUtils.ConvertToComponent<GameplayEdge>(condition).GetOwnerNode()));
 		}
 	}
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 [ExecuteInEditMode]
 public class ScreenplayEdge : ScreenplayElement, ITreeEdge
 {
-	public UnityEngine.MonoBehaviour _targetNodeCondition;
+	public MonoBehaviour _targetNodeCondition;
 
 	/// <summary>
 	/// -1 means no node; other values index creator._screenplayNodes.
@@ -27,11 +27,11 @@ public class ScreenplayEdge : ScreenplayElement, ITreeEdge
 
 	public IActionCondition GetTargetNodeCondition()
 	{
-		if ((bool)_targetNodeCondition && !(_targetNodeCondition is IActionCondition))
+		if (_targetNodeCondition && !(_targetNodeCondition is IActionCondition))
 		{
-			_targetNodeCondition = (UnityEngine.MonoBehaviour)(object)_targetNodeCondition.GetComponent(typeof(IActionCondition));
+			_targetNodeCondition = (MonoBehaviour)_targetNodeCondition.GetComponent(typeof(IActionCondition));
 		}
-		return (!(_targetNodeCondition != null)) ? null : (_targetNodeCondition as IActionCondition);
+		return (_targetNodeCondition == null) ? null : (_targetNodeCondition as IActionCondition);
 	}
 
 	public void SetTargetNode(ScreenplayNode targetNode)
@@ -75,12 +75,12 @@ public class ScreenplayEdge : ScreenplayElement, ITreeEdge
 	public void SetOwnerNodeAndCondition(ScreenplayNode ownerNode, IActionCondition condition)
 	{
 		_ownerNode = creator._screenplayNodes.IndexOf(ownerNode);
-		_targetNodeCondition = (UnityEngine.MonoBehaviour)(object)condition;
+		_targetNodeCondition = (MonoBehaviour)condition;
 	}
 
 	public void SetCondition(IActionCondition condition)
 	{
-		_targetNodeCondition = (UnityEngine.MonoBehaviour)(object)condition;
+		_targetNodeCondition = (MonoBehaviour)condition;
 	}
 
 	/// <summary>

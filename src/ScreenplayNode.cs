@@ -20,7 +20,7 @@ public class ScreenplayNode : ScreenplayElement, ITreeNode
 
 	public bool _active;
 
-	public UnityEngine.MonoBehaviour _actionNode;
+	public MonoBehaviour _actionNode;
 
 	/// <summary>
 	/// Cached mapping from indices to edges; any change to _childEdges must reset it.
@@ -37,11 +37,11 @@ public class ScreenplayNode : ScreenplayElement, ITreeNode
 
 	public IActionNode GetActionNode()
 	{
-		if ((bool)_actionNode && !(_actionNode is IActionNode))
+		if (_actionNode && !(_actionNode is IActionNode))
 		{
-			_actionNode = (UnityEngine.MonoBehaviour)(object)_actionNode.GetComponent(typeof(IActionNode));
+			_actionNode = (MonoBehaviour)_actionNode.GetComponent(typeof(IActionNode));
 		}
-		return (!(_actionNode != null)) ? null : (_actionNode as IActionNode);
+		return (_actionNode == null) ? null : (_actionNode as IActionNode);
 	}
 
 	public List<ITreeEdge> GetChildEdges()
@@ -85,7 +85,7 @@ public class ScreenplayNode : ScreenplayElement, ITreeNode
 
 	public void SetActionNode(IActionNode actionNode)
 	{
-		_actionNode = (UnityEngine.MonoBehaviour)(object)actionNode;
+		_actionNode = (MonoBehaviour)actionNode;
 	}
 
 	public void AddChild(ScreenplayEdge edge)
