@@ -1274,17 +1274,17 @@ public class AIAnimatedModel_Human : AIModel
 
 	private void OnDrawGizmos()
     {
-        Transform bone0 = Utils.FindTransform(_transform, "Bip01 Spine1");
-        if (bone0 == null)
+        Transform spine = Utils.FindTransform(_transform, "Bip01 Spine1");
+        if (spine == null)
             return;
 
         Gizmos.color = Color.red;
-        Gizmos.DrawLine(bone0.position, bone0.position + bone0.up);
+        Gizmos.DrawLine(spine.position, spine.position + spine.up);
 
-		Transform bone1 = Utils.FindTransform(_transform, "SKELETON");
+		Transform skeleton = Utils.FindTransform(_transform, "SKELETON");
 
 		Gizmos.color = Color.yellow;
-		GizmoBones(bone1);
+		GizmoBones(skeleton);
     }
 
     private void GizmoBones(Transform tr)
@@ -1442,19 +1442,19 @@ public class AIAnimatedModel_Human : AIModel
     {
         if (_haveSpine)
             {
-            Vector3 vector3 = _spine.position;
+            Vector3 aimDirection = _spine.position;
             // The aim origin is raised 0.15 above the spine bone before the direction to the
             // target is taken.
-            vector3.y += 0.15f;
-            vector3.x = point.x - vector3.x;
-            vector3.y = point.y - vector3.y;
-            vector3.z = point.z - vector3.z;
-                vector3.Normalize();
+            aimDirection.y += 0.15f;
+            aimDirection.x = point.x - aimDirection.x;
+            aimDirection.y = point.y - aimDirection.y;
+            aimDirection.z = point.z - aimDirection.z;
+                aimDirection.Normalize();
 
             // The result is the aim elevation in degrees, offset by -90. A target straight ahead
             // on the level gives acos(0) = 90, so 0. A target straight up gives -90, and one
             // straight below gives +90.
-            float aimAngle = Mathf.Abs(Mathf.Acos(vector3.y) * 180f / Mathf.PI) - 90.0f;
+            float aimAngle = Mathf.Abs(Mathf.Acos(aimDirection.y) * 180f / Mathf.PI) - 90.0f;
             SetAimAngle(aimAngle);
         }
 
@@ -1468,31 +1468,31 @@ public class AIAnimatedModel_Human : AIModel
 		point.y = position.y;
         ForwardAndRight(out forward, out right, ref myRotation);
 
-        Vector3 vector2;
-            vector2.x = point.x - position.x;
-            vector2.y = point.y - position.y;
-            vector2.z = point.z - position.z;
-            vector2.Normalize();
+        Vector3 targetDirection;
+            targetDirection.x = point.x - position.x;
+            targetDirection.y = point.y - position.y;
+            targetDirection.z = point.z - position.z;
+            targetDirection.Normalize();
 
         // This is the unsigned angle between the facing direction and the target. Its sign comes
         // from the right-vector dot product, so targets on the left give negative values.
-        float sign = Mathf.Acos(forward.x * vector2.x + forward.y * vector2.y + forward.z * vector2.z) * 180f / Mathf.PI;
+        float turnAngle = Mathf.Acos(forward.x * targetDirection.x + forward.y * targetDirection.y + forward.z * targetDirection.z) * 180f / Mathf.PI;
 
-        if (right.x * vector2.x + right.y * vector2.y + right.z * vector2.z <= 0f)
+        if (right.x * targetDirection.x + right.y * targetDirection.y + right.z * targetDirection.z <= 0f)
             {
-                sign = -sign;
+                turnAngle = -turnAngle;
             }
 
         // With a latency, only a fraction of the angle is turned per frame. For example, 90
         // degrees with latency 0.5 at a 0.02 s frame turns 3.6 degrees.
         if (latency > 0)
             {
-                sign = sign * Time.deltaTime / latency;
+                turnAngle = turnAngle * Time.deltaTime / latency;
             }
 
         // Turns within 1e-05 degrees of zero are skipped.
-        if (sign > 1e-05f || sign < -1e-05f)
-            _transform.localRotation *= Quaternion.AngleAxis(sign, Vector3.up);
+        if (turnAngle > 1e-05f || turnAngle < -1e-05f)
+            _transform.localRotation *= Quaternion.AngleAxis(turnAngle, Vector3.up);
         }
 
     public float StartRun(AIAnimationEndedDelegate onEnd)
@@ -1893,7 +1893,7 @@ public class AIAnimatedModel_Human : AIModel
 
     public void StartRotation(float angle, out float clipLength, out float animationAngle)
     {
-        float xOffset = 0.5f;
+        float fadeLength = 0.5f;
 
         // Within 15 degrees the forward walk is used, and beyond 135 degrees the back turn. A
         // positive angle uses the left clip with an animation angle of -90.
@@ -1918,7 +1918,7 @@ public class AIAnimatedModel_Human : AIModel
             _waitAnimation = RotatonBackLeftRightForward[2];
         }
 
-        CrossFadeAnimation(_waitAnimation, xOffset);
+        CrossFadeAnimation(_waitAnimation, fadeLength);
 
         // Dividing by the clip speed gives the real play time. For example, a 2 s clip at speed
         // 0.5 lasts 4 s.

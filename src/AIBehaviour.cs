@@ -276,8 +276,7 @@ public abstract class AIBehaviour : MonoBehaviour
 	{
 		// Damage equal to the remaining health counts as lethal, since IsAlive needs health above
 		// zero.
-		var result = hitDescriptor.damage >= Health;
-		return result;
+		return hitDescriptor.damage >= Health;
 	}
 	
 	public virtual bool CanApplyHit(HitDescriptor hitDescriptor)
@@ -315,7 +314,7 @@ public abstract class AIBehaviour : MonoBehaviour
 			return;
 		}
 
-		af = gameObject.AddComponent<BurningAffector>() as BurningAffector;
+		af = gameObject.AddComponent<BurningAffector>();
 		af.Init(this);
 		_affectors.Add(af);
 		

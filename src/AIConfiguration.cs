@@ -112,9 +112,9 @@ public class AIConfiguration : Singleton<AIConfiguration>
 				while(EnemySettings.Count < inSquadCount && 0 < arrEnemyPrefs.Count)
 				{
 					// Without randomize, settings are taken in config order.
-					var squadId = arrEnemyPrefs[randomize ? UnityEngine.Random.Range(0, arrEnemyPrefs.Count) : 0];
-					EnemySettings.Add(squadId.Clone());
-					arrEnemyPrefs.Remove(squadId);
+					var enemySetting = arrEnemyPrefs[randomize ? UnityEngine.Random.Range(0, arrEnemyPrefs.Count) : 0];
+					EnemySettings.Add(enemySetting.Clone());
+					arrEnemyPrefs.Remove(enemySetting);
 				}
 			}
 		}
@@ -174,11 +174,11 @@ public class AIConfiguration : Singleton<AIConfiguration>
             // count of zero or less skips the group, and ranges stop at the end of the list.
             for (int i = 0; i < specialParams.Count; i++)
             {
-                int specialParamObjs = specialParams[i].targetCount;
-                if (specialParamObjs > 0)
+                int targetCount = specialParams[i].targetCount;
+                if (targetCount > 0)
                 {
                     int j = currentIndex;
-                    for (; j < specialParamObjs + currentIndex && j < EnemySettings.Count; ++j)
+                    for (; j < targetCount + currentIndex && j < EnemySettings.Count; ++j)
                     {
                         EnemySettings[j].EnemyTargetType = specialParams[i].targetType;
                         EnemySettings[j].EnemyTargetNameID = specialParams[i].targetNameID;

@@ -373,7 +373,7 @@ public class AIHivemind : MonoBehaviour
     public AIHumanFirePoint_Base RetrieveSniperFirepoint(AIHumanBehaviour aiBeh)
     {
         List<AIHumanFirePoint_Base> availablePoints = null;
-        // ≈сли у AIBeh есть спавнер, то берем все точки стрельбы из спавнера.
+        // Если у AIBeh есть спавнер, то берем все точки стрельбы из спавнера.
         if (aiBeh.ParentSpawner != null && aiBeh.ParentSpawner.FPs != null && aiBeh.ParentSpawner.FPs.Count > 0)
         {
             availablePoints = aiBeh.ParentSpawner.FPs.FindAll(fp => fp.Ally == aiBeh.Ally && fp.IsReadyToUse());
@@ -772,7 +772,7 @@ public class AIHivemind : MonoBehaviour
             // unit lower and spread with radius 1. An example ratio is 300*100/(200+400) = 50.
             if (opponents.Count == 1 || _alliesDamage * 100 / (_playerDamage + oppsHealth) > AIHivemind.Config.AlliesDamagePercent)
             {
-                // ќни хен€ в себ€ лупят — пусть добьют наконец.
+                // Они хеня в себя лупят — пусть добьют наконец.
                 dispersion -= 1.0f * Vector3.up;
                 sphere_radius = 1;
             }
@@ -819,13 +819,13 @@ public class AIHivemind : MonoBehaviour
                 point.Normalize();
                 Vector3 side = Vector3.Cross(point, Vector3.up);
 
-                float a = 1;
+                float sideSign = 1;
                 if (UnityEngine.Random.value > 0.5f)
                 {
-                    a = -1;
+                    sideSign = -1;
                 }
 
-                resPoints[resPoints.Count - 1].dispersion += a * sphere_radius * side + 2 * sphere_radius * (0.5f - UnityEngine.Random.value) * Vector3.up;
+                resPoints[resPoints.Count - 1].dispersion += sideSign * sphere_radius * side + 2 * sphere_radius * (0.5f - UnityEngine.Random.value) * Vector3.up;
             }
         }
 
@@ -1079,16 +1079,15 @@ public class AIHivemind : MonoBehaviour
                 point.y = 0;
                 point.Normalize();
                 Vector3 side = Vector3.Cross(point, Vector3.up);
-                float a = 1;
+                float sideSign = 1;
                 if (UnityEngine.Random.value > 0.5f)
                 {
-                    a = -1;
+                    sideSign = -1;
                 }
-                resPoints.Add(enemyPoint + a * sphere_radius * side + 2 * sphere_radius * (0.5f - UnityEngine.Random.value) * Vector3.up);
+                resPoints.Add(enemyPoint + sideSign * sphere_radius * side + 2 * sphere_radius * (0.5f - UnityEngine.Random.value) * Vector3.up);
             }
         }
-        Vector3[] target = resPoints.ToArray();
-        return target;
+        return resPoints.ToArray();
     }
 
     public void ReleaseStationaryGunTicket(AIHumanBehaviour aiBeh)
@@ -1098,9 +1097,9 @@ public class AIHivemind : MonoBehaviour
 
     public VehicleSlot RetrieveSitIntoVehicle(AIHumanBehaviour aiBeh, bool withTicket)
     {
-        AIHumanFirePoint_VehicleSit sgFP = (aiBeh.CurrentFP as AIHumanFirePoint_VehicleSit);
+        AIHumanFirePoint_VehicleSit vehicleSitFP = (aiBeh.CurrentFP as AIHumanFirePoint_VehicleSit);
 
-        if (sgFP == null)
+        if (vehicleSitFP == null)
         {
             return null;
         }
@@ -1116,7 +1115,7 @@ public class AIHivemind : MonoBehaviour
         {
             return null;
         }
-        if (sgFP.Slot.VehicleState != Vehicle.State.Free)
+        if (vehicleSitFP.Slot.VehicleState != Vehicle.State.Free)
         {
             return null;
         }
@@ -1124,7 +1123,7 @@ public class AIHivemind : MonoBehaviour
         {
             _sitIntoVehicleTicketHolders.Add(aiBeh);
         }
-        return sgFP.Slot;
+        return vehicleSitFP.Slot;
     }
 
     public void ReleaseSitIntoVehicleTicket(AIHumanBehaviour aiBeh)

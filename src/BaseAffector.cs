@@ -24,8 +24,8 @@ public class BaseAffector : MonoBehaviour
     public void StartAffector()
     {
         // The health bar stays shown for as long as the effect runs.
-        HUD_Controller hUD_Controller = HUD_Controller.Instance;
-        hUD_Controller.EnemiesHealthBars.ShowEnemyHealthBar(hUD_Controller, aiBehaviour);
+        HUD_Controller hud = HUD_Controller.Instance;
+        hud.EnemiesHealthBars.ShowEnemyHealthBar(hud, aiBehaviour);
         _isAffectorPlay = true;
     }
 
@@ -34,8 +34,8 @@ public class BaseAffector : MonoBehaviour
     /// </summary>
     public virtual void StopAffector()
     {
-        HUD_Controller hUD_Controller = HUD_Controller.Instance;
-        hUD_Controller.EnemiesHealthBars.HideEnemyHealthBar(hUD_Controller, aiBehaviour);
+        HUD_Controller hud = HUD_Controller.Instance;
+        hud.EnemiesHealthBars.HideEnemyHealthBar(hud, aiBehaviour);
         _isAffectorPlay = false;
     }
 

@@ -119,8 +119,8 @@ public class BurningAffector : BaseAffector
 
         if (IsAffectorPlay())
         {
-            HUD_Controller hUD_Controller = HUD_Controller.Instance;
-            hUD_Controller.EnemiesHealthBars.ShowEnemyHealthBar(hUD_Controller, aiBehaviour);
+            HUD_Controller hud = HUD_Controller.Instance;
+            hud.EnemiesHealthBars.ShowEnemyHealthBar(hud, aiBehaviour);
             if (_currentBurningTime > 0f)
             {
                 _currentBurningTime -= Time.deltaTime;

@@ -37,14 +37,14 @@ public class Mission3DObjective : MonoBehaviour
 	/// </summary>
 	private List<CameraData> Children2CamerasTransformDatas<T>() where T : Component
 	{
-		List<T> list = new List<T>(base.gameObject.GetComponentsInChildren<T>(true));
-		list.Sort((T a, T b) => a.name.CompareTo(b.name));
-		List<CameraData> list2 = new List<CameraData>();
-		foreach (T t in list)
+		List<T> components = new List<T>(base.gameObject.GetComponentsInChildren<T>(true));
+		components.Sort((T a, T b) => a.name.CompareTo(b.name));
+		List<CameraData> datas = new List<CameraData>();
+		foreach (T component in components)
 		{
-			list2.Add(new CameraData(t.transform));
+			datas.Add(new CameraData(component.transform));
 		}
-		return list2;
+		return datas;
 	}
 
 	/// <summary>
@@ -94,12 +94,12 @@ public class Mission3DObjective : MonoBehaviour
 				{
 					if (sitters != null)
 					{
-						AITankBehaviour_Wrapper aitankBehaviour_Wrapper = aibehaviour as AITankBehaviour_Wrapper;
-						aitankBehaviour_Wrapper.InitVehicleSlots();
-						aitankBehaviour_Wrapper.NeedSkipInitModel = true;
-						for (int j = 0; j < aitankBehaviour_Wrapper.vehicleParameters.HumanSlots.Count; j++)
+						AITankBehaviour_Wrapper tank = aibehaviour as AITankBehaviour_Wrapper;
+						tank.InitVehicleSlots();
+						tank.NeedSkipInitModel = true;
+						for (int j = 0; j < tank.vehicleParameters.HumanSlots.Count; j++)
 						{
-							if (j < sitters.Length && j < aitankBehaviour_Wrapper.VehicleSits.Count)
+							if (j < sitters.Length && j < tank.VehicleSits.Count)
 							{
 								// Find returns null when no entry matches. The next line
 								// dereferences the result, so every sitter id must have an entry
@@ -107,8 +107,8 @@ public class Mission3DObjective : MonoBehaviour
 								EnemyVehicleSitter enemyVehicleSitter = Singleton<AIConfiguration>.Instance.EnemyVehicleSitters.items.Find((EnemyVehicleSitter s) => s.RegionID == RegionsHelper.GetCurrentRegion() && s.SitterID == sitters[j]);
 								aibehaviour = AIFactory.Spawn(enemyVehicleSitter.EnemyID);
 								aibehaviour.OnSpawn(null, null, new EnemySetting(enemyVehicleSitter), false);
-								(aibehaviour as AIHumanBehaviour_Wrapper).CurrentFP = aitankBehaviour_Wrapper.VehicleSits[j];
-								(aibehaviour as AIHumanBehaviour_Wrapper).StateMachine.ChangeState(new Normandy.AIHuman.AIHumanState_SitIntoVehicle(aitankBehaviour_Wrapper.vehicleParameters.HumanSlots[j]));
+								(aibehaviour as AIHumanBehaviour_Wrapper).CurrentFP = tank.VehicleSits[j];
+								(aibehaviour as AIHumanBehaviour_Wrapper).StateMachine.ChangeState(new Normandy.AIHuman.AIHumanState_SitIntoVehicle(tank.vehicleParameters.HumanSlots[j]));
 								this._spawnedBehs.Add(aibehaviour);
 							}
 						}

@@ -174,13 +174,13 @@ public class VantagePoint : DesignDummy
 	/// </summary>
 	public bool CoverDestroyed()
 	{
-		foreach (AIDestructionBehaviour aidestructionBehaviour in this.Covers)
+		foreach (AIDestructionBehaviour cover in this.Covers)
 		{
-			if (!(aidestructionBehaviour == null))
+			if (cover != null)
 			{
-				if (aidestructionBehaviour.Destructions.Length > 0)
+				if (cover.Destructions.Length > 0)
 				{
-					foreach (LevelOfDestruction levelOfDestruction in aidestructionBehaviour.Destructions)
+					foreach (LevelOfDestruction levelOfDestruction in cover.Destructions)
 					{
 						if (!levelOfDestruction.IsDestroyed)
 						{
