@@ -43,14 +43,14 @@ public class BaseDesignDummy : GizmoMonoBehaviour
 	/// </summary>
 	private void ComponentsEnabled(Transform t, bool enable)
 	{
-		Renderer component = t.GetComponent<Renderer>();
-		if (component != null)
+		Renderer renderer = t.GetComponent<Renderer>();
+		if (renderer != null)
 		{
-			component.enabled = enable;
+			renderer.enabled = enable;
 		}
-		foreach (Transform t2 in t)
+		foreach (Transform child in t)
 		{
-			this.ComponentsEnabled(t2, enable);
+			this.ComponentsEnabled(child, enable);
 		}
 	}
 
@@ -66,30 +66,30 @@ public class BaseDesignDummy : GizmoMonoBehaviour
 
 	private void RemoveDesignTimeComponents()
 	{
-		Animation component = base.gameObject.GetComponent<Animation>();
-		if (component != null)
+		Animation animation = base.gameObject.GetComponent<Animation>();
+		if (animation != null)
 		{
-			LevelBuilderUtility.DestroySafe(component);
+			LevelBuilderUtility.DestroySafe(animation);
 		}
-		Animator component2 = base.gameObject.GetComponent<Animator>();
-		if (component2 != null)
+		Animator animator = base.gameObject.GetComponent<Animator>();
+		if (animator != null)
 		{
-			LevelBuilderUtility.DestroySafe(component2);
+			LevelBuilderUtility.DestroySafe(animator);
 		}
-		Renderer component3 = base.gameObject.GetComponent<Renderer>();
-		if (component3 != null)
+		Renderer renderer = base.gameObject.GetComponent<Renderer>();
+		if (renderer != null)
 		{
-			LevelBuilderUtility.DestroySafe(component3);
+			LevelBuilderUtility.DestroySafe(renderer);
 		}
-		MeshFilter component4 = base.gameObject.GetComponent<MeshFilter>();
-		if (component4 != null)
+		MeshFilter meshFilter = base.gameObject.GetComponent<MeshFilter>();
+		if (meshFilter != null)
 		{
-			LevelBuilderUtility.DestroySafe(component4);
+			LevelBuilderUtility.DestroySafe(meshFilter);
 		}
-		Collider component5 = base.gameObject.GetComponent<Collider>();
-		if (component5 != null)
+		Collider collider = base.gameObject.GetComponent<Collider>();
+		if (collider != null)
 		{
-			LevelBuilderUtility.DestroySafe(component5);
+			LevelBuilderUtility.DestroySafe(collider);
 		}
 	}
 }

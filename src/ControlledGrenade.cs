@@ -108,10 +108,10 @@ public class ControlledGrenade : Projectile
 
         if (ExplosionObject != null)
         {
-            var exploG = MainSingleton.ProjectileFactory.GetInstanceByPrefab(ExplosionObject, position, Quaternion.identity) as Explosion;
-            if (exploG)
+            var explosion = MainSingleton.ProjectileFactory.GetInstanceByPrefab(ExplosionObject, position, Quaternion.identity) as Explosion;
+            if (explosion)
             {
-                exploG.Fire(_launchParameters);
+                explosion.Fire(_launchParameters);
             }
         }
 

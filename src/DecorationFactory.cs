@@ -14,17 +14,17 @@ public class DecorationFactory
 	public static GameObject Instantiate(Construction construction)
 	{
 		string meshAssetName = construction.MeshAssetName;
-		GameObject gameObject = null;
+		GameObject asset = null;
 		if (!string.IsNullOrEmpty(meshAssetName))
 		{
-			gameObject = (Resources.LoadAssetAtPath(meshAssetName, typeof(GameObject)) as GameObject);
+			asset = (Resources.LoadAssetAtPath(meshAssetName, typeof(GameObject)) as GameObject);
 		}
-		if (gameObject != null)
+		if (asset != null)
 		{
-			GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate(gameObject);
+			GameObject copy = (GameObject)UnityEngine.Object.Instantiate(asset);
 			// Only the copy is changed, so the loaded asset keeps its LOD setup.
-			RemoveLODGroup(gameObject2);
-			return gameObject2;
+			RemoveLODGroup(copy);
+			return copy;
 		}
 		return null;
 	}

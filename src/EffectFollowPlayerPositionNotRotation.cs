@@ -23,12 +23,12 @@ public class EffectFollowPlayerPositionNotRotation : MonoBehaviour
 		{
 			return;
 		}
-		Vector3 vector = PlayerRoot.RotationTransform.forward;
+		Vector3 forward = PlayerRoot.RotationTransform.forward;
 		// Flattening keeps the distance horizontal. If the player looks straight up or down, the
-		// vector is zero and the effect sits on the player.
-		vector.y = 0f;
-		vector.Normalize();
-		base.transform.position = PlayerRoot.Position + vector * this.PlayerDistance;
+		// forward is zero and the effect sits on the player.
+		forward.y = 0f;
+		forward.Normalize();
+		base.transform.position = PlayerRoot.Position + forward * this.PlayerDistance;
 		Vector3 eulerAngles = base.transform.rotation.eulerAngles;
 		eulerAngles.y = PlayerRoot.RotationTransform.eulerAngles.y + 180f;
 		// Pitch 270 points the object's forward straight up. The yaw turns it to face the player.

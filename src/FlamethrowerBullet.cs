@@ -92,9 +92,9 @@ public class FlamethrowerBullet : Projectile
         if (_launchParameters.weaponData.WeaponData.spawnProjectileFromCamera)
         {
             // These hold the full pixel size, and halving them below gives the screen centre.
-            float screenCenterX = CameraRoot.UnityCamera.pixelWidth;
-            float screenCenterY = CameraRoot.UnityCamera.pixelHeight;
-            aimRay = CameraRoot.ScreenPointRay(screenCenterX * 0.5f, screenCenterY * 0.5f);
+            float screenWidth = CameraRoot.UnityCamera.pixelWidth;
+            float screenHeight = CameraRoot.UnityCamera.pixelHeight;
+            aimRay = CameraRoot.ScreenPointRay(screenWidth * 0.5f, screenHeight * 0.5f);
         }
 
 

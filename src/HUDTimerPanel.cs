@@ -23,7 +23,7 @@ public class HUDTimerPanel : MonoBehaviour
 	public void SetTime(float remaining, float total)
 	{
 		int seconds = Mathf.Max(0, Mathf.CeilToInt(remaining));
-		_label.text = string.Format("{0}:{1:D2}", seconds / 60, seconds % 60);
+		_label.text = string.Format("{0}:{1:D2}", seconds / Const.SECONDS_PER_MINUTE, seconds % Const.SECONDS_PER_MINUTE);
 	}
 
 	public void SetTimerFlashing(bool flashing)

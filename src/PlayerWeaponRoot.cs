@@ -140,14 +140,14 @@ public class PlayerWeaponRoot :  SingletonMonoBehaviour<PlayerWeaponRoot> {
 
     public static float GetBulletsInClipCurWeapon()
     {
-        float clipSize = 0f;
+        float bulletsInClip = 0f;
         if (SingletonMonoBehaviour<PlayerWeaponRoot>.Exists
             && PlayerWeaponRoot.CurrentWeaponBehaviour != null
             && PlayerWeaponRoot.CurrentWeaponBehaviour.BaseWeaponData.WeaponClip != null)
         {
-            clipSize = PlayerWeaponRoot.CurrentWeaponBehaviour.BaseWeaponData.WeaponClip.BulletsInClip;
+            bulletsInClip = PlayerWeaponRoot.CurrentWeaponBehaviour.BaseWeaponData.WeaponClip.BulletsInClip;
         }
-        return clipSize;
+        return bulletsInClip;
     }
 
     public static string GetCurWeaponNameId()

@@ -61,7 +61,7 @@ public class WeaponDataProjectileLaunchParameters : ProjectileLaunchParameters
 	public override float GetFireRate()
 	{
 		// In weapon data (from balance) is saved rounds per minute for weapons
-		return weaponData.FireRate / 60.0f;
+		return weaponData.FireRate / Const.SECONDS_PER_MINUTE;
 	}
 
 	public override float GetProjectileSpeedCoef()

@@ -395,7 +395,7 @@ namespace Normandy.Player
 					var animLength = Beh._theModel.TransitionEndAnimationLength(PlayerWeaponRoot.CurrentWeaponBehaviour.GripWeaponType, _targetVP.CoverType);
 					// Turn rate scales with the arrival animation length so the model faces the
 					// cover as it settles.
-					Beh.UpdateModelLookDirection(_targetVP.transform.forward, (float)100.0f * animLength);
+					Beh.UpdateModelLookDirection(_targetVP.transform.forward, 100.0f * animLength);
 				}
 			}
 

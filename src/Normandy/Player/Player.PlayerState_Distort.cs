@@ -20,8 +20,8 @@ namespace Normandy.Player
 			if (_wasScope)
 			{
 				// Scope camera is swapped for the normal one while the weapon is handled.
-				var scopeBind = Beh.Params.CameraBindForCurrentPoseAndCoverType(EPose.NORMAL, Beh.CurrentVP.CoverType);
-				Beh.BindCamera(scopeBind);
+				var normalBind = Beh.Params.CameraBindForCurrentPoseAndCoverType(EPose.NORMAL, Beh.CurrentVP.CoverType);
+				Beh.BindCamera(normalBind);
 			}
 
 			PushScope();
