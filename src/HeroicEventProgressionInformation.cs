@@ -58,8 +58,8 @@ public class HeroicEventProgressionInformation
             // TimeSpan formats as [d.]hh:mm:ss[.fffffff]. Cutting at a "." after the seconds drops
             // the fraction; a span with no fraction is kept whole.
             string text = string.Format("{0}", new TimeSpan(this.ticksToReset - LevelProgression.GetHeroicTime().Ticks));
-            int length = text.LastIndexOf(".");
-            result = length > text.LastIndexOf(":") ? text.Substring(0, length) : text;
+            int dotIndex = text.LastIndexOf(".");
+            result = dotIndex > text.LastIndexOf(":") ? text.Substring(0, dotIndex) : text;
         }
         else
         {

@@ -124,17 +124,17 @@ public class LevelProgression
     /// </summary>
     public bool IsRegionLocked(int regionNumber)
     {
-        int num = RegionsHelper.GetRegionsCount() - 1;
-        int num2 = regionNumber - 1;
-        bool result = num2 >= 0;
-        if (num2 >= 0 && num2 <= num)
+        int lastRegionIndex = RegionsHelper.GetRegionsCount() - 1;
+        int previousRegion = regionNumber - 1;
+        bool result = previousRegion >= 0;
+        if (previousRegion >= 0 && previousRegion <= lastRegionIndex)
         {
-            List<MissionData> missionsData = Singleton<MissionsHelper>.Instance.GetMissionsData(num2);
+            List<MissionData> missionsData = Singleton<MissionsHelper>.Instance.GetMissionsData(previousRegion);
             // Only STORY missions count here. A previous region with no STORY missions gives 0 <
             // 0, so the region is unlocked.
-            List<MissionData> list = missionsData.FindAll((MissionData m) => m.Class == MissionClass.STORY);
-            int num3 = list.FindAll((MissionData m) => this.RetrieveLevelProgression(m.MissionName) != null).Count;
-            result = (num3 < list.Count);
+            List<MissionData> storyMissions = missionsData.FindAll((MissionData m) => m.Class == MissionClass.STORY);
+            int passedCount = storyMissions.FindAll((MissionData m) => this.RetrieveLevelProgression(m.MissionName) != null).Count;
+            result = (passedCount < storyMissions.Count);
         }
         return result;
     }
@@ -171,10 +171,10 @@ public class LevelProgression
         {
             // Keeps the config order, so the last element is the last passed mission in that
             // order, not the one most recently won.
-            List<MissionData> list = missionsData.FindAll((MissionData m) => this._levels.FindIndex((LevelProgressionInformation l) => l.MissionName == m.MissionName) >= 0);
-            if (list != null && list.Count > 0)
+            List<MissionData> passedMissions = missionsData.FindAll((MissionData m) => this._levels.FindIndex((LevelProgressionInformation l) => l.MissionName == m.MissionName) >= 0);
+            if (passedMissions != null && passedMissions.Count > 0)
             {
-                result = list[list.Count - 1];
+                result = passedMissions[passedMissions.Count - 1];
             }
         }
         return result;
@@ -190,13 +190,13 @@ public class LevelProgression
         List<MissionData> missionsData = Singleton<MissionsHelper>.Instance.GetMissionsData(regionId, missionClass, weaponType);
         if (missionsData != null && missionsData.Count > 0)
         {
-            List<MissionData> list = missionsData.FindAll((MissionData m) => this._levels.FindIndex((LevelProgressionInformation l) => l.MissionName == m.MissionName) >= 0);
-            int num = 0;
-            if (list != null && list.Count > 0)
+            List<MissionData> passedMissions = missionsData.FindAll((MissionData m) => this._levels.FindIndex((LevelProgressionInformation l) => l.MissionName == m.MissionName) >= 0);
+            int index = 0;
+            if (passedMissions != null && passedMissions.Count > 0)
             {
-                num = Mathf.Clamp(list.Count, 0, missionsData.Count - 1);
+                index = Mathf.Clamp(passedMissions.Count, 0, missionsData.Count - 1);
             }
-            result = missionsData[num];
+            result = missionsData[index];
         }
         return result;
     }
@@ -234,7 +234,7 @@ public class LevelProgression
             // region.
             LevelProgression.GrindProgress grindProgress = this.GrindProgressForRegion(MainSingleton.PlayerData.CurrentRegion);
             // Wraps to 0 just below int.MaxValue, so the increment never overflows.
-            if (grindProgress.WinAmount < 2147483646)
+            if (grindProgress.WinAmount < int.MaxValue - 1)
             {
                 grindProgress.WinAmount++;
             }
@@ -261,11 +261,11 @@ public class LevelProgression
         }
         // The analytics region indices only ever grow. They take the maximum of the stored value
         // and the region just won.
-        int num = RegionsHelper.RegionId2Index(missionData.RegionID);
-        GameStatisticAnalytics.LastRegionNumberInProgress = Mathf.Max(num, GameStatisticAnalytics.LastRegionNumberInProgress);
+        int regionIndex = RegionsHelper.RegionId2Index(missionData.RegionID);
+        GameStatisticAnalytics.LastRegionNumberInProgress = Mathf.Max(regionIndex, GameStatisticAnalytics.LastRegionNumberInProgress);
         if (missionData.Class == MissionClass.LADDER || missionData.Class == MissionClass.HEROIC_DAILY || missionData.Class == MissionClass.HEROIC_ELITE)
         {
-            GameStatisticAnalytics.LastRegionNumberInProgressForLadder = Mathf.Max(num, GameStatisticAnalytics.LastRegionNumberInProgressForLadder);
+            GameStatisticAnalytics.LastRegionNumberInProgressForLadder = Mathf.Max(regionIndex, GameStatisticAnalytics.LastRegionNumberInProgressForLadder);
         }
         this.LastProgressionStatistics.Victory = true;
     }
@@ -298,27 +298,27 @@ public class LevelProgression
     {
         if (type == WeaponType.FLAMETHROWER)
         {
-            bool flag = MainSingleton.PlayerData.NumMissionsCompleted >= PlayerHelper.Config.UnlockFlamethrowerAfterCompletingNumberOfMissions;
-            bool flag2 = true;
+            bool enoughMissionsCompleted = MainSingleton.PlayerData.NumMissionsCompleted >= PlayerHelper.Config.UnlockFlamethrowerAfterCompletingNumberOfMissions;
+            bool requiredMissionsCompleted = true;
             if (PlayerHelper.Config.UnlockFlamethrowerAfterCompletingMissions != null)
             {
                 foreach (string missionName in PlayerHelper.Config.UnlockFlamethrowerAfterCompletingMissions)
                 {
                     if (!MainSingleton.PlayerData.IsMissionCompleted(missionName))
                     {
-                        flag2 = false;
+                        requiredMissionsCompleted = false;
                         break;
                     }
                 }
             }
             if (PlayerHelper.Config.UnlockFlamethrowerConditionIsConjunctive)
             {
-                if (!flag || !flag2)
+                if (!enoughMissionsCompleted || !requiredMissionsCompleted)
                 {
                     return false;
                 }
             }
-            else if (!flag && !flag2)
+            else if (!enoughMissionsCompleted && !requiredMissionsCompleted)
             {
                 return false;
             }
@@ -445,8 +445,8 @@ public class LevelProgression
         }
         HeroicEventData heroicEventData = Singleton<MissionsHelper>.Instance.HeroicEventsConfig.items.Find((HeroicEventData e) => e.HeroicEventID == this.LastProgressionStatistics.missionData.HeroicEventId);
         string[] missionsList = heroicEventData.MissionsList;
-        string text = missionsList[missionsList.Length - 1];
-        HeroicMissionData heroicMissionData = Singleton<MissionsHelper>.Instance.HeroicMissionsConfig.items.Find((HeroicMissionData hm) => hm.HeroicMissionID == text);
+        string lastMissionId = missionsList[missionsList.Length - 1];
+        HeroicMissionData heroicMissionData = Singleton<MissionsHelper>.Instance.HeroicMissionsConfig.items.Find((HeroicMissionData hm) => hm.HeroicMissionID == lastMissionId);
         return heroicMissionData.MissionNameRef == this.LastProgressionStatistics.missionData.MissionName;
     }
 
@@ -526,10 +526,10 @@ public class LevelProgression
     {
         HeroicEventData heroicEvent = this.GetHeroicEvent(region);
         HeroicEventProgressionInformation heroicEventProgressionInformation = (heroicEvent == null) ? null : this.GetHeroicEventProgressInfo(heroicEvent.HeroicEventID);
-        bool flag = heroicEvent != null && (heroicEventProgressionInformation == null || heroicEventProgressionInformation.NeedToRestart());
-        if (lastEventData != heroicEvent || flag)
+        bool needRestart = heroicEvent != null && (heroicEventProgressionInformation == null || heroicEventProgressionInformation.NeedToRestart());
+        if (lastEventData != heroicEvent || needRestart)
         {
-            if (flag)
+            if (needRestart)
             {
                 this.SetEventoList(heroicEvent.HeroicEventID, 0);
                 heroicEventProgressionInformation = this.GetHeroicEventProgressInfo(heroicEvent.HeroicEventID);
@@ -546,7 +546,7 @@ public class LevelProgression
         int classProgress = this.GetClassProgress(MainSingleton.PlayerData.CurrentRegion, missionClass, type);
         int count = Singleton<MissionsHelper>.Instance.GetMissionsData(MainSingleton.PlayerData.CurrentRegion, missionClass, type).Count;
         // A class with zero missions gives 0/0, which is NaN, so it never counts as completed.
-        return (float)classProgress / (float)count == 1f;
+        return (float)classProgress / count == 1f;
     }
 
     public int GetRegionProgress(int region)
