@@ -78,7 +78,7 @@ public class MapFlowScript : InitializationMonoBehaviour
         base.gameObject.AddComponent<MapComponents>();
         if (this._showLoading)
         {
-            Loading.GetInitializationProgressDelegate = new Func<float>(this.GetInitializationProgress);
+            Loading.GetInitializationProgressDelegate = this.GetInitializationProgress;
             yield return base.StartCoroutine(this.WaitForDelay());
         }
         // _currentView is set to Store before the views exist, so the final GoToView(_lastView)
@@ -86,7 +86,7 @@ public class MapFlowScript : InitializationMonoBehaviour
         MapFlowScript._currentView = MapFlowScript.TypeView.Store;
         GameObject brief = new GameObject("BriefView");
         brief.transform.parent = base.transform;
-        this._brief = brief.gameObject.AddComponent<BriefView>();
+        this._brief = brief.AddComponent<BriefView>();
         this._map = (base.GetComponentInChildren(typeof(MapView)) as MapView);
         this._store = (base.GetComponentInChildren(typeof(StoreView)) as StoreView);
         // Turned off when a PlayerRoot exists, which avoids two active audio listeners.

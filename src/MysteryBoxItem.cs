@@ -85,13 +85,13 @@ public class MysteryBoxItem : NUIElement
 			CommonShopItem commonShopItem = MainSingleton.ShopData.ShopConfig.FindItemById(missionData.RewardItemId) as CommonShopItem;
 			if(commonShopItem is MysteryBoxShopItem && (commonShopItem as MysteryBoxShopItem).Parts.Count > 0)
 			{
-				List<MysteryBoxPartShopItem> list = new List<MysteryBoxPartShopItem>((commonShopItem as MysteryBoxShopItem).Parts);
+				List<MysteryBoxPartShopItem> parts = new List<MysteryBoxPartShopItem>((commonShopItem as MysteryBoxShopItem).Parts);
 				// Puts featured parts first, then lower reward weight first.
-				list.Sort((MysteryBoxPartShopItem x, MysteryBoxPartShopItem y) => x.featured.GetValueOrDefault() != y.featured.GetValueOrDefault() ? (x.featured.GetValueOrDefault() ? (-1) : 1) : x.rewardWeight.CompareTo(y.rewardWeight));
+				parts.Sort((MysteryBoxPartShopItem x, MysteryBoxPartShopItem y) => x.featured.GetValueOrDefault() != y.featured.GetValueOrDefault() ? (x.featured.GetValueOrDefault() ? (-1) : 1) : x.rewardWeight.CompareTo(y.rewardWeight));
 				// An index past the end falls back to the first sorted part, so idx must not be
 				// negative.
-				MysteryBoxPartShopItem mysteryBoxPartShopItem = list[(idx < list.Count) ? idx : 0];
-				Init(mysteryBoxPartShopItem, true, false);
+				MysteryBoxPartShopItem part = parts[(idx < parts.Count) ? idx : 0];
+				Init(part, true, false);
 				if(useMysteryBoxName)
 				{
 					// Shows the box's own name instead of the chosen part's name. This must run
@@ -108,12 +108,12 @@ public class MysteryBoxItem : NUIElement
 		{
 			// Missions with no reward item id get a synthetic part built only from amount and
 			// type. It has no id, and its type alone drives the card layout.
-			MysteryBoxPartShopItem it = new MysteryBoxPartShopItem
+			MysteryBoxPartShopItem rewardPart = new MysteryBoxPartShopItem
 			{
 				rewardAmount = missionData.GetRewardAmount(),
 				rewardType = missionData.GetRewardType()
 			};
-			Init(it, true, false);
+			Init(rewardPart, true, false);
 		}
 	}
 
@@ -308,10 +308,10 @@ public class MysteryBoxItem : NUIElement
 			}
 			case RewardType.WEAPON:
 			{
-				ShopConfigItem shopConfigItem2 = MainSingleton.ShopData.ShopConfig.FindItemById(rewardId);
-				if(shopConfigItem2 != null)
+				ShopConfigItem shopConfigItem = MainSingleton.ShopData.ShopConfig.FindItemById(rewardId);
+				if(shopConfigItem != null)
 				{
-					WeaponShopItem weaponShopItem = shopConfigItem2 as WeaponShopItem;
+					WeaponShopItem weaponShopItem = shopConfigItem as WeaponShopItem;
 					if(weaponShopItem != null)
 					{
 						shopItemImage.Init(weaponShopItem, false, false, false);
@@ -341,10 +341,10 @@ public class MysteryBoxItem : NUIElement
 			}
 			case RewardType.SUIT:
 			{
-				ShopConfigItem shopConfigItem3 = MainSingleton.ShopData.ShopConfig.FindItemById(rewardId);
-				if(shopConfigItem3 != null)
+				ShopConfigItem shopConfigItem = MainSingleton.ShopData.ShopConfig.FindItemById(rewardId);
+				if(shopConfigItem != null)
 				{
-					SuitShopItem suitShopItem = shopConfigItem3 as SuitShopItem;
+					SuitShopItem suitShopItem = shopConfigItem as SuitShopItem;
 					if(suitShopItem != null)
 					{
 						shopItemImage.InitWithPlayerRoot(suitShopItem, false);

@@ -496,11 +496,11 @@ public class PlayerData : IPlayerStatistic
                 {
                     // The field is looked up again on the runtime type, which also finds fields
                     // declared by a subclass with the same name.
-                    FieldInfo fieldInfo2 = buffData.GetType().GetField(fieldInfo.Name);                    
+                    FieldInfo runtimeField = buffData.GetType().GetField(fieldInfo.Name);                    
 
                     if (fieldInfo.FieldType == typeof(int))
                     {
-                        AddHeroicSuitBonus((SuitAttributeType)(int)Enum.Parse(typeof(SuitAttributeType), fieldInfo.Name), (int)fieldInfo2.GetValue(buffData));
+                        AddHeroicSuitBonus((SuitAttributeType)Enum.Parse(typeof(SuitAttributeType), fieldInfo.Name), (int)runtimeField.GetValue(buffData));
                     }
                 }                
             }
@@ -2749,15 +2749,15 @@ public class PlayerData : IPlayerStatistic
     {
         get
         {
-            int num = StorageHelper.ReadInt("Player.NumMissionsCompleted", 0);
+            int completed = StorageHelper.ReadInt("Player.NumMissionsCompleted", 0);
             // Never reports fewer than the passed levels, so an older save without this key still
             // shows a sensible count.
-            if(num < MainSingleton.LevelProgression.PassedLevelsCount)
+            if(completed < MainSingleton.LevelProgression.PassedLevelsCount)
             {
-                num = MainSingleton.LevelProgression.PassedLevelsCount;
+                completed = MainSingleton.LevelProgression.PassedLevelsCount;
             }
             
-            return num;
+            return completed;
         }
 
         set
@@ -2771,8 +2771,7 @@ public class PlayerData : IPlayerStatistic
     {
         get
         {
-            int num = StorageHelper.ReadInt("Player.NumKilledEnemies", 0);
-            return num;
+            return StorageHelper.ReadInt("Player.NumKilledEnemies", 0);
         }
 
         set
@@ -2790,9 +2789,9 @@ public class PlayerData : IPlayerStatistic
     }
 
     /// <summary>
-    /// flag is ignored: a mission can only be marked completed, never cleared.
+    /// completed is ignored: a mission can only be marked completed, never cleared.
     /// </summary>
-    public void SetMissionCompleted(string missionId, bool flag)
+    public void SetMissionCompleted(string missionId, bool completed)
     {
         if(IsMissionCompleted(missionId)) return;
 
