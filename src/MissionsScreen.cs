@@ -610,7 +610,7 @@ public sealed class MissionsScreen : BaseHomeScreen, IEnergyHolder
         {
             // Height over width picks the icon layout. 768/1024 = 0.75 gives "Type2", while
             // 640/1136 ≈ 0.56 gives "Type1".
-            float screenAspectRatio = (float)Screen.height / (float)Screen.width;
+            float screenAspectRatio = (float)Screen.height / Screen.width;
             string joint = "Type1";
             
             if (screenAspectRatio >= 0.6f)

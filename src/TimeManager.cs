@@ -76,13 +76,13 @@ public class TimeManager: SingletonSpawningMonoBehaviour<TimeManager> {
 
     public static float DeltaTimeScaled {
         get {
-            float timeScale = 0;
+            float unscaledDeltaTime = 0;
             // Dividing deltaTime by timeScale gives unscaled frame time, for example 0.008 / 0.5 =
             // 0.016. While the engine is paused this is 0, so a transition does not advance.
             if (!UnityEngine.Mathf.Approximately(UnityEngine.Time.timeScale, 0f)) {
-                timeScale = UnityEngine.Time.deltaTime / UnityEngine.Time.timeScale;
+                unscaledDeltaTime = UnityEngine.Time.deltaTime / UnityEngine.Time.timeScale;
             }
-            return timeScale;
+            return unscaledDeltaTime;
         }
     }
 
