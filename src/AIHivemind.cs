@@ -464,7 +464,7 @@ public class AIHivemind : MonoBehaviour
             selectedFP.RemoveAll(fp => fp.IsVehiclePoint());
         }
 
-        List<AIHumanFirePoint_Base> SelectedFP0 = new List<AIHumanFirePoint_Base>();
+        List<AIHumanFirePoint_Base> candidateFPs = new List<AIHumanFirePoint_Base>();
 
         foreach (AIHumanFirePoint_Base fp in selectedFP)
         {
@@ -474,18 +474,18 @@ public class AIHivemind : MonoBehaviour
             switch (advanceType)
             {
                 case EAdvanceType.AdvanceAny:
-                    SelectedFP0.Add(fp);
+                    candidateFPs.Add(fp);
                     break;
                 case EAdvanceType.AdvanceAnyNonBroken:
                     if (fp.HasGoodProtection)
                     {
-                        SelectedFP0.Add(fp);
+                        candidateFPs.Add(fp);
                     }
                     break;
                 case EAdvanceType.AdvanceShort:
                     if (dist <= aiBeh.Params.selectingFPParameters.ShortMaxDistance * aiBeh.Params.selectingFPParameters.ShortMaxDistance && fp.HasGoodProtection)
                     {
-                        SelectedFP0.Add(fp);
+                        candidateFPs.Add(fp);
                     }
                     break;
                 case EAdvanceType.AdvanceNear:
@@ -493,7 +493,7 @@ public class AIHivemind : MonoBehaviour
                         dist <= aiBeh.Params.selectingFPParameters.NearMaxDistance * aiBeh.Params.selectingFPParameters.NearMaxDistance &&
                         Vector3.Magnitude(fp.transform.position - PlayerRoot.Position) < Vector3.Magnitude(aiBeh.transform.position - PlayerRoot.Position) + 5)
                     {
-                        SelectedFP0.Add(fp);
+                        candidateFPs.Add(fp);
                     }
                     break;
                 case EAdvanceType.AdvanceCross:
@@ -501,25 +501,25 @@ public class AIHivemind : MonoBehaviour
                         && dist < aiBeh.Params.selectingFPParameters.CrossMaxDistance * aiBeh.Params.selectingFPParameters.CrossMaxDistance && fp.HasGoodProtection && Vector3.Magnitude(fp.transform.position - PlayerRoot.Position)
                         < Vector3.Magnitude(aiBeh.transform.position - PlayerRoot.Position) + 5)
                     {
-                        SelectedFP0.Add(fp);
+                        candidateFPs.Add(fp);
                     }
                     break;
                 case EAdvanceType.AdvanceRetreat:
                     if (Vector3.SqrMagnitude(fp.transform.position - PlayerRoot.Position) > Vector3.SqrMagnitude(aiBeh.transform.position - PlayerRoot.Position) && fp.HasGoodProtection)
                     {
-                        SelectedFP0.Add(fp);
+                        candidateFPs.Add(fp);
                     }
                     break;
                 case EAdvanceType.AdvanceCannon:
                     if (fp.SpecialToUse && !fp.IsVehiclePoint())
                     {
-                        SelectedFP0.Add(fp);
+                        candidateFPs.Add(fp);
                     }
                     break;
                 case EAdvanceType.AdvanceVehicle:
                     if (fp.SpecialToUse && fp.IsVehiclePoint())
                     {
-                        SelectedFP0.Add(fp);
+                        candidateFPs.Add(fp);
                     }
                     break;
                 default:
@@ -530,9 +530,9 @@ public class AIHivemind : MonoBehaviour
         // The sort key is squared distance plus Temperature times FPTemperatureSensitivity, so a
         // higher Temperature pushes a point later in the list. For example, 100 m² with
         // temperature 2 and sensitivity 10 gives a key of 120. The difference is truncated to int.
-        SelectedFP0.Sort((AIHumanFirePoint_Base x, AIHumanFirePoint_Base y) => (int)((Vector3.SqrMagnitude(aiBeh.transform.position - x.transform.position) + x.Temperature * AIHivemind.Config.FPTemperatureSensitivity) - (Vector3.SqrMagnitude(aiBeh.transform.position - y.transform.position) + y.Temperature * AIHivemind.Config.FPTemperatureSensitivity)));
+        candidateFPs.Sort((AIHumanFirePoint_Base x, AIHumanFirePoint_Base y) => (int)((Vector3.SqrMagnitude(aiBeh.transform.position - x.transform.position) + x.Temperature * AIHivemind.Config.FPTemperatureSensitivity) - (Vector3.SqrMagnitude(aiBeh.transform.position - y.transform.position) + y.Temperature * AIHivemind.Config.FPTemperatureSensitivity)));
 
-        if (SelectedFP0.Count == 0)
+        if (candidateFPs.Count == 0)
         {
             return null;
         }
@@ -540,13 +540,13 @@ public class AIHivemind : MonoBehaviour
         // A stationary gun point, if there is one, always wins. Otherwise an enemy with at least
         // two candidates picks one of the two best at random (Random.Range with ints excludes 2),
         // while an ally always takes the best.
-        int adv_pointID = SelectedFP0.FindIndex(fp => (fp as AIHumanFirePoint_StationaryGun) != null);
+        int adv_pointID = candidateFPs.FindIndex(fp => (fp as AIHumanFirePoint_StationaryGun) != null);
         if (adv_pointID < 0)
         {
-            adv_pointID = SelectedFP0.Count >= 2 && !aiBeh.Ally ? Random.Range(0, 2) : 0;
+            adv_pointID = candidateFPs.Count >= 2 && !aiBeh.Ally ? Random.Range(0, 2) : 0;
         }
 
-        AIHumanFirePoint_Base outsideFP = SelectedFP0[adv_pointID];
+        AIHumanFirePoint_Base outsideFP = candidateFPs[adv_pointID];
         outsideFP.Occupier = aiBeh;
         if (withTicket)
         {
